@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class GameHistoryItem : MonoBehaviour
+{
+    public void selectButton()
+    {
+        // The GameObject's name serves as the item's identifier, so each row must be named with
+        // it.
+        string num = transform.name;
+
+        UIManager.Instance.GameHistoryItemClicked(num);
+    }
+}

@@ -1,0 +1,1220 @@
+using System;
+using System.IO;
+using System.Drawing.Printing;
+using UnityEngine;
+using OnBarcode.Barcode;
+using System.Collections.Generic;
+namespace PrinterComponents {
+    /// <summary>
+    /// Builds ticket and report text and prints it to the default printer through System.Drawing
+    /// PrintDocument. Play and reprint tickets also get a Code 128 barcode of the ticket number.
+    /// The print handlers read the fields streamDataReader, barcodeReader and PT, so these must be
+    /// set before Print is called.
+    /// </summary>
+    public class PrinterJob : MonoBehaviour {
+        string pathToDownload;
+        StreamReader streamDataReader;
+        StreamReader barcodeReader;
+        StreamReader logoDataReader;
+
+        /// <summary>
+        /// Set by CreateFile before printing and read in pd_PrintPage to decide whether to draw the
+        /// barcode.
+        /// </summary>
+        GameUtil.PrintType PT;
+        public Sprite logo;
+
+        /// <summary>
+        /// The print handlers reassign this for every line, so its value between lines is always
+        /// the 8pt base font.
+        /// </summary>
+        System.Drawing.Font printFont;
+        // Use this for initialization
+
+        private void Start() {
+            // If TEMP is unset, the null concatenates as empty and this becomes just a backslash.
+            pathToDownload = Environment.GetEnvironmentVariable("TEMP") + "\\";
+        }
+
+        /// <summary>
+        /// TryParse leaves the value at 0 on failure, so null, empty, non-numeric or out-of-range
+        /// text all return 0.
+        /// </summary>
+        private static int parseInt(String data) {
+            Int32 i;
+            Int32.TryParse(data, out i);
+            return i;
+        }
+
+        /// <summary>
+        /// Pads a cell to a constant printed width in Arial, where a digit is about twice as wide
+        /// as a space. For example, 1 char + 8 spaces and 3 chars + 4 spaces both come to about ten
+        /// space widths. Lengths outside 1–5 get no padding and push the next column right.
+        /// </summary>
+        private static string spacing(int length) {
+            string div = string.Empty;
+            switch (length) {
+                case 1:
+                    div = "        ";
+                    break;
+                case 2:
+                    div = "      ";
+                    break;
+
+                case 3:
+                    div = "    ";
+                    break;
+
+                case 4:
+                    div = "  ";
+                    break;
+
+                case 5:
+                    div = "";
+                    break;
+            }
+            return div;
+        }
+
+        /// <summary>
+        /// Pads an RT item label so the point column lines up. Named outside bets have hand-tuned
+        /// widths; number lists are padded by their string length.
+        /// </summary>
+        private string groupBetSpacingRT(string data) {
+            string div = string.Empty;
+            switch (data) {
+                case "Column":
+                    div = new string(' ', 26);
+                    break;
+
+                case "Row":
+                    div = new string(' ', 31);
+                    break;
+
+                case "1 - 18":
+                    div = new string(' ', 29);
+                    break;
+
+                case "19 - 36":
+                    div = new string(' ', 27);
+                    break;
+
+                case "Red":
+                    div = new string(' ', 32);
+                    break;
+
+                case "Black":
+                    div = new string(' ', 29);
+                    break;
+
+                case "Odd":
+                    div = new string(' ', 31);
+                    break;
+
+                case "Even":
+                    div = new string(' ', 30);
+                    break;
+
+                default:
+                    // For example, "1,2" has length 3 and gets 33 spaces. Lengths of 0 or above 17
+                    // get no padding.
+                    switch (data.Length) {
+                        case 1:
+                            div = new string(' ', 37);
+                            break;
+
+                        case 2:
+                            div = new string(' ', 35);
+                            break;
+
+                        case 3:
+                            div = new string(' ', 33);
+                            break;
+
+                        case 4:
+                            div = new string(' ', 31);
+                            break;
+
+                        case 5:
+                            div = new string(' ', 29);
+                            break;
+
+                        case 6:
+                            div = new string(' ', 29);
+                            break;
+
+                        case 7:
+                            div = new string(' ', 27);
+                            break;
+
+                        case 8:
+                            div = new string(' ', 25);
+                            break;
+
+                        case 9:
+                            div = new string(' ', 24);
+                            break;
+
+                        case 10:
+                            div = new string(' ', 23);
+                            break;
+
+                        case 11:
+                            div = new string(' ', 20);
+                            break;
+
+                        case 12:
+                            div = new string(' ', 20);
+                            break;
+
+                        case 13:
+                            div = new string(' ', 18);
+                            break;
+
+                        case 14:
+                            div = new string(' ', 16);
+                            break;
+
+                        case 15:
+                            div = new string(' ', 15);
+                            break;
+
+                        case 16:
+                            div = new string(' ', 13);
+                            break;
+
+                        case 17:
+                            div = new string(' ', 11);
+                            break;
+                    }
+                    break;
+            }
+
+            return div;
+        }
+
+        /// <summary>
+        /// Pads a two-letter card code before its points. Q codes get one space less than the
+        /// others. Any code not listed, including the empty string from a failed lookup, gets no
+        /// padding.
+        /// </summary>
+        private string groupSpacing(string length) {
+            string div = string.Empty;
+            switch (length) {
+                case "JH":
+                case "JS":
+                case "JD":
+                case "JC":
+                    div = "     " + "     ";
+                    break;
+                case "AK":
+                case "AQ":
+                case "AJ":
+                case "AH":
+                case "AC":
+                case "AS":
+                case "AD":
+                    div = "     " + "     ";
+                    break;
+
+                case "QH":
+                case "QS":
+                case "QD":
+                case "QC":
+                    div = "    " + "     ";
+                    break;
+
+                case "KH":
+                case "KS":
+                case "KD":
+                case "KC":
+                    div = "     " + "     ";
+                    break;
+            }
+            return div;
+        }
+
+
+        /// <summary>
+        /// Padding after a FC1 card code. J, Q and K get 12 spaces, and the ten gets 10 because
+        /// "10" is one character longer. Everything else gets 11.
+        /// </summary>
+        private string groupSpacing52(string length) {
+            string div = "           ";
+            switch (length) {
+                case "HJ":
+                case "SJ":
+                case "DJ":
+                case "CJ":
+                    div = "            ";
+                    break;
+
+                case "HQ":
+                case "SQ":
+                case "DQ":
+                case "CQ":
+                case "HK":
+                case "SK":
+                case "DK":
+                case "CK":
+                    div = "            ";
+                    break;
+
+                case "HA":
+                case "SA":
+                case "DA":
+                case "CA":
+                    div = "           ";
+                    break;
+
+                case "H10":
+                case "S10":
+                case "D10":
+                case "C10":
+                    div = "          ";
+                    break;
+
+                default:
+                    div = "           ";
+                    break;
+            }
+            return div;
+        }
+
+        /// <summary>
+        /// Padding after a point value in the two-column group layout. Only lengths 1–5, 8, 9 and
+        /// 11 are mapped; any other length gets no padding.
+        /// </summary>
+        private string groupBetSpacing(int length) {
+            string div = string.Empty;
+            switch (length) {
+                case 1:
+                    div = "              ";
+                    break;
+                case 2:
+                    div = "            ";
+                    break;
+                case 3:
+                    div = "          ";
+                    break;
+
+                case 4:
+                    div = "        ";
+                    break;
+
+                case 5:
+                    div = "         ";
+                    break;
+
+                case 11:
+                    div = "             ";
+                    break;
+                case 8:
+                    div = "                   ";
+                    break;
+                case 9:
+                    div = "                 ";
+                    break;
+            }
+            return div;
+        }
+
+        /// <summary>
+        /// Lays out group bets two per printed line for GameJJ, SC1 and FC1. Any other game type
+        /// returns an empty string. The list must not be null.
+        /// </summary>
+        private string groupBetItems(List<GroupBets> groupBet) {
+            string betItem = string.Empty;
+            string betItems = string.Empty;
+            string betItem1 = string.Empty;
+            string betItems1 = string.Empty;
+            string betValues = string.Empty;
+
+            // Only the first 200 entries are printed; the rest are dropped silently.
+            int size = groupBet.Count > 200 ? 200 : groupBet.Count;
+            string resultValue = string.Empty;
+            int length = 0;
+            string resultValue1 = string.Empty;
+            int length1 = 0;
+
+            for (int i = 0; i < size; i++) {
+                switch (UIManager.Instance.gameType) {
+                    case UIManager.GameType.GameJJ:
+                        resultValue = JJResultProcess(groupBet[i].seatNo);
+                        length = groupBet[i].chips.ToString().Length;
+                        betItem = JJResultProcess(groupBet[i].seatNo) + groupSpacing(resultValue);
+                        betItems = groupBet[i].chips + groupBetSpacing(length);
+
+                        if (i + 1 < size) {
+                            resultValue1 = JJResultProcess(groupBet[i + 1].seatNo);
+                            length1 = groupBet[i + 1].chips.ToString().Length;
+                            betItem1 = JJResultProcess(groupBet[i + 1].seatNo) + groupSpacing(resultValue1);
+                            betItems1 = groupBet[i + 1].chips + groupBetSpacing(length1);
+                            // Consumes the right-hand bet so the next loop pass starts at a fresh
+                            // pair. For 5 bets the lines hold [0,1], [2,3], [4,blank].
+                            i++;
+                        }
+                        else {
+                            // An odd count leaves the right half of the last line filled with
+                            // blanks so the line keeps its width.
+                            betItem1 = "          ";
+                            betItems1 = "          ";
+                        }
+                        betValues += betItem + betItems + string.Empty + betItem1 + betItems1 + "\n";
+                        break;
+
+                    case UIManager.GameType.SC1:
+                        resultValue = JJ16ResultProcess(groupBet[i].seatNo);
+                        length = groupBet[i].chips.ToString().Length;
+                        betItem = JJ16ResultProcess(groupBet[i].seatNo) + groupSpacing(resultValue);
+                        betItems = groupBet[i].chips + groupBetSpacing(length);
+
+                        if (i + 1 < size) {
+                            resultValue1 = JJ16ResultProcess(groupBet[i + 1].seatNo);
+                            length1 = groupBet[i + 1].chips.ToString().Length;
+                            betItem1 = JJ16ResultProcess(groupBet[i + 1].seatNo) + groupSpacing(resultValue1);
+                            betItems1 = groupBet[i + 1].chips + groupBetSpacing(length1);
+                            i++;
+                        }
+                        else {
+                            betItem1 = "          ";
+                            betItems1 = "          ";
+                        }
+                        betValues += betItem + betItems + string.Empty + betItem1 + betItems1 + "\n";
+                        break;
+                    case UIManager.GameType.FC1:
+                        resultValue = JJ52ResultProcess(groupBet[i].seatNo);
+                        length = groupBet[i].chips.ToString().Length;
+                        betItem = JJ52ResultProcess(groupBet[i].seatNo) + groupSpacing52(resultValue);
+                        betItems = groupBet[i].chips + groupBetSpacing(length);
+
+                        if (i + 1 < size) {
+                            resultValue1 = JJ52ResultProcess(groupBet[i + 1].seatNo);
+                            length1 = groupBet[i + 1].chips.ToString().Length;
+                            betItem1 = JJ52ResultProcess(groupBet[i + 1].seatNo) + groupSpacing52(resultValue1);
+                            betItems1 = groupBet[i + 1].chips + groupBetSpacing(length1);
+                            i++;
+                        }
+                        else {
+                            betItem1 = "          ";
+                            betItems1 = "          ";
+                        }
+                        betValues += betItem + betItems + string.Empty + betItem1 + betItems1 + "\n";
+                        break;
+                }
+            }
+            return betValues;
+        }
+
+        /// <summary>
+        /// RT group bets print one per line, label then points, also capped at 200 entries.
+        /// </summary>
+        private string groupBetItemsRT(List<GroupBets> groupBet) {
+            string betItem = string.Empty;
+            string betItems = string.Empty;
+            string betValues = string.Empty;
+            int size = groupBet.Count > 200 ? 200 : groupBet.Count;
+            string resultValue = string.Empty;
+            int length = 0;
+
+            for (int i = 0; i < size; i++) {
+                resultValue = RTResultProcess(groupBet[i].seatNo, groupBet[i].groupID);
+                length = groupBet[i].chips.ToString().Length;
+                betItem = RTResultProcess(groupBet[i].seatNo, groupBet[i].groupID) + groupBetSpacingRT(resultValue);
+                betItems = groupBet[i].chips.ToString();
+                betValues += betItem + betItems + "\n";
+            }            
+
+            return betValues;
+        }
+
+        /// <summary>
+        /// Plain bets print three per line. i is advanced up to twice inside the body, so 7 bets
+        /// give [0,1,2], [3,4,5], [6,blank,blank]. A null seatNo throws.
+        /// </summary>
+        private static string betItems(List<Bets> bets) {
+            string betItem = string.Empty;
+            string betItems = string.Empty;
+            string betItem1 = string.Empty;
+            string betItems1 = string.Empty;
+            string betItem2 = string.Empty;
+            string betItems2 = string.Empty;
+            string betValues = string.Empty;
+            int size = bets.Count > 200 ? 200 : bets.Count;
+            int length = 0, length1 = 0, length2 = 0;
+            int length3 = 0, length4 = 0, length5 = 0;
+
+            for (int i = 0; i < size; i++) {
+                length = bets[i].seatNo.Length;
+                length1 = bets[i].chips.ToString().Length;
+                betItem = bets[i].seatNo + spacing(length);
+                betItems = bets[i].chips + spacing(length1);
+                if (i + 1 < size) {
+                    length2 = bets[i + 1].seatNo.Length;
+                    length3 = bets[i + 1].chips.ToString().Length;
+                    betItem1 = bets[i + 1].seatNo + spacing(length2);
+                    betItems1 = bets[i + 1].chips + spacing(length3);
+                    i++;
+                }
+                else {
+                    betItem1 = "          ";
+                    betItems1 = "          ";
+                }
+
+                if (i + 1 < size) {
+                    length4 = bets[i + 1].seatNo.Length;
+                    length5 = bets[i + 1].chips.ToString().Length;
+                    betItem2 = bets[i + 1].seatNo + spacing(length4);
+                    betItems2 = bets[i + 1].chips + spacing(length5);
+                    i++;
+                }
+                else {
+                    betItem2 = "          ";
+                    betItems2 = "          ";
+                }
+                betValues += betItem + betItems + string.Empty + betItem1 + betItems1 + string.Empty + betItem2 + betItems2 + "\n";
+            }
+            return betValues;
+        }
+
+        /// <summary>
+        /// A two-character code is rank digit 0–2 (J, Q, K) followed by suit digit 0–3 (H, S, D,
+        /// C), so "12" gives "QD". An unmapped digit leaves its half empty.
+        /// </summary>
+        private static string JJResultProcess(string data) {           
+            string result = string.Empty;
+            if (data.Length == 2) {
+                string s0 = string.Empty, s1 = string.Empty;
+                
+                switch (data.Substring(0, 1)) {
+                    case "0":
+                        s0 = "J";
+                        break;
+                    case "1":
+                        s0 = "Q";
+                        break;
+                    case "2":
+                        s0 = "K";
+                        break;
+                }
+                switch (data.Substring(1, 1)) {
+                    case "0":
+                        s1 = "H";
+                        break;
+                    case "1":
+                        s1 = "S";
+                        break;
+                    case "2":
+                        s1 = "D";
+                        break;
+                    case "3":
+                        s1 = "C";
+                        break;
+                }
+                result = s0 + s1;
+                
+            }
+            else {
+                // Any other code is a comma list that is matched against GroupButtonJJ objects in
+                // the loaded scene. FindObjectsOfType returns only active objects, so the buttons
+                // must exist and be active when printing.
+                string[] bits = data.Split(',');
+                string buttonName1 = string.Empty;
+                GroupButtonJJ[] buttons = GameObject.FindObjectsOfType<GroupButtonJJ>();
+                foreach (GroupButtonJJ _buttons in buttons) {
+
+                    // The match is element by element and in order, so the same numbers in another
+                    // order do not match.
+                    if (_buttons.ConnectButtons.Length == bits.Length) {
+                        int count = 0;
+
+                        for (int i = 0; i < _buttons.ConnectButtons.Length; i++) {
+                            if (_buttons.ConnectButtons[i] == bits[i]) {
+                                count++;
+                            }
+                        }
+
+                        if (count == bits.Length) {
+                            // If several buttons match, the last one found wins. If none match,
+                            // the label is empty.
+                            buttonName1 = _buttons.seat;
+
+                        }
+                    }
+
+                }
+
+                result = buttonName1;      
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Rank digit 0–3 maps to A, J, Q, K and the suit is as in JJResultProcess, so "03" gives
+        /// "AC". Any code not two characters long yields an empty label.
+        /// </summary>
+        private static string JJ16ResultProcess(string data) {            
+            string result = string.Empty;
+            if (data.Length == 2) {
+                string s0 = string.Empty, s1 = string.Empty;
+               
+                switch (data.Substring(0, 1)) {
+                    case "0":
+                        s0 = "A";
+                        break;
+                    case "1":
+                        s0 = "J";
+                        break;
+                    case "2":
+                        s0 = "Q";
+                        break;
+                    case "3":
+                        s0 = "K";
+                        break;
+                }
+                switch (data.Substring(1, 1)) {
+                    case "0":
+                        s1 = "H";
+                        break;
+                    case "1":
+                        s1 = "S";
+                        break;
+                    case "2":
+                        s1 = "D";
+                        break;
+                    case "3":
+                        s1 = "C";
+                        break;
+                }
+                result = s0 + s1;
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// The first character is the suit (0–3 to H, S, D, C) and the rest is the rank 0–12 (A,
+        /// 2–10, J, Q, K). For example, "311" gives "CQ" and "09" gives "H10". Fewer than two
+        /// characters makes Substring throw.
+        /// </summary>
+        private static string JJ52ResultProcess(string data) {
+            string s = data.Substring(0, 1);
+            string n = data.Substring(1, 1);
+            // A code longer than three characters still reads only characters 1–2 as the rank.
+            if (data.Length == 3) {
+                n = data.Substring(1, 2);
+            }
+            switch (s) {
+                case "0":
+                    s = "H";
+                    break;
+                case "1":
+                    s = "S";
+                    break;
+                case "2":
+                    s = "D";
+                    break;
+                case "3":
+                    s = "C";
+                    break;
+            }
+            // Values that are not mapped pass through unchanged into the label.
+            switch (n) {
+                case "0":
+                    n = "A";
+                    break;
+                case "1":
+                    n = "2";
+                    break;
+                case "2":
+                    n = "3";
+                    break;
+                case "3":
+                    n = "4";
+                    break;
+                case "4":
+                    n = "5";
+                    break;
+                case "5":
+                    n = "6";
+                    break;
+                case "6":
+                    n = "7";
+                    break;
+                case "7":
+                    n = "8";
+                    break;
+                case "8":
+                    n = "9";
+                    break;
+                case "9":
+                    n = "10";
+                    break;
+                case "10":
+                    n = "J";
+                    break;
+                case "11":
+                    n = "Q";
+                    break;
+                case "12":
+                    n = "K";
+                    break;
+            }
+            string v = s + n;
+            return v;
+        }
+
+        /// <summary>
+        /// Turns a roulette group bet into its printed label. An unlisted groupName returns an
+        /// empty label.
+        /// </summary>
+        private static string RTResultProcess(string data, string groupName) {
+            string result = string.Empty;
+            
+            switch (groupName) {
+                case "R_GRP1":
+                case "R_GRP2":
+                case "R_GRP3":
+                case "R_GRP4":
+                case "R_GRP5":
+                case "R_GRP6":
+                string[] bits = data.Split(',');
+                
+                Debug.Log(data);
+                for (int i = 0; i < bits.Length; i++) {
+                    Debug.Log("|" + bits[i] + "|");
+                    // In these groups, 37 stands for the "00" pocket and is printed that way.
+                    if(bits[i] == "37")
+                        bits[i] = "00";
+                }                
+                result = string.Join(",", bits);
+                break;
+                        
+                case "R_GRPC12":
+                    // The dozen is found by comparing the bet's number list with each
+                    // ButtonConnecter's joined list in the active scene. The button name C1–C3
+                    // then becomes the dozen label.
+                    ButtonConnecter[] buttons = GameObject.FindObjectsOfType<ButtonConnecter>();
+                    foreach (ButtonConnecter _buttons in buttons) {
+                        string s = string.Join(",", _buttons.ConnectButtons);
+                        if (data.Length == s.Length && data == s) {
+                            result = _buttons.name;
+                        }
+                    }
+                    switch (result) {
+                        case "C1":
+                            result = "1st 12";
+                            break;
+                        case "C2":
+                            result = "2nd 12";
+                            break;
+                        case "C3":
+                            result = "3rd 12";
+                            break;
+                    }
+                    break;
+
+                case "R_GRPR12":
+                    buttons = GameObject.FindObjectsOfType<ButtonConnecter>();
+                    foreach (ButtonConnecter _buttons in buttons) {
+                        string s = string.Join(",", _buttons.ConnectButtons);
+                        if (data.Length == s.Length && data == s) {                            
+                            result = _buttons.name;
+                        }
+                    }
+                    // R1 and R3 are swapped before labelling, so a button named R1 prints as "3
+                    // Row" and R3 prints as "1 Row".
+                    switch (result) {
+                        case "R1":
+                            result = "R3";
+                            break;
+                        case "R3":
+                            result = "R1";
+                            break;
+                    }
+                    switch (result) {                        
+                        case "R1":
+                            result = "1 Row";
+                            break;
+                        case "R2":
+                            result = "2 Row";
+                            break;
+                        case "R3":
+                            result = "3 Row";
+                            break;
+                    }
+                    break;
+
+                case "R_GRP1-18":
+                    result = "1 - 18";
+                    break;
+                case "R_GRP19-36":
+                    result = "19 - 36";
+                    break;
+                case "R_GRPR":
+                    result = "Red";
+                    break;
+                case "R_GRPB":
+                    result = "Black";
+                    break;
+                case "R_GRPO":
+                    result = "Odd";
+                    break;
+                case "R_GRPE":
+                    result = "Even";
+                    break;
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// AB1 and DOUBLE_CHANCE_P print the same name. A game type that is not listed prints an
+        /// empty name.
+        /// </summary>
+        private static string GameName() {
+            string name = string.Empty;
+            switch (UIManager.Instance.gameType) {
+                case UIManager.GameType.JEETO:
+                    name = "Triple Chance";
+                    break;
+                case UIManager.GameType.GameS2W2_P:
+                case UIManager.GameType.GameS2W_P:
+                    name = "Spin 2 Win";
+                    break;
+                case UIManager.GameType.DOUBLE_CHANCE_P:
+                    name = "Double Chance";
+                    break;
+                case UIManager.GameType.GameJJ:
+                    name = "Chota Joker";
+                    break;
+                case UIManager.GameType.SC1:
+                    name = "Bada Joker";
+                    break;
+                case UIManager.GameType.FC1:
+                    name = "52 Joker";
+                    break;
+                case UIManager.GameType.RT1:
+                    name = "Roulette";
+                    break;
+                case UIManager.GameType.AB1:
+                    name = "Double Chance";
+                    break;
+                case UIManager.GameType.LC12_1:
+                    name = "Dus ka Dum";
+                    break;
+            }
+            return name;
+        }
+
+        /// <summary>
+        /// Puts the game marker in the middle of the ID, with the shorter half first on odd
+        /// lengths. For example, "12345" with marker "TC" gives "12TC345", and an empty ID gives
+        /// just the marker.
+        /// </summary>
+        private string ticketIDWithIdMark(string ticketID) {
+            string ticketWithID = string.Empty;
+            int count = ticketID.Length / 2;
+            string firstP = ticketID.Substring(0, count);
+            string secongP = ticketID.Substring(count, ticketID.Length - count);
+            ticketWithID = firstP + gameIDMarker() + secongP;
+
+            return ticketWithID;
+        }
+
+        /// <summary>
+        /// This is the same set of game types as GameName. AB1 also maps to "DC".
+        /// </summary>
+        private static string gameIDMarker() {
+            string name = string.Empty;
+
+            switch (UIManager.Instance.gameType) {
+                case UIManager.GameType.JEETO:
+                    name = "TC";
+                    break;
+                case UIManager.GameType.GameS2W2_P:
+                case UIManager.GameType.GameS2W_P:
+                    name = "SW";
+                    break;
+                case UIManager.GameType.DOUBLE_CHANCE_P:
+                    name = "DC";
+                    break;
+                case UIManager.GameType.GameJJ:
+                    name = "JJ";
+                    break;
+                case UIManager.GameType.SC1:
+                    name = "SC";
+                    break;
+                case UIManager.GameType.FC1:
+                    name = "FC";
+                    break;
+                case UIManager.GameType.RT1:
+                    name = "RT";
+                    break;
+                case UIManager.GameType.AB1:
+                    name = "DC";
+                    break;
+                case UIManager.GameType.LC12_1:
+                    name = "DKD";
+                    break;
+            }
+
+            return name;
+        }
+
+        /// <summary>
+        /// Reorders day-month-year to year-month-day and keeps the time. Input must contain a space
+        /// and two hyphens, or the indexing throws; null throws too.
+        /// </summary>
+        private string parseDateData(string d) {
+            string parsedDate = d;
+            // 12-06-2018 18:23:35
+            string[] data = d.Split(' ');
+            string[] date = data[0].Split('-');
+            parsedDate = date[2] + "-" + date[1] + "-" + date[0] + " " + data[1];
+            return parsedDate;
+        }
+        /// <summary>
+        /// Builds the ticket text for the given print type and sends it to CreateFile. Nothing here
+        /// catches exceptions, so bad input propagates to the caller. For BETSAVED and REPRINT, the
+        /// BetS, BetD, BetT and GroupBs lists must not be null.
+        /// </summary>
+        public void CreateData(GameHistory gameHistory, GameUtil.PrintType pType,int index) {
+            string header = string.Empty;
+            string header1 = string.Empty;
+            string data = string.Empty;
+            string data1 = string.Empty;
+            Aptitude.GameController gameController = Aptitude.GameController.Instance;
+            // Both times are parsed before the switch, so a malformed time throws even for cancel
+            // and claim tickets that never print ticketTime.
+            string drawTime = parseDateData(gameHistory.DrawTime);
+            string ticketTime = parseDateData(gameHistory.ticketTime);
+            int ticketID = gameHistory.ticketId;
+            string gameID = gameHistory.gameId;
+            string gameHead = string.Empty;
+            string drawInfo = string.Empty;
+            string winInfo = string.Empty;
+            List<Bets> bets = new List<Bets>();
+            List<GroupBets> groupBets = new List<GroupBets>();
+            string luckyNumber = gameHistory.luckyNo;
+            int playedChips = gameHistory.playedChips;
+            int winChips = gameHistory.winChips;
+
+            // The print handlers enlarge the second and third text lines, which are the two lines
+            // of header1.
+            header = "            For Amusement Only\n";
+            header1 = "★  PLAY WIN  ★\nKHELO INDIA KHELO\n";
+            switch (pType) {
+                case GameUtil.PrintType.BETSAVED:
+                    gameHead = "Agent : " + gameController.userName + "\nGame ID : " + gameID + "\nGame  Name : " + GameName() + "\n";
+                    for (int i = 0; i < gameHistory.BetS.Count; i++) {
+                        bets.Add(gameHistory.BetS[i]);
+                    }
+                    for (int i = 0; i < gameHistory.BetD.Count; i++) {
+                        bets.Add(gameHistory.BetD[i]);
+                    }
+                    for (int i = 0; i < gameHistory.BetT.Count; i++) {
+                        bets.Add(gameHistory.BetT[i]);
+                    }
+                    for (int i = 0; i < gameHistory.GroupBs.Count; i++) {
+                        groupBets.Add(gameHistory.GroupBs[i]);
+                    }
+                    switch (UIManager.Instance.gameType) {
+                        default:
+                            // The column heading must match the three-column betItems layout below
+                            // it.
+                            drawInfo = "Draw Time : " + drawTime + "\nTicket Time : " + ticketTime + "\nTotal Point : " + playedChips + "\nItem   point  Item   point  Item   point\n" + betItems(bets) + "\n";
+                            break;
+
+                        case UIManager.GameType.GameJJ:
+                            drawInfo = "Draw Time : " + drawTime + "\nTicket Time : " + ticketTime + "\nTotal Point : " + playedChips + "\nItem        point        Item        point\n" + groupBetItems(groupBets) + "\n";
+                            break;
+
+                        case UIManager.GameType.RT1:
+                            drawInfo = "Draw Time : " + drawTime + "\nTicket Time : " + ticketTime + "\nTotal Point : " + playedChips + "\nItem                            point\n" + groupBetItemsRT(groupBets) + "\n";
+                            break;
+                        case UIManager.GameType.FC1:
+                        case UIManager.GameType.SC1:
+                            drawInfo = "Draw Time : " + drawTime + "\nTicket Time : " + ticketTime + "\nTotal Point : " + playedChips + "\nItem        point        Item        point\n" + groupBetItems(groupBets) + "\n";
+                            break;
+                    }
+                    data = gameHead + drawInfo;
+                    // On play tickets the footer is the readable ID with its game marker. The
+                    // barcode carries the plain number.
+                    data1 = "          " + ticketIDWithIdMark(ticketID.ToString()) + "\n";
+                    break;
+                case GameUtil.PrintType.CANCEL:
+                    gameHead = "      CANCEL TICKET\nGAME NAME : " + GameName() + "\nAgent : " + gameController.userName + "\nGame ID : " + gameID + "\nTicket ID: " + ticketID + "\n";
+                    drawInfo = "DRAW TIME : " + drawTime + "\nTotal Point : " + playedChips + "\n";
+                    // "g" is the current culture's short date and short time.
+                    data1 = "Cancel Time : \n" + DateTime.Now.ToString("g") + "\n";
+                    data = gameHead + drawInfo;
+                    break;
+                case GameUtil.PrintType.ALL_CLAIM:
+                case GameUtil.PrintType.AUTO_CLAIM:
+                case GameUtil.PrintType.CLAIM:
+                    gameHead = "      CLAIM TICKET\nAgent : " + gameController.userName + "\nGame ID : " + gameID + "\nGAME NAME : " + GameName() + "\n";
+                    drawInfo = "TICKET ID: " + ticketID + "\nDraw Time : " + drawTime + "\nPlay Points : " + playedChips + "\nClaim Points : " + winChips + "\n";
+                    data1 = "Claim Time : \n" + DateTime.Now.ToString("g") + "\n";
+                    data = gameHead + drawInfo;
+                    break;
+                case GameUtil.PrintType.REPRINT:
+                    gameHead = "Agent : " + gameController.userName + "\nGame ID : " + gameID + "\nGame  Name : " + GameName() + "\n";
+                    for (int i = 0; i < gameHistory.BetS.Count; i++) {
+                        bets.Add(gameHistory.BetS[i]);
+                    }
+                    for (int i = 0; i < gameHistory.BetD.Count; i++) {
+                        bets.Add(gameHistory.BetD[i]);
+                    }
+                    for (int i = 0; i < gameHistory.BetT.Count; i++) {
+                        bets.Add(gameHistory.BetT[i]);
+                    }
+                    for (int i = 0; i < gameHistory.GroupBs.Count; i++) {
+                        groupBets.Add(gameHistory.GroupBs[i]);
+                    }
+                    switch (UIManager.Instance.gameType) {
+                        default:
+                            drawInfo = "Draw Time : " + drawTime + "\nTicket Time : " + ticketTime + "\nTotal Point : " + playedChips + "\nItem   point   Item   point  Item   point\n" + betItems(bets) + "\n";
+                            break;
+                        case UIManager.GameType.GameJJ:
+                        case UIManager.GameType.FC1:
+                        case UIManager.GameType.SC1:
+                            drawInfo = "Draw Time : " + drawTime + "\nTicket Time : " + ticketTime + "\nTotal Point : " + playedChips + "\nItem        point        Item        point\n" + groupBetItems(groupBets) + "\n";
+                            break;
+                        case UIManager.GameType.RT1:
+                            drawInfo = "Draw Time : " + drawTime + "\nTicket Time : " + ticketTime + "\nTotal Point : " + playedChips + "\nItem                            point\n" + groupBetItemsRT(groupBets) + "\n";
+                            break;
+                    }
+
+                    winInfo = string.Empty;
+                    data1 = "       " + ticketIDWithIdMark(ticketID.ToString()) + "\n";
+                    data = gameHead + drawInfo + winInfo;
+                    break;
+            }
+            // Splitting and rejoining with an empty string gives back the plain digits, so the
+            // barcode encodes the ticket number without a marker.
+            var countN = ticketID.ToString().Length / 2;
+            var firstP = ticketID.ToString().Substring(0, countN);
+            var secongP = ticketID.ToString().Substring(countN, ticketID.ToString().Length - countN);
+            var markerGame1 = firstP + string.Empty + secongP;
+
+            CreateFile(header, header1, data, data1, markerGame1, index,pType);
+        }
+
+        /// <summary>
+        /// UTF-8 keeps the star characters in the header intact. The caller owns and closes the
+        /// stream.
+        /// </summary>
+        public Stream GenerateStreamFromString(string s) {
+            return new MemoryStream(System.Text.Encoding.UTF8.GetBytes(s));
+        }
+
+        /// <summary>
+        /// Prints free text with the same line layout as tickets but without a barcode. Errors are
+        /// only logged, never rethrown.
+        /// </summary>
+        public void CreateReportData(string data) {
+
+            try {
+                string sBill = data;
+
+                // This shares the streamDataReader field with CreateFile, so two print calls must
+                // not overlap.
+                streamDataReader = new StreamReader(GenerateStreamFromString(sBill));
+                try {
+                    PrintDocument pd = new PrintDocument();
+                    pd.PrintPage += new PrintPageEventHandler(pd_PrintReportPage);
+                    // Print raises PrintPage on this thread and returns after the last page. Only
+                    // then is it safe to close the reader in finally.
+                    pd.Print();
+
+                } finally {
+                    streamDataReader.Close();
+                }
+            } catch (Exception ex) {
+                Debug.Log(ex.Message);
+            }
+        }
+
+
+        /// <summary>
+        /// Assembles the ticket text, renders the barcode and prints. Exceptions are logged and
+        /// swallowed, so a failed print does not reach the caller.
+        /// </summary>
+        public void CreateFile(string header, string header2, string data, string footer, string tickID,int index,GameUtil.PrintType pType) {
+            try {
+                string sBill = string.Empty;
+
+                PT = pType;
+                switch (PT) {
+                    case GameUtil.PrintType.BETSAVED:
+                    case GameUtil.PrintType.REPRINT:
+                        // The five empty lines leave room above the footer. The barcode is drawn
+                        // 70 units above the end of the text and lands in that gap.
+                        sBill = header + header2 + data + "\n\n\n\n\n" + footer;
+                        break;
+                    default:
+                        sBill = header + header2 + data + footer;
+                        break;
+                }              
+                
+                Debug.Log(sBill);
+
+                streamDataReader = new StreamReader(GenerateStreamFromString(sBill));
+                // The barcode is rendered for every print type, even though pd_PrintPage only
+                // draws it for BETSAVED and REPRINT.
+                Linear L = new Linear();
+                L.Type = BarcodeType.CODE128;
+                L.Data = tickID;
+
+                // No digits are printed under the bars; the footer line carries the readable ID.
+                L.ShowText = false;
+                L.N = 3;
+                L.UOM = UnitOfMeasure.PIXEL;
+                L.X = 1.8f;
+                L.Y = 40;
+                L.LeftMargin = 0f;
+                L.RightMargin = 0f;
+                L.TopMargin = 0f;
+                L.BottomMargin = 0f;
+                L.Resolution = 96;
+                L.Rotate = Rotate.Rotate0;
+                
+                byte[] barcodeImage = L.drawBarcodeAsBytes();
+
+                Stream stream = new MemoryStream(barcodeImage);
+                barcodeReader = new StreamReader(stream);
+
+                try {
+                    PrintDocument pd = new PrintDocument();
+                    pd.PrintPage += new PrintPageEventHandler(pd_PrintPage);
+                    pd.Print();
+
+                } finally {
+                    streamDataReader.Close();
+                }
+            } catch (Exception ex) {
+                Debug.Log(ex.Message);
+            }
+
+        }
+
+
+
+        /// <summary>
+        /// Paginates the report text. Lines are spaced by the 8pt height, so linesPerPage counts
+        /// rows of that size.
+        /// </summary>
+        private void pd_PrintReportPage(object sender, PrintPageEventArgs ev) {
+            float linesPerPage = 0;
+            float yPos = 0;
+            int count = 0;
+            // These offsets pull the text up and left past the printer's margins, toward the paper
+            // edge.
+            float leftMargin = ev.MarginBounds.Left - 90;
+            float topMargin = ev.MarginBounds.Top - 100;
+            string line = null;
+
+
+            printFont = new System.Drawing.Font("Arial", 8);
+
+            linesPerPage = ev.MarginBounds.Height / printFont.GetHeight(ev.Graphics);
+            while (count < linesPerPage && ((line = streamDataReader.ReadLine()) != null)) {
+                yPos = topMargin + (count * printFont.GetHeight(ev.Graphics));
+
+                // The second line prints at 15pt bold and takes two rows. The line that lands on
+                // row 3, which is the third line, prints at 11pt and also takes two rows. The loop
+                // test counts these extra rows against linesPerPage.
+                if (count == 1) {
+                    printFont = new System.Drawing.Font("Arial", 15, System.Drawing.FontStyle.Bold);
+                    count++;
+                }
+                else if (count == 3) {
+                    printFont = new System.Drawing.Font("Arial", 11, System.Drawing.FontStyle.Regular);
+                    count++;
+                }
+                else {
+                    printFont = new System.Drawing.Font("Arial", 8, System.Drawing.FontStyle.Regular);
+                }
+
+                ev.Graphics.DrawString(line, printFont, System.Drawing.Brushes.Black, leftMargin, yPos, new System.Drawing.StringFormat());
+                printFont = new System.Drawing.Font("Arial", 8);
+                count++;
+            }
+
+            yPos = topMargin + (count * printFont.GetHeight(ev.Graphics));
+            // If the loop stopped on the row limit, line still holds the last text read. The next
+            // page then resumes from the reader.
+            if (line != null) {
+                ev.HasMorePages = true;
+            }
+            else {
+                ev.HasMorePages = false;
+            }
+        }
+
+        /// <summary>
+        /// Paginates ticket text the same way as pd_PrintReportPage and then adds the barcode for
+        /// play tickets.
+        /// </summary>
+        private void pd_PrintPage(object sender, PrintPageEventArgs ev) {
+
+
+            float linesPerPage = 0;
+            float yPos = 0;
+            int count = 0;
+            float leftMargin = ev.MarginBounds.Left - 90;
+            float topMargin = ev.MarginBounds.Top - 100;
+            string line = null;
+
+
+            printFont = new System.Drawing.Font("Arial", 8);
+
+            linesPerPage = ev.MarginBounds.Height / printFont.GetHeight(ev.Graphics);
+            while (count < linesPerPage && ((line = streamDataReader.ReadLine()) != null)) {
+                yPos = topMargin + (count * printFont.GetHeight(ev.Graphics));
+
+                if (count == 1) {
+                    printFont = new System.Drawing.Font("Arial", 15, System.Drawing.FontStyle.Bold);
+                    count++;
+                }
+                else if (count == 3) {
+                    printFont = new System.Drawing.Font("Arial", 11, System.Drawing.FontStyle.Regular);
+                    count++;
+                }
+                else {
+                    printFont = new System.Drawing.Font("Arial", 8, System.Drawing.FontStyle.Regular);
+                }
+
+                ev.Graphics.DrawString(line, printFont, System.Drawing.Brushes.Black, leftMargin, yPos, new System.Drawing.StringFormat());
+                printFont = new System.Drawing.Font("Arial", 8);
+                count++;
+            }
+
+            yPos = topMargin + (count * printFont.GetHeight(ev.Graphics));
+            if (line != null) {
+                ev.HasMorePages = true;
+            }
+            else {
+                ev.HasMorePages = false;
+            }
+            // Only placed and reprinted tickets carry the barcode. Cancel and claim tickets print
+            // text only.
+            switch (PT) {
+                case GameUtil.PrintType.BETSAVED:
+                case GameUtil.PrintType.REPRINT:
+                    // Image.FromStream needs its stream open while the image is used, so
+                    // barcodeReader must stay open until printing ends.
+                    ev.Graphics.DrawImage(System.Drawing.Image.FromStream(barcodeReader.BaseStream), -10, yPos - 70);
+                    break;                      
+            }
+        }
+
+
+
+
+
+
+
+
+    }
+}
