@@ -179,6 +179,13 @@ public class UIManager : MonoBehaviour
         FC1, //52 card game
         SC1,//16c single joker
     }
+
+    public enum PayslipType
+    {
+        SINGLE = 1,
+        DOUBLE,
+        TRIPLE
+    }
     #endregion
 
     public GameObject insuffBalanceBoxR
@@ -666,7 +673,7 @@ public class UIManager : MonoBehaviour
         }
     }
 
-    private void initRandomBetUI(Button[] randButtons, int[] secRandBetChips, int section)
+    internal void initRandomBetUI(Button[] randButtons, int[] secRandBetChips, int section)
     {
         for (int i = 0; i < randButtons.Length; i++)
         {
@@ -720,7 +727,7 @@ public class UIManager : MonoBehaviour
         }
     }
 
-    public void RestLoginAndLobby(bool enableLogin, bool enableLobby)
+    public void RestLoginAndLobby(bool enableLogin, bool enableLobby = false)
     {
         EnableLogin(enableLogin);
         EnableLobby(enableLobby);
@@ -1619,7 +1626,7 @@ public class UIManager : MonoBehaviour
     }
     #endregion
 
-    internal void UpdateGameTimer(int v, bool h)
+    internal void UpdateGameTimer(int v, bool h = true)
     {
         if (gameInterface != null)
         {

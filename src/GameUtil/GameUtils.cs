@@ -69,4 +69,27 @@ namespace GameUtil{
         public int baharWin;
     }
 
+    /// <summary>
+    /// What a printed slip is for: a saved bet, a reprint, a cancel, or a claim (by hand, by the
+    /// draw's auto claim, or all of today's).
+    /// </summary>
+    public enum PrintType
+    {
+        BETSAVED,
+        REPRINT,
+        CANCEL,
+        CLAIM,
+        AUTO_CLAIM,
+        ALL_CLAIM
+    }
+
+    /// <summary>
+    /// The play buttons a game turns on and off. PLAY stands for all the bet buttons together.
+    /// </summary>
+    public enum ButtonType
+    {
+        PLAY,
+        REMOVE
+    }
+
 }

@@ -878,7 +878,7 @@ namespace PrinterComponents {
         /// catches exceptions, so bad input propagates to the caller. For BETSAVED and REPRINT, the
         /// BetS, BetD, BetT and GroupBs lists must not be null.
         /// </summary>
-        public void CreateData(GameHistory gameHistory, GameUtil.PrintType pType,int index) {
+        public void CreateData(GameHistory gameHistory, GameUtil.PrintType pType,int index = 0) {
             string header = string.Empty;
             string header1 = string.Empty;
             string data = string.Empty;

@@ -1,0 +1,8 @@
+/// <summary>
+/// How the player enters bets: with the mouse or the keyboard.
+/// </summary>
+public enum InputType
+{
+    MOUSE,
+    KEYBOARD
+}
