@@ -12,7 +12,6 @@ public class Game : GameBase
     public GameObject betSlotInfoUI, betSlotInfoRUI;
     public Sprite redImg, greenImg, redSelectedImg, greenSelectedImg;
     public GameObject totalPlayInfoUI, totalPlayInfoRUI;
-    public GameObject highlight;
     public GameObject winDialog;
     public Text winDialogTxt;
     public GameObject lastGameHistory;

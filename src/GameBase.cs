@@ -18,6 +18,8 @@ public abstract class GameBase : MonoBehaviour, GameCentre
     public Text balanceTxt, inPlayTxt, roundTxt, timerTxt, nextDrawTxt, rulesTxt, statusTxt, lastResultsTxt, winTxt;
     public Text Result;
     public GameObject winLabel;
+    /// <summary>Carries the game's Highlight, which marks the won seats until the next round.</summary>
+    public GameObject highlight;
     public Toggle autoClaimToggle, printToggle;
     public Button[] playButtons;
     public Button removeButton;
@@ -43,7 +45,8 @@ public abstract class GameBase : MonoBehaviour, GameCentre
 
     private int chip;
     private Dictionary<string, int> seatBets = new Dictionary<string, int>();
-    protected Dictionary<string, string> seatGroups = new Dictionary<string, string>();
+    private Dictionary<string, GameObject> seatObjects = new Dictionary<string, GameObject>();
+    private Dictionary<string, string> seatGroups = new Dictionary<string, string>();
     protected List<ISFSObject> lastBets = new List<ISFSObject>();
     protected Dictionary<int, List<ISFSObject>> randomBets = new Dictionary<int, List<ISFSObject>>();
 
@@ -55,6 +58,12 @@ public abstract class GameBase : MonoBehaviour, GameCentre
 
     /// <summary>The seat slots of each section, in the order of sectionConts.</summary>
     protected abstract List<string>[] SectionSlots();
+
+    /// <summary>The group id of the seats built from the slots.</summary>
+    protected virtual string SlotGroupId
+    {
+        get { return string.Empty; }
+    }
 
     /// <summary>The section a seat is in (1-based), which also picks its bet limit.</summary>
     protected virtual int SectionOf(string seat)
@@ -78,8 +87,7 @@ public abstract class GameBase : MonoBehaviour, GameCentre
                 seatObj.name = seat;
                 seatObj.transform.SetParent(sectionConts[s], false);
                 seatObj.SetActive(true);
-                string seatNo = seat;
-                seatObj.GetComponent<Button>().onClick.AddListener(() => { OnSeatClick(seatNo); });
+                RegisterSeat(seat, seatObj, SlotGroupId);
             }
         }
         UIManager uiMgr = UIManager.Instance;
@@ -94,6 +102,16 @@ public abstract class GameBase : MonoBehaviour, GameCentre
         UpdateStatusMsg(string.Empty);
     }
 
+    /// <summary>
+    /// A seat object bets on seat (a seat number, or a comma list for a group) when clicked.
+    /// </summary>
+    protected void RegisterSeat(string seat, GameObject seatObj, string groupId)
+    {
+        seatObjects[seat] = seatObj;
+        seatGroups[seat] = groupId;
+        seatObj.GetComponent<Button>().onClick.AddListener(() => { OnSeatClick(seat); });
+    }
+
     protected virtual void Update()
     {
         if (timer > 0)
@@ -105,9 +123,9 @@ public abstract class GameBase : MonoBehaviour, GameCentre
 
     public GameObject GetSeatBySeatNo(string seatNo)
     {
-        Transform cont = sectionConts[Mathf.Clamp(SectionOf(seatNo), 1, sectionConts.Length) - 1];
-        Transform seat = cont.Find(seatNo);
-        return seat == null ? null : seat.gameObject;
+        GameObject seat;
+        seatObjects.TryGetValue(seatNo, out seat);
+        return seat;
     }
 
     #region Requests
@@ -131,7 +149,7 @@ public abstract class GameBase : MonoBehaviour, GameCentre
             Send("PRINTER_CLRSB", "clrsb", obj);
             return;
         }
-        PlaceBet(seat, GroupOf(seat));
+        PlaceBet(seat, seatGroups[seat]);
     }
 
     protected void PlaceBet(string seat, string groupId)
@@ -201,11 +219,6 @@ public abstract class GameBase : MonoBehaviour, GameCentre
         UpdateStatusMsg(msg);
     }
 
-    protected virtual string GroupOf(string seat)
-    {
-        return string.Empty;
-    }
-
     public void OnDouble()
     {
         if (bettingOpen && seatBets.Count > 0)
@@ -267,7 +280,7 @@ public abstract class GameBase : MonoBehaviour, GameCentre
             SFSObject bet = new SFSObject();
             bet.PutUtfString("seat", seat);
             bet.PutInt("chips", curChip);
-            bet.PutUtfString("groupId", GroupOf(seat));
+            bet.PutUtfString("groupId", seatGroups[seat]);
             bets.AddSFSObject(bet);
         }
         SFSObject obj = new SFSObject();
@@ -318,17 +331,15 @@ public abstract class GameBase : MonoBehaviour, GameCentre
     #endregion
 
     #region Board
-    protected void SetSeatBet(string seat, int chips, string groupId)
+    protected void SetSeatBet(string seat, int chips)
     {
         if (chips > 0)
         {
             seatBets[seat] = chips;
-            seatGroups[seat] = groupId;
         }
         else
         {
             seatBets.Remove(seat);
-            seatGroups.Remove(seat);
         }
         ShowSeatBet(seat, chips);
     }
@@ -346,7 +357,7 @@ public abstract class GameBase : MonoBehaviour, GameCentre
     {
         foreach (string seat in new List<string>(seatBets.Keys))
         {
-            SetSeatBet(seat, 0, string.Empty);
+            SetSeatBet(seat, 0);
         }
         foreach (List<ISFSObject> bets in randomBets.Values)
         {
@@ -451,7 +462,7 @@ public abstract class GameBase : MonoBehaviour, GameCentre
     public virtual void UpdateLuckyResponse(string luckyNumber, bool hasWin, int winAmount, TotalWinAmount totalWinAmount, List<SpinHistory> spinHistory, int bal, string gID, bool powerSpinM, int powerSpinV)
     {
         UIManager uiMgr = UIManager.Instance;
-        Result.text = luckyNumber;
+        Result.text = ResultLabel(luckyNumber);
         uiMgr.HighlightWonNumber(luckyNumber, winAmount, totalWinAmount.singleWin, totalWinAmount.doubleWin, totalWinAmount.tripleWin);
         ShowLastResults(spinHistory);
         lastLucky = luckyNumber;
@@ -469,6 +480,12 @@ public abstract class GameBase : MonoBehaviour, GameCentre
                 GameController.Instance.loadHistory(PrintType.AUTO_CLAIM);
             }
         }
+    }
+
+    /// <summary>How a lucky number reads on the board (a card game shows the card).</summary>
+    protected virtual string ResultLabel(string luckyNumber)
+    {
+        return luckyNumber;
     }
 
     protected static DateTime ParseTime(string time)
@@ -490,7 +507,7 @@ public abstract class GameBase : MonoBehaviour, GameCentre
 
     public void UpdateBettingResponse(ISFSObject dt, int bal, int betInplay)
     {
-        SetSeatBet(dt.GetText("seat"), dt.GetInt("chips"), dt.GetText("groupId"));
+        SetSeatBet(dt.GetText("seat"), dt.GetInt("chips"));
         UpdatePoints(bal, betInplay);
     }
 
@@ -504,7 +521,7 @@ public abstract class GameBase : MonoBehaviour, GameCentre
     {
         foreach (ISFSObject seat in seats)
         {
-            SetSeatBet(seat.GetText("seat"), seat.GetInt("chips"), seat.GetText("groupId"));
+            SetSeatBet(seat.GetText("seat"), seat.GetInt("chips"));
         }
     }
 
@@ -638,7 +655,7 @@ public abstract class GameBase : MonoBehaviour, GameCentre
         {
             string seat = bet.GetText("seat");
             int left = (seatBets.ContainsKey(seat) ? seatBets[seat] : 0) - bet.GetInt("chips");
-            SetSeatBet(seat, left, seatGroups.ContainsKey(seat) ? seatGroups[seat] : string.Empty);
+            SetSeatBet(seat, left);
         }
         UpdatePoints(bal, betInplay);
     }
@@ -681,7 +698,7 @@ public abstract class GameBase : MonoBehaviour, GameCentre
     public void UpdateClrSbResponse(int bal, string seatNo, int lastBet, int betInplay)
     {
         int left = (seatBets.ContainsKey(seatNo) ? seatBets[seatNo] : 0) - lastBet;
-        SetSeatBet(seatNo, left, seatGroups.ContainsKey(seatNo) ? seatGroups[seatNo] : string.Empty);
+        SetSeatBet(seatNo, left);
         UpdatePoints(bal, betInplay);
     }
 
@@ -702,7 +719,7 @@ public abstract class GameBase : MonoBehaviour, GameCentre
                 randomBets[section] = new List<ISFSObject>();
             }
             randomBets[section].Add(bet);
-            SetSeatBet(seat, (seatBets.ContainsKey(seat) ? seatBets[seat] : 0) + bet.GetInt("chips"), GroupOf(seat));
+            SetSeatBet(seat, (seatBets.ContainsKey(seat) ? seatBets[seat] : 0) + bet.GetInt("chips"));
         }
         UpdatePoints(bal, betInplay);
     }

@@ -11,7 +11,10 @@ public class Highlight : MonoBehaviour
     public void Mark(GameObject seat, Sprite sprite)
     {
         gameObject.SetActive(true);
-        seat.GetComponent<UnityEngine.UI.Image>().sprite = sprite;
+        if (sprite != null)
+        {
+            seat.GetComponent<UnityEngine.UI.Image>().sprite = sprite;
+        }
         seat.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
         marked.Add(seat);
     }

@@ -302,6 +302,7 @@ namespace Aptitude
                         Debug.Log("auto claim " + dt.GetBool("auto_claim"));
                         Debug.Log("next spin " + nextSpin + "**** " + dt.ContainsKey("next_spin"));
                         string GameId = dt.GetLong("game_id").ToString();
+                        spinID = MarkGameId(GameId);
                         bool powerSpinMode = dt.GetBool("power_spin_mode");
                         // When power spin is off, the multiplier is fixed at 1.
                         if (powerSpinMode)
@@ -367,6 +368,7 @@ namespace Aptitude
                         }
 
                         string tGameId = dt.GetInt("gid").ToString();
+                        gameID = MarkGameId(tGameId);
                         array = dt.GetSFSArray("lucky_nos");
                         spinHistory = new List<GameUtil.SpinHistory>();
                         foreach (ISFSObject iSFSObject in array)
@@ -452,6 +454,7 @@ namespace Aptitude
                         spin = dt.GetInt("spin_no").ToString();
                         sec = dt.GetInt("sec");
                         string token_id = dt.GetLong("game_id").ToString();
+                        spinID = MarkGameId(token_id);
                         nextSpin = dt.GetText("next_spin");
                         powerSpinMode1 = dt.GetBool("power_spin_mode");
 
@@ -477,43 +480,7 @@ namespace Aptitude
                         SFSObject dataObject = (SFSObject)dt.GetSFSObject("bet_data");
                         string game_id = dataObject.GetInt("game_id").ToString();
 
-                        // Splits the digits of the id into two halves, putting the extra digit in
-                        // the second half when the length is odd. Example: "12345" gives mid 2, so
-                        // "12" and "345".
-                        int midd = game_id.Length / 2;
-
-                        string rrrOne = game_id.Substring(0, midd);
-                        string rrrTwo = game_id.Substring(midd, game_id.Length - midd);
-
-                        // Puts a two-letter tag between the halves according to the game type, so
-                        // 12345 in JEETO becomes "12TC345". Types not listed here keep the plain
-                        // digits.
-                        switch (UIManager.Instance.gameType)
-                        {
-                            case UIManager.GameType.JEETO:
-                                game_id = rrrOne + "TC" + rrrTwo;
-                                break;
-                            case UIManager.GameType.DOUBLE_CHANCE_P:
-                                game_id = rrrOne + "DC" + rrrTwo;
-                                break;
-                            case UIManager.GameType.GameS2W2_P:
-                            case UIManager.GameType.GameS2W_P:
-                                game_id = rrrOne + "SW" + rrrTwo;
-                                break;
-                            case UIManager.GameType.GameJJ:
-                            case UIManager.GameType.FC1:
-                            case UIManager.GameType.SC1:
-                                // These types rejoin the halves with nothing between them, so the
-                                // id stays the plain number.
-                                game_id = rrrOne + string.Empty + rrrTwo;
-                                break;
-                            case UIManager.GameType.RT1:
-                                game_id = rrrOne + "RT" + rrrTwo;
-                                break;
-                            case UIManager.GameType.AB1:
-                                game_id = rrrOne + string.Empty + rrrTwo;
-                                break;
-                        }
+                        game_id = MarkGameId(game_id);
 
                         long ticketId = dataObject.GetLong("ticket_id");
                         string betNextSpin = dataObject.GetText("next_spin");
@@ -704,6 +671,51 @@ namespace Aptitude
             }
         }
         #endregion
+
+        /// <summary>
+        /// The round id as the tickets show it: the game's marker between its two halves.
+        /// </summary>
+        string MarkGameId(string game_id)
+        {
+            // Splits the digits of the id into two halves, putting the extra digit in
+            // the second half when the length is odd. Example: "12345" gives mid 2, so
+            // "12" and "345".
+            int midd = game_id.Length / 2;
+
+            string rrrOne = game_id.Substring(0, midd);
+            string rrrTwo = game_id.Substring(midd, game_id.Length - midd);
+
+            // Puts a two-letter tag between the halves according to the game type, so
+            // 12345 in JEETO becomes "12TC345". Types not listed here keep the plain
+            // digits.
+            switch (UIManager.Instance.gameType)
+            {
+                case UIManager.GameType.JEETO:
+                    game_id = rrrOne + "TC" + rrrTwo;
+                    break;
+                case UIManager.GameType.DOUBLE_CHANCE_P:
+                    game_id = rrrOne + "DC" + rrrTwo;
+                    break;
+                case UIManager.GameType.GameS2W2_P:
+                case UIManager.GameType.GameS2W_P:
+                    game_id = rrrOne + "SW" + rrrTwo;
+                    break;
+                case UIManager.GameType.GameJJ:
+                case UIManager.GameType.FC1:
+                case UIManager.GameType.SC1:
+                    // These types rejoin the halves with nothing between them, so the
+                    // id stays the plain number.
+                    game_id = rrrOne + string.Empty + rrrTwo;
+                    break;
+                case UIManager.GameType.RT1:
+                    game_id = rrrOne + "RT" + rrrTwo;
+                    break;
+                case UIManager.GameType.AB1:
+                    game_id = rrrOne + string.Empty + rrrTwo;
+                    break;
+            }
+            return game_id;
+        }
 
         #region Load history Json
 
