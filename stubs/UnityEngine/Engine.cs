@@ -52,6 +52,7 @@ namespace UnityEngine
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<Timer> invokes = new List<Timer>();
         static readonly List<Object> toDestroy = new List<Object>();
+        static readonly Dictionary<Type, MethodInfo> updates = new Dictionary<Type, MethodInfo>();
         static readonly Dictionary<Type, Dictionary<string, MethodInfo>> methods = new Dictionary<Type, Dictionary<string, MethodInfo>>();
         static ConcurrentQueue<string> console;
         static TextWriter consoleOut;
@@ -86,10 +87,8 @@ namespace UnityEngine
                 var ops = sceneOps.ToArray();
                 sceneOps.Clear();
                 foreach (var op in ops) op();
-                foreach (var mb in Behaviours())
-                    if (mb.running && !mb.started && !mb.destroyed) { mb.started = true; Send(mb, "Start"); }
-                foreach (var mb in Behaviours())
-                    if (mb.running && mb.started && !mb.destroyed) Send(mb, "Update");
+                Phase(true);
+                Phase(false);
                 RunCoroutines();
                 RunInvokes();
                 LeanTween.Advance(Time.deltaTime);
@@ -166,6 +165,28 @@ namespace UnityEngine
             quit = quitSent = false;
             Time.time = 0; Time.deltaTime = 0; Time.frameCount = 0; firstFrame = true;
             console = null; waitUntil = 0;
+        }
+
+        // Start for behaviours not started yet, or Update for started ones; objects made meanwhile wait.
+        static void Phase(bool start)
+        {
+            int n = all.Count;
+            for (int i = 0; i < n && i < all.Count; i++)
+            {
+                var comps = all[i].components;
+                for (int j = 0; j < comps.Count; j++)
+                {
+                    var mb = comps[j] as MonoBehaviour;
+                    if ((object)mb == null || !mb.running || mb.destroyed || mb.started == start) continue;
+                    if (start) { mb.started = true; Send(mb, "Start"); continue; }
+                    MethodInfo update;
+                    var type = mb.GetType();
+                    if (!updates.TryGetValue(type, out update)) updates[type] = update = Method(type, "Update");
+                    if (update == null) continue;
+                    try { update.Invoke(mb, null); }
+                    catch (Exception e) { Debug.Exception(e); }
+                }
+            }
         }
 
         static IEnumerable<MonoBehaviour> Behaviours()
