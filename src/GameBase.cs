@@ -453,10 +453,6 @@ public abstract class GameBase : MonoBehaviour, GameCentre
         ShowLastResults(spinHistory);
         bettingOpen = gameTime > 0;
         UIManager.Instance.EnablePlayButton(ButtonType.PLAY, bettingOpen);
-        if (printToggle != null)
-        {
-            printToggle.isOn = UIManager.Instance.printTicket;
-        }
     }
 
     public virtual void UpdateLuckyResponse(string luckyNumber, bool hasWin, int winAmount, TotalWinAmount totalWinAmount, List<SpinHistory> spinHistory, int bal, string gID, bool powerSpinM, int powerSpinV)

@@ -42,9 +42,10 @@ static class Build
         return button;
     }
 
-    public static Toggle Tgl(string name, Transform parent, UnityAction onChange = null)
+    public static Toggle Tgl(string name, Transform parent, UnityAction onChange = null, bool isOn = false)
     {
         Toggle toggle = Add<Toggle>(name, parent);
+        toggle.isOn = isOn;
         if (onChange != null)
         {
             toggle.onValueChanged.AddListener(on => onChange());

@@ -64,7 +64,7 @@ static class GameScenes
         };
         game.removeButton = Btn("Remove", g, game.OnRemove);
         game.autoClaimToggle = Tgl("AutoClaim", g, UIManager.Instance.AutoClaimT);
-        game.printToggle = Tgl("Print", g, UIManager.Instance.printToggle);
+        game.printToggle = Tgl("Print", g, UIManager.Instance.printToggle, UIManager.Instance.printTicket);
         Btn("LastGame", g, game.OnPreviousGame);
 
         InfoPanel info = Add<InfoPanel>("InfoPanel", g, false);
@@ -263,7 +263,7 @@ static class GameScenes
     static void Connecter(string name, Transform parent, Func<int, bool> covers)
     {
         ButtonConnecter connecter = Btn(name, parent).gameObject.AddComponent<ButtonConnecter>();
-        connecter.ConnectButtons = Array.ConvertAll(Array.FindAll(Numbers(), covers), n => n.ToString());
+        connecter.ConnectButtons = Array.ConvertAll(Array.FindAll(Numbers(), n => covers(n)), n => n.ToString());
     }
 
     static int[] Numbers()

@@ -87,6 +87,7 @@ static class LobbyScenes
         ui.updateDialog = Go("UpdateDialog", c);
         ui.alertDialog = Alert(c).gameObject;
         ui.popUpMsg = Box("PopUpMsg", c);
+        ui.gameVersion = new[] { Txt("GameVersion", c) };
 
         gameManager.AlertBox = Box("ExitBox", c, "EXIT?");
         Btn("Yes", gameManager.AlertBox.transform, gameManager.closeGameRequest);
@@ -156,7 +157,7 @@ static class LobbyScenes
         header.minBtn = Btn("Minimise", h, ui.OnMinimizeButtonClick);
         header.muteButton = Btn("Mute", h);
         Btn("Logout", h, header.CloseLobby);
-        header.balance = Go("Balance", h);
+        header.balance = Go("BalanceBox", h);
         header.balance.AddComponent<Image>();
         header.game1BalTrans = header.balance.transform;
         header.game1KeyTrans = header.keyBtn.transform;
