@@ -57,6 +57,7 @@ static class LobbyScenes
 
         ui.frontPanel = Go("FrontPanel", c);
         BuildLogin(ui, loginController);
+        Btn("CloseApp", ui.login.transform, () => gameManager.AlertBox.SetActive(true));
         BuildLobby(ui);
         BuildHeader(ui, gameManager);
 

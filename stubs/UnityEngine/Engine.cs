@@ -545,7 +545,8 @@ namespace UnityEngine
         };
 
         // Placeholders for the public references a scene builder left empty, as a scene with all its
-        // slots filled would have: an inactive GameObject under "(blank)", or a bare asset.
+        // slots filled would have: an inactive GameObject under "(blank)", or a bare asset. Fields the
+        // Inspector hides ([HideInInspector]) are set by code, so a scene leaves them empty.
         static void FillBlanks(SceneData scene)
         {
             foreach (var g in built.ToArray())
@@ -554,7 +555,7 @@ namespace UnityEngine
                     if (c.GetType().Assembly == engineAsm) continue;
                     foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
                     {
-                        if (f.DeclaringType.Assembly == engineAsm || !blankTypes.Contains(f.FieldType) || f.GetValue(c) != null) continue;
+                        if (f.DeclaringType.Assembly == engineAsm || !blankTypes.Contains(f.FieldType) || f.GetValue(c) != null || f.IsDefined(typeof(HideInInspector), true)) continue;
                         f.SetValue(c, Blank(scene, f.FieldType, f.Name));
                     }
                 }
