@@ -67,7 +67,7 @@ static class GameScenes
         game.printToggle = Tgl("Print", g, UIManager.Instance.printToggle, UIManager.Instance.printTicket);
         Btn("LastGame", g, game.OnPreviousGame);
 
-        InfoPanel info = Add<InfoPanel>("InfoPanel", g, false);
+        InfoPanel info = InfoScenes.Build(g);
         game.infoPanel = info.gameObject;
         Btn("Info", g, info.OnInfoPressed);
         return game;

@@ -78,6 +78,7 @@ public sealed class Terminal : IDisposable
         Cmd("type Password " + password);
         Cmd("click LoginButton");
         Assert.True(Until(() => Active("Lobby")), "the lobby did not open");
+        Wait(0.1f);
     }
 
     /// <summary>Opens a game from the lobby and waits for its init.</summary>
