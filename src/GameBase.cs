@@ -585,7 +585,7 @@ public abstract class GameBase : MonoBehaviour, GameCentre
 
     /// <summary>
     /// A claim by ticket id: a refused claim comes back with ticket id 0. The claim slip is
-    /// printed from the day's history when claim printing is on.
+    /// printed from the day's tickets, read again for their new state, when claim printing is on.
     /// </summary>
     public void UpdateClaimTicketResponse(string ticketID, int bal)
     {
@@ -599,17 +599,9 @@ public abstract class GameBase : MonoBehaviour, GameCentre
         UIManager uiMgr = UIManager.Instance;
         if (uiMgr.printTicket && uiMgr.claimPrint)
         {
-            GameHistory ticket = FindTicket(ticketID);
-            if (ticket != null)
-            {
-                uiMgr.printJob.CreateData(ticket, PrintType.CLAIM);
-            }
-            else
-            {
-                GameController.Instance.allClaimTickets.Clear();
-                GameController.Instance.allClaimTickets.Add(int.Parse(ticketID));
-                GameController.Instance.loadHistory(PrintType.ALL_CLAIM);
-            }
+            GameController.Instance.allClaimTickets.Clear();
+            GameController.Instance.allClaimTickets.Add(int.Parse(ticketID));
+            GameController.Instance.loadHistory(PrintType.ALL_CLAIM);
         }
         RefreshInfoPanel();
     }

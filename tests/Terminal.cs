@@ -128,7 +128,10 @@ public sealed class Terminal : IDisposable
         Run("pdftoppm", "-r 150 -png -singlefile " + pdf + " " + png);
         using (var bitmap = new System.Drawing.Bitmap(png + ".png"))
         {
-            var result = new ZXing.BarcodeReader().Decode(bitmap);
+            var reader = new ZXing.BarcodeReader();
+            reader.Options.TryHarder = true;
+            reader.Options.PossibleFormats = new[] { ZXing.BarcodeFormat.CODE_128 };
+            var result = reader.Decode(bitmap);
             return result == null ? null : result.Text;
         }
     }

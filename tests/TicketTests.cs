@@ -1,0 +1,128 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Tickets: the printed bet ticket, the print toggle, claims by ticket id and auto claim.</summary>
+public class TicketTests
+{
+    const string G = "Game90";
+
+    /// <summary>Bets chip 50 on the seats, saves the ticket and gives its id.</summary>
+    static string SaveTicket(Terminal t, params string[] seats)
+    {
+        t.WaitBetting(G, 3);
+        t.Cmd("click Chip50");
+        foreach (string seat in seats)
+        {
+            t.Cmd("click " + G + "/" + seat);
+        }
+        Assert.True(t.Until(() => Terminal.Text(G + "/InPlay") == (50 * seats.Length).ToString()));
+        t.Cmd("click Save");
+        Assert.True(t.Until(() => Terminal.Text(G + "/Status").EndsWith("SAVED")));
+        return Terminal.Text(G + "/Status").Split(' ')[1];
+    }
+
+    static Terminal Open()
+    {
+        var t = new Terminal();
+        t.Login();
+        t.Join("TC1", G);
+        return t;
+    }
+
+    [Fact]
+    public void SavedTicketPrintsWithItsBarcode()
+    {
+        using (var t = Open())
+        {
+            int before = Terminal.Pdfs().Length;
+            string round = Aptitude.GameController.Instance.spinID;
+            string id = SaveTicket(t, "Singles/5", "Doubles/25", "Triples/125");
+            string ticket = t.Printed(before)[0];
+            Assert.Contains("Agent : agent1", ticket);
+            Assert.Contains("Game ID : " + round, ticket);
+            Assert.Contains("TC", round);
+            Assert.Contains("Triple Chance", ticket);
+            Assert.Contains("Total Point : 150", ticket);
+            Assert.Matches(@"Draw Time : \d{4}-\d\d-\d\d \d\d:\d\d:\d\d", ticket);
+            Assert.Matches(@"5 +50 +25 +50 +125 +50", ticket);
+            Assert.Contains(id.Substring(0, 3) + "TC" + id.Substring(3), ticket);
+            Assert.Equal(id, Terminal.Barcode(Terminal.Pdfs()[before]));
+        }
+    }
+
+    [Fact]
+    public void PrintToggleIsKeptAndStopsPrinting()
+    {
+        using (var t = Open())
+        {
+            t.Cmd("click Print");
+            Assert.Equal(0, PlayerPrefs.GetInt("PJPGDP"));
+            int before = Terminal.Pdfs().Length;
+            SaveTicket(t, "Singles/1");
+            t.Wait(3);
+            Assert.Equal(before, Terminal.Pdfs().Length);
+
+            t.Boot();
+            t.Login();
+            t.Join("TC1", G);
+            Assert.Contains("toggle=off", t.Cmd("show " + G + "/Print"));
+        }
+    }
+
+    [Fact]
+    public void ClaimByTicketIdPaysAWinOnce()
+    {
+        using (var t = Open())
+        {
+            t.Server.Command("draw TC1 125");
+            string win = SaveTicket(t, "Singles/5");
+            string lose = SaveTicket(t, "Singles/4");
+            Assert.True(t.Until(() => Terminal.Text(G + "/Result") == "125", 15));
+            Assert.Equal(9900.ToString("F"), Terminal.Text(G + "/Balance"));
+
+            int before = Terminal.Pdfs().Length;
+            t.Cmd("type ClaimTicketId " + win);
+            t.Cmd("click Header/Claim");
+            Assert.True(t.Until(() => Terminal.Text(G + "/Status") == "TICKET " + win + " CLAIMED"));
+            Assert.Equal(10350.ToString("F"), Terminal.Text(G + "/Balance"));
+            string slip = t.Printed(before)[0];
+            Assert.Contains("CLAIM TICKET", slip);
+            Assert.Contains("TICKET ID: " + win, slip);
+            Assert.Contains("Claim Points : 450", slip);
+
+            foreach (string refused in new[] { win, lose, "999" })
+            {
+                t.Cmd("type ClaimTicketId " + refused);
+                t.Cmd("click Header/Claim");
+                Assert.True(t.Until(() => Terminal.Text(G + "/Status") == Constants.INVALID_CLAIM), refused);
+                UIManager.Instance.UpdateStatusMsg(string.Empty);
+            }
+            t.Cmd("type ClaimTicketId");
+            t.Cmd("click Header/Claim");
+            Assert.Equal(Constants.INVALID_CLAIM, Terminal.Text(G + "/Status"));
+            Assert.Equal(10350.ToString("F"), Terminal.Text(G + "/Balance"));
+        }
+    }
+
+    [Fact]
+    public void AutoClaimPaysAndPrintsAtTheDraw()
+    {
+        using (var t = Open())
+        {
+            t.Cmd("click AutoClaim");
+            Assert.True(t.Until(() => Terminal.Text(G + "/Status") == "AUTO CLAIM ENABLED"));
+            Assert.DoesNotContain("disabled", t.Cmd("show AutoClaim"));
+
+            t.Server.Command("draw TC1 125");
+            string id = SaveTicket(t, "Doubles/25");
+            int before = Terminal.Pdfs().Length;
+            Assert.True(t.Until(() => Terminal.Text(G + "/Result") == "125", 15));
+            Assert.Equal(14450.ToString("F"), Terminal.Text(G + "/Balance"));
+            Assert.Contains(t.Printed(before, 1), p => p.Contains("CLAIM TICKET") && p.Contains("TICKET ID: " + id) && p.Contains("Claim Points : 4500"));
+
+            t.Cmd("click AutoClaim");
+            Assert.True(t.Until(() => Terminal.Text(G + "/Status") == "AUTO CLAIM DISABLED"));
+        }
+    }
+}
