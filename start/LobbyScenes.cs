@@ -58,6 +58,7 @@ static class LobbyScenes
         ui.frontPanel = Go("FrontPanel", c);
         BuildLogin(ui, loginController);
         Btn("CloseApp", ui.login.transform, () => gameManager.AlertBox.SetActive(true));
+        Btn("MinimiseApp", ui.login.transform, ui.OnMinimizeButtonClick);
         BuildLobby(ui);
         BuildHeader(ui, gameManager);
 
@@ -157,7 +158,7 @@ static class LobbyScenes
         header.exitBtn = Btn("Exit", h, () => gameManager.AlertBox.SetActive(true));
         header.minBtn = Btn("Minimise", h, ui.OnMinimizeButtonClick);
         header.muteButton = Btn("Mute", h);
-        Btn("Logout", h, header.CloseLobby);
+        Btn("Logout", header.lobbyHeader.transform, header.CloseLobby);
         header.balance = Go("BalanceBox", h);
         header.balance.AddComponent<Image>();
         header.game1BalTrans = header.balance.transform;
