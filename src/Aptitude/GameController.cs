@@ -738,8 +738,8 @@ namespace Aptitude
             // The request time is UTC with milliseconds and is formatted with the invariant
             // culture, so the locale does not change the digits.
             string time = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture);
-            // Each game type maps to a game code in the query. Any type not listed falls back to
-            // TC1.
+            // Each game type maps to a game code in the query, as the info panel's requests do. Any
+            // type not listed falls back to TC1.
             switch (UIManager.Instance.gameType)
             {
 
@@ -762,6 +762,22 @@ namespace Aptitude
 
                 case UIManager.GameType.RT1:
                     uri = baseURL + "printerGameResult.php?username=" + Instance.userName + "&game=RT1" + "&fromDate=" + firstMiliSecValue + "&toDate=" + firstMiliSecValue + "&time=" + time;
+                    break;
+
+                case UIManager.GameType.SC1:
+                    uri = baseURL + "printerGameResult.php?username=" + Instance.userName + "&game=SC1" + "&fromDate=" + firstMiliSecValue + "&toDate=" + firstMiliSecValue + "&time=" + time;
+                    break;
+
+                case UIManager.GameType.FC1:
+                    uri = baseURL + "printerGameResult.php?username=" + Instance.userName + "&game=FC1" + "&fromDate=" + firstMiliSecValue + "&toDate=" + firstMiliSecValue + "&time=" + time;
+                    break;
+
+                case UIManager.GameType.AB1:
+                    uri = baseURL + "printerGameResult.php?username=" + Instance.userName + "&game=AB1" + "&fromDate=" + firstMiliSecValue + "&toDate=" + firstMiliSecValue + "&time=" + time;
+                    break;
+
+                case UIManager.GameType.LC12_1:
+                    uri = baseURL + "printerGameResult.php?username=" + Instance.userName + "&game=STW12" + "&fromDate=" + firstMiliSecValue + "&toDate=" + firstMiliSecValue + "&time=" + time;
                     break;
                 default:
                     uri = baseURL + "printerGameResult.php?username=" + Instance.userName + "&game=TC1" + "&fromDate=" + firstMiliSecValue + "&toDate=" + firstMiliSecValue + "&time=" + time;
