@@ -28,16 +28,10 @@ public class GameAB : GameBase
         return new[] { andar, bahar, Aptitude.GameController.Instance.section2Slots };
     }
 
-    /// <summary>Andar is section 1, bahar 2, the doubles 3.</summary>
+    /// <summary>Andar and bahar together are section 1 (the single limit), the doubles 2.</summary>
     protected override int SectionOf(string seat)
     {
-        return seat.StartsWith("A") ? 1 : seat.StartsWith("B") ? 2 : 3;
-    }
-
-    /// <summary>Andar and bahar take the single limit, the doubles the double limit.</summary>
-    protected override int LimitOf(string seat)
-    {
-        return SectionOf(seat) == 3 ? sectionLimits[2] : sectionLimits[1];
+        return seat.StartsWith("A") || seat.StartsWith("B") ? 1 : 2;
     }
 
     public override void UpdateLuckyResponse(string luckyNumber, bool hasWin, int winAmount, GameUtil.TotalWinAmount totalWinAmount, List<GameUtil.SpinHistory> spinHistory, int bal, string gID, bool powerSpinM, int powerSpinV)

@@ -167,6 +167,7 @@ public abstract class GameBase : MonoBehaviour, GameCentre
         {
             return;
         }
+        seatGroups[seat] = groupId;
         SFSObject obj = new SFSObject();
         obj.PutUtfString("seat", seat);
         obj.PutInt("chips", curChip);
@@ -408,7 +409,7 @@ public abstract class GameBase : MonoBehaviour, GameCentre
         List<string> results = new List<string>();
         foreach (SpinHistory spin in spinHistory)
         {
-            results.Add(spin.bonusSpin > 1 ? spin.luckyNo + " " + spin.bonusSpin + "X" : spin.luckyNo);
+            results.Add(spin.bonusSpin > 1 ? ResultLabel(spin.luckyNo) + " " + spin.bonusSpin + "X" : ResultLabel(spin.luckyNo));
         }
         lastResultsTxt.text = string.Join("  ", results.ToArray());
     }

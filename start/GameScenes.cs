@@ -52,9 +52,10 @@ static class GameScenes
         game.rulesTxt = Txt("Rules", Go("RulesBox", g, false).transform);
 
         GameObject chips = Go("Chips", g);
+        // A chip sets the game's chip (HoverButton does so only for some game types) and is highlighted by HoverButton.
         foreach (int value in chipValues)
         {
-            Btn("Chip" + value, chips.transform).gameObject.AddComponent<HoverButton>().chips = value;
+            Btn("Chip" + value, chips.transform, () => game.curChip = value).gameObject.AddComponent<HoverButton>().chips = value;
         }
 
         game.playButtons = new[]
@@ -65,7 +66,6 @@ static class GameScenes
         game.removeButton = Btn("Remove", g, game.OnRemove);
         game.autoClaimToggle = Tgl("AutoClaim", g, UIManager.Instance.AutoClaimT);
         game.printToggle = Tgl("Print", g, UIManager.Instance.printToggle, UIManager.Instance.printTicket);
-        Btn("LastGame", g, game.OnPreviousGame);
 
         InfoPanel info = InfoScenes.Build(g);
         game.infoPanel = info.gameObject;
@@ -110,7 +110,7 @@ static class GameScenes
         Btn("OK", game.insuffBalanceBox.transform, () => game.insuffBalanceBox.SetActive(false));
         game.insuffBalanceBoxR = Box("BetLimitReached", g, "BET LIMIT REACHED");
         Btn("OK", game.insuffBalanceBoxR.transform, () => game.insuffBalanceBoxR.SetActive(false));
-        game.lastGameHistory = LastGame(g);
+        game.lastGameHistory = LastGame(game);
     }
 
     /// <summary>Double Chance: singles and doubles, random bets, the wheel and its dialogs.</summary>
@@ -132,7 +132,7 @@ static class GameScenes
         Btn("OK", game.insuffBalanceBox.transform, () => game.insuffBalanceBox.SetActive(false));
         game.insuffBalanceBoxR = Box("BetLimitReached", g, "BET LIMIT REACHED");
         Btn("OK", game.insuffBalanceBoxR.transform, () => game.insuffBalanceBoxR.SetActive(false));
-        game.lastGameHistory = LastGame(g);
+        game.lastGameHistory = LastGame(game);
 
         WheelDC wheel = Add<WheelDC>("Wheel", g);
         game.wheel = wheel;
@@ -309,9 +309,11 @@ static class GameScenes
         return sprites;
     }
 
-    static GameObject LastGame(Transform parent)
+    /// <summary>The last round's summary and the button that opens it.</summary>
+    static GameObject LastGame(GameBase game)
     {
-        LastGameHistory last = Add<LastGameHistory>("LastGameHistory", parent, false);
+        Btn("LastGame", game.transform, game.OnPreviousGame);
+        LastGameHistory last = Add<LastGameHistory>("LastGameHistory", game.transform, false);
         last.timeTxt = Txt("Time", last.transform);
         last.betAmtTxt = Txt("Bet", last.transform);
         last.winAmtTxt = Txt("Win", last.transform);
