@@ -277,8 +277,8 @@ public class InfoPanel : MonoBehaviour
         TimeSpan t = current - start;
 
 
-        string fDate = gameHistory0.date;
-        string tDate = gameHistory1.date;
+        string fDate = unclaimed0.date;
+        string tDate = unclaimed1.date;
         Debug.Log(fDate + " " + tDate);
         if (increase)
         {
@@ -1277,9 +1277,6 @@ public class InfoPanel : MonoBehaviour
             DateTime start = new DateTime(1970, 1, 1);
             DateTime current = new DateTime(System.DateTime.Now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day);
             TimeSpan t = current - start;
-
-            fDate = t.TotalMilliseconds.ToString("####");
-            tDate = t.TotalMilliseconds.ToString("####");
 
             string _t = t.TotalMilliseconds.ToString("####");
             switch (UIManager.Instance.gameType)
@@ -3038,7 +3035,7 @@ public class InfoPanel : MonoBehaviour
         detailsButton_UC_GH.interactable = false;
         if (gameHistoryList.Count > 0)
         {
-            detailsButtonGH.interactable = true;
+            detailsButton_UC_GH.interactable = true;
         }
         foreach (GameHistory gameHistoryItem in gameHistoryList)
         {
