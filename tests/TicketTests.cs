@@ -17,6 +17,7 @@ public class TicketTests
             t.Cmd("click " + G + "/" + seat);
         }
         Assert.True(t.Until(() => Terminal.Text(G + "/InPlay") == (50 * seats.Length).ToString()));
+        UIManager.Instance.UpdateStatusMsg(string.Empty);
         t.Cmd("click Save");
         Assert.True(t.Until(() => Terminal.Text(G + "/Status").EndsWith("SAVED")));
         return Terminal.Text(G + "/Status").Split(' ')[1];
@@ -123,6 +124,107 @@ public class TicketTests
 
             t.Cmd("click AutoClaim");
             Assert.True(t.Until(() => Terminal.Text(G + "/Status") == "AUTO CLAIM DISABLED"));
+        }
+    }
+
+    [Fact]
+    public void CardAndRouletteTicketsPrintTheirLayouts()
+    {
+        using (var t = new Terminal())
+        {
+            t.Login();
+            t.Join("JJ1", "GameJJ_PS");
+            t.WaitBetting("GameJJ_PS");
+            t.Cmd("click Chip100");
+            t.Cmd("click GameJJ_PS/Cards/21");
+            t.Cmd("click GameJJ_PS/Groups/GroupH");
+            Assert.True(t.Until(() => Terminal.Text("GameJJ_PS/InPlay") == "200"));
+            int before = Terminal.Pdfs().Length;
+            t.Cmd("click Save");
+            string cards = t.Printed(before)[0];
+            Assert.Contains("Chota Joker", cards);
+            Assert.Matches(@"KS +100 +H ?100", cards);
+
+            t.Cmd("click Exit");
+            t.Cmd("click ExitBox/Yes");
+            Assert.True(t.Until(() => Terminal.Active("Lobby")));
+            t.Wait(0.1f);
+            t.Join("RT1", "GameR");
+            t.WaitBetting("GameR");
+            t.Cmd("click Chip10");
+            t.Cmd("click GameR/Numbers/37");
+            t.Cmd("click GameR/Outside/R_GRPR");
+            t.Cmd("click GameR/Dozens/C1");
+            Assert.True(t.Until(() => Terminal.Text("GameR/InPlay") == "30"));
+            before = Terminal.Pdfs().Length;
+            t.Cmd("click Save");
+            string roulette = t.Printed(before)[0];
+            Assert.Contains("Roulette", roulette);
+            Assert.Matches(@"00 +10", roulette);
+            Assert.Matches(@"Red +10", roulette);
+            Assert.Matches(@"1st 12 +10", roulette);
+        }
+    }
+
+    /// <summary>Opens the info panel's history and selects the ticket's row.</summary>
+    static void SelectInHistory(Terminal t, string id)
+    {
+        t.Cmd("click Info");
+        Assert.True(t.Until(() => Terminal.Active("HistoryTab/Tickets/Viewport/Content/" + id)));
+        t.Cmd("click HistoryTab/Tickets/Viewport/Content/" + id);
+    }
+
+    [Fact]
+    public void CancelRefundsATicketOfTheRunningRoundOnly()
+    {
+        using (var t = Open())
+        {
+            string id = SaveTicket(t, "Singles/7", "Doubles/70");
+            SelectInHistory(t, id);
+            int before = Terminal.Pdfs().Length;
+            t.Cmd("click HistoryTab/Cancel");
+            Assert.True(t.Until(() => Terminal.Text(G + "/Status") == "TICKET " + id + " CANCELLED"));
+            Assert.Equal(10000.ToString("F"), Terminal.Text(G + "/Balance"));
+            string slip = t.Printed(before)[0];
+            Assert.Contains("CANCEL TICKET", slip);
+            Assert.Contains("Ticket ID: " + id, slip);
+            Assert.Contains("Total Point : 100", slip);
+
+            string old = SaveTicket(t, "Singles/1");
+            Assert.True(t.Until(() => Terminal.Text(G + "/Result") != string.Empty, 15));
+            t.Cmd("click CloseInfo");
+            SelectInHistory(t, old);
+            UIManager.Instance.infoPanel.GetComponent<InfoPanel>().DeleteTicket();
+            Assert.True(t.Until(() => Terminal.Text(G + "/Status") == Constants.TICKET_CANCEL_FAILED));
+            Assert.Equal(9950.ToString("F"), Terminal.Text(G + "/Balance"));
+        }
+    }
+
+    [Fact]
+    public void ClaimAllAndReprintFromTheHistory()
+    {
+        using (var t = Open())
+        {
+            t.Server.Command("draw TC1 125");
+            string first = SaveTicket(t, "Singles/5");
+            string second = SaveTicket(t, "Triples/125");
+            Assert.True(t.Until(() => Terminal.Text(G + "/Result") == "125", 15));
+            Assert.True(t.Until(() => Terminal.Text(G + "/Result") == string.Empty));
+            SelectInHistory(t, first);
+
+            int before = Terminal.Pdfs().Length;
+            t.Cmd("click HistoryTab/Reprint");
+            string reprint = t.Printed(before)[0];
+            Assert.Contains("Total Point : 50", reprint);
+            Assert.Equal(first, Terminal.Barcode(Terminal.Pdfs()[before]));
+
+            before = Terminal.Pdfs().Length;
+            t.Cmd("click HistoryTab/AllClaim");
+            Assert.True(t.Until(() => Terminal.Text(G + "/Status") == Constants.ALL_TICKETS_CLAIMED));
+            Assert.Equal((9900 + 450 + 45000).ToString("F"), Terminal.Text("BalanceTxt"));
+            string[] slips = t.Printed(before, 2);
+            Assert.Contains(slips, p => p.Contains("CLAIM TICKET") && p.Contains("TICKET ID: " + first) && p.Contains("Claim Points : 450"));
+            Assert.Contains(slips, p => p.Contains("TICKET ID: " + second) && p.Contains("Claim Points : 45000"));
         }
     }
 }
