@@ -374,7 +374,7 @@ public abstract class GameBase : MonoBehaviour, GameCentre
         balanceTxt.text = bal.ToString("F");
         inPlayTxt.text = betInplay.ToString();
         UIManager.Instance.UpdateBalance(bal);
-        UIManager.Instance.EnablePlayButton(ButtonType.REMOVE, seatBets.Count > 0);
+        EnablePlayButton(ButtonType.REMOVE, seatBets.Count > 0);
     }
 
     public virtual void EnablePlayButton(ButtonType buttonType, bool enable)
@@ -453,7 +453,7 @@ public abstract class GameBase : MonoBehaviour, GameCentre
         UpdateNextSpinTxt(nextSpin);
         ShowLastResults(spinHistory);
         bettingOpen = gameTime > 0;
-        UIManager.Instance.EnablePlayButton(ButtonType.PLAY, bettingOpen);
+        EnablePlayButton(ButtonType.PLAY, bettingOpen);
     }
 
     public virtual void UpdateLuckyResponse(string luckyNumber, bool hasWin, int winAmount, TotalWinAmount totalWinAmount, List<SpinHistory> spinHistory, int bal, string gID, bool powerSpinM, int powerSpinV)
@@ -468,7 +468,7 @@ public abstract class GameBase : MonoBehaviour, GameCentre
         if (hasWin)
         {
             winTxt.text = winAmount.ToString();
-            uiMgr.EnableWinLabel(true);
+            EnableWinLabel(true);
             UpdatePoints(bal, inplay);
             ShowWin(winAmount, powerSpinV);
             // With auto claim on, the draw claimed the won tickets: print their claim slips.
@@ -547,10 +547,10 @@ public abstract class GameBase : MonoBehaviour, GameCentre
         UpdateNextSpinTxt(rData.nextSpin);
         Result.text = string.Empty;
         bettingOpen = true;
-        uiMgr.EnableWinLabel(false);
+        EnableWinLabel(false);
         uiMgr.CloseWinDialog();
         uiMgr.ResetHighlight();
-        uiMgr.EnablePlayButton(ButtonType.PLAY, true);
+        EnablePlayButton(ButtonType.PLAY, true);
         UpdateStatusMsg(string.Empty);
     }
 
@@ -733,7 +733,7 @@ public abstract class GameBase : MonoBehaviour, GameCentre
         timer = 0;
         timerTxt.text = "0";
         removeMode = false;
-        UIManager.Instance.EnablePlayButton(ButtonType.PLAY, false);
+        EnablePlayButton(ButtonType.PLAY, false);
         if (seatBets.Count > 0)
         {
             Send("PRINTER_CLEAR", "clear", new SFSObject());

@@ -1059,9 +1059,6 @@ public class UIManager : MonoBehaviour
                 case GameType.GameJJ: { game.GetComponent<GameJoker>().EnablePlayButton(bttonType, enable); break; }
                 case GameType.RT1: { game.GetComponent<GameR>().EnablePlayButton(bttonType, enable); break; }
                 case GameType.AB1: { game.GetComponent<GameAB>().EnablePlayButton(bttonType, enable); break; }
-                case GameType.SC1: { game.GetComponent<GameJoker16C>().EnablePlayButton(bttonType, enable); break; }
-                case GameType.FC1: { game.GetComponent<Game52C>().EnablePlayButton(bttonType, enable); break; }
-                case GameType.LC12_1: { game.GetComponent<GameLC12>().EnablePlayButton(bttonType, enable); break; }
             }
         }
     }
@@ -1101,9 +1098,6 @@ public class UIManager : MonoBehaviour
                 case GameType.GameJJ: { game.GetComponent<GameJoker>().EnableWinLabel(enable); break; }
                 case GameType.RT1: { game.GetComponent<GameR>().EnableWinLabel(enable); break; }
                 case GameType.AB1: { game.GetComponent<GameAB>().EnableWinLabel(enable); break; }
-                case GameType.SC1: { game.GetComponent<GameJoker16C>().EnableWinLabel(enable); break; }
-                case GameType.FC1: { game.GetComponent<Game52C>().EnableWinLabel(enable); break; }
-                case GameType.LC12_1: { game.GetComponent<GameLC12>().EnableWinLabel(enable); break; }
 
             }
         }

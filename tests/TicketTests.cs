@@ -18,8 +18,13 @@ public class TicketTests
         }
         Assert.True(t.Until(() => Terminal.Text(G + "/InPlay") == (50 * seats.Length).ToString()));
         UIManager.Instance.UpdateStatusMsg(string.Empty);
+        int before = Terminal.Pdfs().Length;
         t.Cmd("click Save");
         Assert.True(t.Until(() => Terminal.Text(G + "/Status").EndsWith("SAVED")));
+        if (UIManager.Instance.printTicket)
+        {
+            t.Printed(before);
+        }
         return Terminal.Text(G + "/Status").Split(' ')[1];
     }
 
