@@ -20,6 +20,11 @@ public sealed class Terminal : IDisposable
 
     public Terminal(int bettingSeconds = 6, string version = Program.Version)
     {
+        // Slips an earlier test printed are written by the printer stand-in first.
+        for (int i = 0; i < 50 && Run("lpstat", "-o").Trim().Length > 0; i++)
+        {
+            System.Threading.Thread.Sleep(200);
+        }
         string dir = AppDomain.CurrentDomain.BaseDirectory;
         Settings settings = Settings.Load(Path.Combine(dir, "server.json"));
         settings.port = 0;
