@@ -29,14 +29,7 @@ public class Game : GameBase
     protected override void ShowInsufficient(string msg)
     {
         base.ShowInsufficient(msg);
-        if (msg.StartsWith("BET LIMIT"))
-        {
-            insuffBalanceBoxR.SetActive(true);
-        }
-        else
-        {
-            insuffBalanceBox.SetActive(true);
-        }
+        ShowBox(insuffBalanceBox, insuffBalanceBoxR, msg);
     }
 
     public override void UpdateInitResponse(int balance, int inplay, string roomID, int gameTime, string rules, int singleBetLimit, int doubleBetLimit, int tripleBetLimit, bool powerSpinMode, int powerSpinValue, List<GameUtil.SpinHistory> spinHistory, bool gameStarted, string spinID, string nextSpin)

@@ -220,6 +220,12 @@ public abstract class GameBase : MonoBehaviour, GameCentre
         UpdateStatusMsg(msg);
     }
 
+    /// <summary>Shows the balance box, or the limit box when a bet limit was reached.</summary>
+    protected static void ShowBox(GameObject balanceBox, GameObject limitBox, string msg)
+    {
+        (msg.StartsWith("BET LIMIT") ? limitBox : balanceBox).SetActive(true);
+    }
+
     public void OnDouble()
     {
         if (bettingOpen && seatBets.Count > 0)

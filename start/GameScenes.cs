@@ -106,10 +106,8 @@ static class GameScenes
         game.winDialog = Go("WinDialog", g, false);
         game.winDialogTxt = Txt("WinDialogTxt", game.winDialog.transform);
         Btn("CloseWin", game.winDialog.transform, game.CloseWinDialog);
-        game.insuffBalanceBox = Box("InsufficientBalance", g, "INSUFFICIENT BALANCE");
-        Btn("OK", game.insuffBalanceBox.transform, () => game.insuffBalanceBox.SetActive(false));
-        game.insuffBalanceBoxR = Box("BetLimitReached", g, "BET LIMIT REACHED");
-        Btn("OK", game.insuffBalanceBoxR.transform, () => game.insuffBalanceBoxR.SetActive(false));
+        game.insuffBalanceBox = OkBox("InsufficientBalance", g, "INSUFFICIENT BALANCE");
+        game.insuffBalanceBoxR = OkBox("BetLimitReached", g, "BET LIMIT REACHED");
         game.lastGameHistory = LastGame(game);
     }
 
@@ -128,10 +126,8 @@ static class GameScenes
         game.winDialog = Go("WinDialog", g, false);
         game.winDialogTxt = Txt("WinDialogTxt", game.winDialog.transform);
         Btn("CloseWin", game.winDialog.transform, game.CloseWinDialog);
-        game.insuffBalanceBox = Box("InsufficientBalance", g, "INSUFFICIENT BALANCE");
-        Btn("OK", game.insuffBalanceBox.transform, () => game.insuffBalanceBox.SetActive(false));
-        game.insuffBalanceBoxR = Box("BetLimitReached", g, "BET LIMIT REACHED");
-        Btn("OK", game.insuffBalanceBoxR.transform, () => game.insuffBalanceBoxR.SetActive(false));
+        game.insuffBalanceBox = OkBox("InsufficientBalance", g, "INSUFFICIENT BALANCE");
+        game.insuffBalanceBoxR = OkBox("BetLimitReached", g, "BET LIMIT REACHED");
         game.lastGameHistory = LastGame(game);
 
         WheelDC wheel = Add<WheelDC>("Wheel", g);
@@ -320,6 +316,14 @@ static class GameScenes
         last.spinTxt = Txt("Spin", last.transform);
         Btn("Close", last.transform, last.gameObject.AddComponent<Popup>().OnClose);
         return last.gameObject;
+    }
+
+    /// <summary>A message box that its OK button hides.</summary>
+    static GameObject OkBox(string name, Transform parent, string text)
+    {
+        GameObject box = Box(name, parent, text);
+        Btn("OK", box.transform, () => box.SetActive(false));
+        return box;
     }
 
     static Button[] Concat(params Button[][] arrays)
