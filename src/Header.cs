@@ -101,14 +101,14 @@ public class Header : MonoBehaviour
         // FindObjectsOfType skips inactive objects, so sources that are inactive or created later
         // are not touched.
         AudioSource[] audios = FindObjectsOfType<AudioSource>();
+        muteB = !muteB;
         foreach (AudioSource audio in audios)
         {
-            // Sources take muteB's value from before the flip, and AudioManager gets the negated
-            // new value. For example, from the initial true, one click enables all sources, shows
-            // muteOff and calls Mute(true).
+            // Sources take muteB's new value, and AudioManager gets its negation. For example,
+            // from the initial true, one click disables all sources, shows muteOff and calls
+            // Mute(true); the next enables them again and calls Mute(false).
             audio.enabled = muteB;
         }
-        muteB = !muteB;
 
         if (muteB)
             muteButton.GetComponent<Image>().sprite = muteOn;

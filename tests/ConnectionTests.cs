@@ -33,10 +33,17 @@ public class ConnectionTests
             Assert.True(t.Until(() => Terminal.Text(G + "/Singles/1/ChipTxt") == "10"));
             t.Server.Command("stop TC1");
             AssertBackAtLoginWithRetry(t);
-            Assert.Equal(string.Empty, UIManager.Instance.game.transform.Find("Singles/1/ChipTxt").GetComponent<Text>().text);
+            Assert.Null(UIManager.Instance.game);
+            Assert.True(t.Until(() => !Terminal.Active(G)));
             t.Cmd("click Retry");
             t.Cmd("click AlertDialog/OK");
             t.Login();
+            t.Join("TC1", G);
+            t.WaitBetting(G);
+            t.Server.Command("draw TC1 1");
+            t.Cmd("click " + G + "/Singles/1");
+            t.Cmd("click Save");
+            Assert.True(t.Until(() => Terminal.Text(G + "/Result") == "001", 20));
         }
     }
 
@@ -118,13 +125,13 @@ public class ConnectionTests
         {
             t.Login();
             Header header = UIManager.Instance.header;
-            AudioSource music = AudioManager.Instance.musicSource;
             t.Cmd("click Mute");
             Assert.True(AudioManager.Instance.muted);
+            Assert.All(UnityEngine.Object.FindObjectsOfType<AudioSource>(), a => Assert.False(a.enabled));
             Assert.Same(header.muteOff, header.muteButton.GetComponent<Image>().sprite);
             t.Cmd("click Mute");
             Assert.False(AudioManager.Instance.muted);
-            Assert.False(music.enabled);
+            Assert.All(UnityEngine.Object.FindObjectsOfType<AudioSource>(), a => Assert.True(a.enabled));
             Assert.Same(header.muteOn, header.muteButton.GetComponent<Image>().sprite);
         }
     }

@@ -212,6 +212,7 @@ namespace Aptitude
                     RemoveListener();
                     UIManager.Instance.ClearGame();
                     UIManager.Instance.StopGame();
+                    UIManager.Instance.UnloadGameScene(UIManager.Instance.game.name);
                     StopAllCoroutines();
                     // CancelInvoke on SFSConnect stops the repeating calls it has scheduled.
                     // StopAllCoroutines above only stops the coroutines on this component.
@@ -415,6 +416,7 @@ namespace Aptitude
                         StopAllCoroutines();
                         UIManager.Instance.ClearGame();
                         UIManager.Instance.StopGame();
+                        UIManager.Instance.UnloadGameScene(UIManager.Instance.game.name);
                         SFSConnect.Instance.CancelInvoke();
                         UIManager.Instance.lobby.GetComponent<LobbyCS>().showBanner = true;
                         UIManager.Instance.EnableHeader(false);

@@ -121,6 +121,7 @@ namespace Aptitude
             {
                 uiMgr.ClearGame();
                 uiMgr.StopGame();
+                uiMgr.UnloadGameScene(uiMgr.game.name);
             }
             uiMgr.EnableHeader(false);
             uiMgr.RestLoginAndLobby(true);
