@@ -837,9 +837,8 @@ namespace Aptitude
                 double comm = (double)jsonArrayData[i]["stokezPoints"];
                 string LN = (string)jsonArrayData[i]["luckyNo"];
                 int PSV = (int)jsonArrayData[i]["bonusSpinVal"];
-                // Every entry gets the draw time of the last saved bet, not a time of its own from
-                // the reply.
-                string drawTime = nextSpinHis;
+                // Every entry gets its own draw time from the reply.
+                string drawTime = (string)jsonArrayData[i]["spinTime"];
                 string ticketTime = (string)jsonArrayData[i]["ticketTime"];
                 bool canceled = (bool)jsonArrayData[i]["cancelled"];
                 bool hasBonus = (bool)jsonArrayData[i]["bonusSpin"];
