@@ -480,7 +480,7 @@ public class InfoPanel : MonoBehaviour
         gameObject.SetActive(true);
 
         TabsActivate(false, true, false, false, false, false);
-
+        PreparePayslip();
     }
 
     string jsonData(WWW url)
@@ -1416,7 +1416,7 @@ public class InfoPanel : MonoBehaviour
 
         JsonData _data = data1["data"];
 
-        int totalEntrys = 0;
+        int totalEntrys = (int)data1["totalCount"];
 
         totalPages = 0;
         while (totalEntrys > 200)
@@ -3105,7 +3105,7 @@ public class InfoPanel : MonoBehaviour
                             {
                                 t.transform.Find("ClaimTxt").GetComponent<Text>().text = "PENDING";
                                 t.transform.Find("ClaimTxt").GetComponent<Text>().color = Color.blue;
-                                allClaimButtonGH.interactable = true;
+                                allClaimButton_UC_GH.interactable = true;
                             }
                         }
                         else
@@ -3189,7 +3189,7 @@ public class InfoPanel : MonoBehaviour
                             {
                                 t.transform.Find("ClaimTxt").GetComponent<Text>().text = "PENDING";
                                 t.transform.Find("ClaimTxt").GetComponent<Text>().color = Color.blue;
-                                allClaimButtonGH.interactable = true;
+                                allClaimButton_UC_GH.interactable = true;
                             }
                         }
                         else
@@ -3272,7 +3272,7 @@ public class InfoPanel : MonoBehaviour
                             {
                                 t.transform.Find("ClaimTxt").GetComponent<Text>().text = "PENDING";
                                 t.transform.Find("ClaimTxt").GetComponent<Text>().color = Color.blue;
-                                allClaimButtonGH.interactable = true;
+                                allClaimButton_UC_GH.interactable = true;
                             }
                         }
                         else
@@ -3361,7 +3361,7 @@ public class InfoPanel : MonoBehaviour
                             {
                                 t.transform.Find("ClaimTxt").GetComponent<Text>().text = "PENDING";
                                 t.transform.Find("ClaimTxt").GetComponent<Text>().color = Color.blue;
-                                allClaimButtonGH.interactable = true;
+                                allClaimButton_UC_GH.interactable = true;
                             }
                         }
                         else
@@ -3450,7 +3450,7 @@ public class InfoPanel : MonoBehaviour
                             {
                                 t.transform.Find("ClaimTxt").GetComponent<Text>().text = "PENDING"; 
                                 t.transform.Find("ClaimTxt").GetComponent<Text>().color = Color.blue;
-                                allClaimButtonGH.interactable = true;
+                                allClaimButton_UC_GH.interactable = true;
                             }
                         }
                         else
@@ -3536,7 +3536,7 @@ public class InfoPanel : MonoBehaviour
                             {
                                 t.transform.Find("ClaimTxt").GetComponent<Text>().text = "PENDING";
                                 t.transform.Find("ClaimTxt").GetComponent<Text>().color = Color.blue;
-                                allClaimButtonGH.interactable = true;
+                                allClaimButton_UC_GH.interactable = true;
                             }
                         }
                         else

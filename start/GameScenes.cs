@@ -69,6 +69,8 @@ static class GameScenes
 
         InfoPanel info = InfoScenes.Build(g);
         game.infoPanel = info.gameObject;
+        // The pay check reads seats as numbers whose length is the section: only the number games show it.
+        info.payBtn.gameObject.SetActive(game is Game || game is GameDC || game is GameSpinPrint);
         Btn("Info", g, info.OnInfoPressed);
         return game;
     }

@@ -118,6 +118,7 @@ public class InfoPanelTests
             Loaded(t, tab);
             Assert.True(Terminal.Active(scene + "/InfoPanel/" + tab));
             Assert.True(Terminal.Active("HeaderBlocker"));
+            Assert.Equal(room == "TC1" || room == "DC1" || room.StartsWith("STW"), Terminal.Active(scene + "/InfoPanel/PayBtn"));
             Assert.Equal(1, new[] { History, Unclaimed, "ResultTab", "ReportTab", "RulesBox", "PayCheckTab" }.Count(Terminal.Active));
             if (tab == History)
             {
@@ -318,6 +319,27 @@ public class InfoPanelTests
     }
 
     [Fact]
+    public void UnclaimedClaimAllClaimsAndPrintsThePendingTickets()
+    {
+        using (var t = new Terminal())
+        {
+            Ticket first = Seed(t, "TC1", Earlier(15), "125", 10, "5");
+            Ticket second = Seed(t, "TC1", Earlier(10), "125", 10, "25");
+            OpenInfo(t);
+            t.Cmd("click UnclaimedBtn");
+            Loaded(t, Unclaimed);
+            Assert.True(Enabled(t, Unclaimed + "/AllClaim"));
+            int before = Terminal.Pdfs().Length;
+            t.Cmd("click " + Unclaimed + "/AllClaim");
+            Assert.True(t.Until(() => Terminal.Text(G + "/Status") == Constants.ALL_TICKETS_CLAIMED));
+            Assert.Equal((10000 + 90 + 900).ToString("F"), Terminal.Text("BalanceTxt"));
+            string[] slips = t.Printed(before, 2);
+            Assert.Contains(slips, p => p.Contains("TICKET ID: " + Id(first)) && p.Contains("Claim Points : 90"));
+            Assert.Contains(slips, p => p.Contains("TICKET ID: " + Id(second)) && p.Contains("Claim Points : 900"));
+        }
+    }
+
+    [Fact]
     public void ResultsShowTheDrawsOfTheCalendarsDay()
     {
         using (var t = new Terminal(bettingSeconds: 60))
@@ -351,11 +373,20 @@ public class InfoPanelTests
     }
 
     [Fact]
-    public void RulesShowWhatTheGameSentAndPayCheckItsTab()
+    public void RulesShowWhatTheGameSentAndPayCheckTheBoardsBets()
     {
         using (var t = new Terminal())
         {
-            OpenInfo(t);
+            t.Login();
+            t.Join("TC1", G);
+            t.WaitBetting(G);
+            t.Cmd("click Chip10");
+            t.Cmd("click " + G + "/Singles/9");
+            t.Cmd("click Chip20");
+            t.Cmd("click " + G + "/Doubles/47");
+            Assert.True(t.Until(() => Terminal.Text(G + "/InPlay") == "30"));
+            t.Cmd("click Info");
+            Loaded(t, History);
             t.Cmd("click RulesBtn");
             Assert.True(Terminal.Active("InfoPanel/RulesBox"));
             Assert.False(Terminal.Active(History));
@@ -363,6 +394,10 @@ public class InfoPanelTests
             t.Cmd("click PayBtn");
             Assert.True(Terminal.Active("InfoPanel/PayCheckTab"));
             Assert.False(Terminal.Active("RulesBox"));
+            const string Slot = "/Viewport/Content/PayslipSlot(Clone)/";
+            Assert.Equal(new[] { "9", "10", "90" }, new[] { "NumberTxt", "BetTxt", "PrizeTxt" }.Select(c => Terminal.Text("PayCheckTab/Singles" + Slot + c)));
+            Assert.Equal(new[] { "47", "20", "1800" }, new[] { "NumberTxt", "BetTxt", "PrizeTxt" }.Select(c => Terminal.Text("PayCheckTab/Doubles" + Slot + c)));
+            Assert.Empty(Rows("PayCheckTab", "Triples"));
         }
     }
 
@@ -444,6 +479,36 @@ public class InfoPanelTests
             Assert.Equal(200, Rows(History).Length);
             Assert.Equal("1000250", Rows(History).First());
             Assert.Equal("1", Terminal.Text(History + "/Pager/Page"));
+        }
+    }
+
+    [Fact]
+    public void ResultPagerStepsThroughTheDaysDrawsTwoHundredAPage()
+    {
+        using (var t = new Terminal())
+        {
+            lock (t.Server.Sync)
+            {
+                for (int i = 0; i < 250; i++)
+                {
+                    Tickets.Of(t.Server).Draws.Add(new DrawResult { Room = "TC1", LuckyNo = i.ToString("000"), Psv = 1, Time = Earlier(300 - i) });
+                }
+            }
+            OpenInfo(t);
+            t.Cmd("click ResultBtn");
+            Loaded(t, "ResultTab");
+            Assert.Equal(200, Rows("ResultTab", "Results").Length);
+            Assert.False(Enabled(t, "ResultTab/Pager/Prev"));
+            t.Cmd("click ResultTab/Pager/Next");
+            Loaded(t, "ResultTab");
+            Assert.Equal(50, Rows("ResultTab", "Results").Length);
+            Assert.Equal("049", Terminal.Text("Results/Viewport/Content/0R/Result/Value"));
+            Assert.Equal("2", Terminal.Text("ResultTab/Pager/Page"));
+            Assert.False(Enabled(t, "ResultTab/Pager/Next"));
+            t.Cmd("click ResultTab/Pager/Prev");
+            Loaded(t, "ResultTab");
+            Assert.Equal("249", Terminal.Text("Results/Viewport/Content/0R/Result/Value"));
+            Assert.Equal("1", Terminal.Text("ResultTab/Pager/Page"));
         }
     }
 

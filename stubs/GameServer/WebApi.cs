@@ -87,11 +87,14 @@ namespace GameServer
             return Obj(P("totalCount", I(total)), P("data", "[" + string.Join(",", items) + "]"));
         }
 
-        /// <summary>All draws of the game on the day of fromDate (empty: today), newest first; the client never pages them.</summary>
+        /// <summary>The draws of the game on the day of fromDate (empty: today), newest first, paged as the ticket lists.</summary>
         static string Results(Server server, NameValueCollection q)
         {
             List<DrawResult> draws = Tickets.Of(server).DrawsOn(Room(q["game"]), Tickets.DayOfMs(q["fromDate"]));
-            var items = draws.Select(d => Obj(P("spinTime", Q(Tickets.Format(d.Time))), P("luckyNo", Q(d.LuckyNo)), P("bonusSpinVal", Q(I(d.Psv)))));
+            int offset;
+            int.TryParse(q["offset"], out offset);
+            var items = draws.Skip(Math.Max(0, offset) / OffsetStep * PageSize).Take(PageSize)
+                .Select(d => Obj(P("spinTime", Q(Tickets.Format(d.Time))), P("luckyNo", Q(d.LuckyNo)), P("bonusSpinVal", Q(I(d.Psv)))));
             return Obj(P("totalCount", I(draws.Count)), P("data", "[" + string.Join(",", items) + "]"));
         }
 
