@@ -41,6 +41,7 @@ public abstract class GameBase : MonoBehaviour, GameCentre
     protected string lastLucky = string.Empty;
     protected DateTime lastDrawTime;
     protected int lastBetTotal, lastWin;
+    private int roundStake;
     private string nextDraw = string.Empty;
 
     private int chip;
@@ -470,6 +471,9 @@ public abstract class GameBase : MonoBehaviour, GameCentre
         ShowLastResults(spinHistory);
         lastLucky = luckyNumber;
         lastWin = winAmount;
+        // The last game's bet is the stake of all tickets saved in the round just drawn.
+        lastBetTotal = roundStake;
+        roundStake = 0;
         lastDrawTime = ParseTime(nextDraw);
         if (hasWin)
         {
@@ -580,7 +584,7 @@ public abstract class GameBase : MonoBehaviour, GameCentre
             seat.PutUtfString("groupId", seatGroups[bet.Key]);
             lastBets.Add(seat);
         }
-        lastBetTotal = tickData.playedChips;
+        roundStake += tickData.playedChips;
         ClearBoard();
         UpdatePoints(balance, 0);
         UpdateStatusMsg("TICKET " + ticketID + " SAVED");

@@ -64,7 +64,8 @@ static class GameScenes
             Btn("Save", g, game.OnSaveTicket),
         };
         game.removeButton = Btn("Remove", g, game.OnRemove);
-        game.autoClaimToggle = Tgl("AutoClaim", g, UIManager.Instance.AutoClaimT);
+        // Built on: the init turns it off when auto claim is off.
+        game.autoClaimToggle = Tgl("AutoClaim", g, UIManager.Instance.AutoClaimT, true);
         game.printToggle = Tgl("Print", g, UIManager.Instance.printToggle, UIManager.Instance.printTicket);
 
         InfoPanel info = InfoScenes.Build(g);

@@ -334,7 +334,7 @@ public class InfoPanelTests
             Assert.True(t.Until(() => Terminal.Text(G + "/Status") == Constants.ALL_TICKETS_CLAIMED));
             Assert.Equal((10000 + 90 + 900).ToString("F"), Terminal.Text("BalanceTxt"));
             string[] slips = t.Printed(before, 2);
-            Assert.Contains(slips, p => p.Contains("TICKET ID: " + Id(first)) && p.Contains("Claim Points : 90"));
+            Assert.Contains(slips, p => p.Contains("TICKET ID: " + Id(first)) && p.Contains("Claim Points : 90") && p.Contains("Draw Time : " + first.DrawTime.ToString("yyyy-MM-dd HH:mm:ss")));
             Assert.Contains(slips, p => p.Contains("TICKET ID: " + Id(second)) && p.Contains("Claim Points : 900"));
         }
     }

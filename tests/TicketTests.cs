@@ -116,6 +116,8 @@ public class TicketTests
     {
         using (var t = Open())
         {
+            Assert.True(t.Until(() => !t.Cmd("show AutoClaim").Contains("disabled")));
+            Assert.Contains("toggle=off", t.Cmd("show AutoClaim"));
             t.Cmd("click AutoClaim");
             Assert.True(t.Until(() => Terminal.Text(G + "/Status") == "AUTO CLAIM ENABLED"));
             Assert.DoesNotContain("disabled", t.Cmd("show AutoClaim"));
@@ -127,6 +129,11 @@ public class TicketTests
             Assert.Equal(14450.ToString("F"), Terminal.Text(G + "/Balance"));
             Assert.Contains(t.Printed(before, 1), p => p.Contains("CLAIM TICKET") && p.Contains("TICKET ID: " + id) && p.Contains("Claim Points : 4500"));
 
+            t.Cmd("click Exit");
+            t.Cmd("click ExitBox/Yes");
+            Assert.True(t.Until(() => Terminal.Active("Lobby") && !Terminal.Active(G)));
+            t.Join("TC1", G);
+            Assert.Contains("toggle=on", t.Cmd("show AutoClaim"));
             t.Cmd("click AutoClaim");
             Assert.True(t.Until(() => Terminal.Text(G + "/Status") == "AUTO CLAIM DISABLED"));
         }
@@ -206,7 +213,7 @@ public class TicketTests
     }
 
     [Fact]
-    public void ClaimAllAndReprintFromTheHistory()
+    public void LastGameClaimAllAndReprintOfTheRoundsTickets()
     {
         using (var t = Open())
         {
@@ -215,6 +222,11 @@ public class TicketTests
             string second = SaveTicket(t, "Triples/125");
             Assert.True(t.Until(() => Terminal.Text(G + "/Result") == "125", 15));
             Assert.True(t.Until(() => Terminal.Text(G + "/Result") == string.Empty));
+            // The next round's ticket leaves the last game as it was drawn: both tickets' stake.
+            SaveTicket(t, "Singles/1");
+            t.Cmd("click LastGame");
+            Assert.Equal("100", Terminal.Text("LastGameHistory/Bet"));
+            Assert.Equal("45450", Terminal.Text("LastGameHistory/Win"));
             SelectInHistory(t, first);
 
             int before = Terminal.Pdfs().Length;
@@ -226,7 +238,8 @@ public class TicketTests
             before = Terminal.Pdfs().Length;
             t.Cmd("click HistoryTab/AllClaim");
             Assert.True(t.Until(() => Terminal.Text(G + "/Status") == Constants.ALL_TICKETS_CLAIMED));
-            Assert.Equal((9900 + 450 + 45000).ToString("F"), Terminal.Text("BalanceTxt"));
+            Assert.Equal((9850 + 450 + 45000).ToString("F"), Terminal.Text("BalanceTxt"));
+            Assert.Equal((9850 + 450 + 45000).ToString("F"), Terminal.Text(G + "/Balance"));
             string[] slips = t.Printed(before, 2);
             Assert.Contains(slips, p => p.Contains("CLAIM TICKET") && p.Contains("TICKET ID: " + first) && p.Contains("Claim Points : 450"));
             Assert.Contains(slips, p => p.Contains("TICKET ID: " + second) && p.Contains("Claim Points : 45000"));

@@ -583,6 +583,7 @@ namespace Aptitude
                     case "claim_today_tickets":
                         balance = (int)dt.GetLong("balance");
                         UIManager.Instance.UpdateBalance(balance);
+                        UIManager.Instance.UpdateClaimTodayTicketResponse(string.Empty, balance);
                         // Reprints the claimed tickets only when both printing and claim printing
                         // are enabled.
                         if (UIManager.Instance.printTicket && UIManager.Instance.claimPrint)
