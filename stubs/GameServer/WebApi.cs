@@ -46,6 +46,14 @@ namespace GameServer
             if (to < from) { int x = from; from = to; to = x; }
         }
 
+        /// <summary>The page that the query's offset asks for.</summary>
+        static List<T> Page<T>(List<T> list, NameValueCollection q)
+        {
+            int offset;
+            int.TryParse(q["offset"], out offset);
+            return list.Skip(Math.Max(0, offset) / OffsetStep * PageSize).Take(PageSize).ToList();
+        }
+
         /// <summary>
         /// The user's tickets of the game whose round falls on a day from fromDate to toDate, newest
         /// first. unclaimedOnly keeps drawn, winning, unclaimed, uncancelled tickets. prize is the
@@ -58,12 +66,7 @@ namespace GameServer
             List<Ticket> list = Tickets.Of(server).OfUser(q["username"] ?? "", Room(q["game"]), from, to);
             if (unclaimedOnly) list = list.Where(t => t.Unclaimed).ToList();
             int total = list.Count;
-            if (paged)
-            {
-                int offset;
-                int.TryParse(q["offset"], out offset);
-                list = list.Skip(Math.Max(0, offset) / OffsetStep * PageSize).Take(PageSize).ToList();
-            }
+            if (paged) list = Page(list, q);
             double percent = server.Settings.commissionPercent;
             var items = new List<string>();
             foreach (Ticket t in list)
@@ -91,10 +94,7 @@ namespace GameServer
         static string Results(Server server, NameValueCollection q)
         {
             List<DrawResult> draws = Tickets.Of(server).DrawsOn(Room(q["game"]), Tickets.DayOfMs(q["fromDate"]));
-            int offset;
-            int.TryParse(q["offset"], out offset);
-            var items = draws.Skip(Math.Max(0, offset) / OffsetStep * PageSize).Take(PageSize)
-                .Select(d => Obj(P("spinTime", Q(Tickets.Format(d.Time))), P("luckyNo", Q(d.LuckyNo)), P("bonusSpinVal", Q(I(d.Psv)))));
+            var items = Page(draws, q).Select(d => Obj(P("spinTime", Q(Tickets.Format(d.Time))), P("luckyNo", Q(d.LuckyNo)), P("bonusSpinVal", Q(I(d.Psv)))));
             return Obj(P("totalCount", I(draws.Count)), P("data", "[" + string.Join(",", items) + "]"));
         }
 
