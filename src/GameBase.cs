@@ -681,6 +681,10 @@ public abstract class GameBase : MonoBehaviour, GameCentre
         UpdateStatusMsg("TICKET " + tid + " CANCELLED");
         UIManager uiMgr = UIManager.Instance;
         GameHistory ticket = FindTicket(tid);
+        if (ticket != null)
+        {
+            roundStake -= ticket.playedChips;
+        }
         if (uiMgr.printTicket && uiMgr.cancelPrint && ticket != null)
         {
             uiMgr.printJob.CreateData(ticket, PrintType.CANCEL);

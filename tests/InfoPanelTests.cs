@@ -378,6 +378,11 @@ public class InfoPanelTests
         using (var t = new Terminal())
         {
             t.Login();
+            // Roulette's init sent its own prizes first; TC1's own prizes stand in its pay check.
+            t.Join("RT1", "GameR");
+            t.Cmd("click Exit");
+            t.Cmd("click ExitBox/Yes");
+            Assert.True(t.Until(() => Terminal.Active("Lobby") && !Terminal.Active("GameR")));
             t.Join("TC1", G);
             t.WaitBetting(G);
             t.Cmd("click Chip10");

@@ -28,9 +28,9 @@ public class TicketTests
         return Terminal.Text(G + "/Status").Split(' ')[1];
     }
 
-    static Terminal Open()
+    static Terminal Open(int bettingSeconds = 6)
     {
-        var t = new Terminal();
+        var t = new Terminal(bettingSeconds);
         t.Login();
         t.Join("TC1", G);
         return t;
@@ -215,14 +215,21 @@ public class TicketTests
     [Fact]
     public void LastGameClaimAllAndReprintOfTheRoundsTickets()
     {
-        using (var t = Open())
+        using (var t = Open(15))
         {
             t.Server.Command("draw TC1 125");
+            t.WaitBetting(G, 12);
             string first = SaveTicket(t, "Singles/5");
             string second = SaveTicket(t, "Triples/125");
-            Assert.True(t.Until(() => Terminal.Text(G + "/Result") == "125", 15));
+            // A cancelled ticket is refunded and is no part of the round's stake.
+            string cancelled = SaveTicket(t, "Singles/2");
+            SelectInHistory(t, cancelled);
+            t.Cmd("click HistoryTab/Cancel");
+            Assert.True(t.Until(() => Terminal.Text(G + "/Status") == "TICKET " + cancelled + " CANCELLED"));
+            t.Cmd("click CloseInfo");
+            Assert.True(t.Until(() => Terminal.Text(G + "/Result") == "125", 20));
             Assert.True(t.Until(() => Terminal.Text(G + "/Result") == string.Empty));
-            // The next round's ticket leaves the last game as it was drawn: both tickets' stake.
+            // The next round's ticket leaves the last game as it was drawn: the two kept tickets' stake.
             SaveTicket(t, "Singles/1");
             t.Cmd("click LastGame");
             Assert.Equal("100", Terminal.Text("LastGameHistory/Bet"));

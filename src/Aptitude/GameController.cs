@@ -288,14 +288,9 @@ namespace Aptitude
                             {
                                 int prize = item.GetInt("prize");
                                 int section = item.GetInt("section");
-                                // Keeps the first prize for each section. A repeated section, in
-                                // this message or in a later init, does not replace the stored
-                                // prize.
-                                if (!betPriceMap.ContainsKey(section))
-                                {
-
-                                    betPriceMap.Add(section, prize);
-                                }
+                                // Stores this game's prize for each section, replacing the
+                                // prize that an earlier game's init stored.
+                                betPriceMap[section] = prize;
                             }
                         }
                         nextSpin = dt.GetText("next_spin");
