@@ -42,7 +42,7 @@ public class Ball : MonoBehaviour
             longPath = false;
         }
 
-        if (dir.sqrMagnitude > reachDis)
+        if (dir.sqrMagnitude > reachDis * reachDis)
         {
             dir = dir.normalized;
             transform.Translate(dir * speed * Time.deltaTime, Space.World);

@@ -131,8 +131,14 @@ public class HoverButton : HandCursorButton, IPointerEnterHandler, IPointerExitH
                 break;
 
             case UIManager.GameType.RT1:
-                // RT1 never clears selected on other chips; every chip left selected moves the
-                // highlight in Update.
+                // The other chips are deselected, so only this one moves the highlight in Update.
+                len = transform.parent.childCount;
+                for (int i = 0; i < len; i++) {
+                    if (transform.parent.GetChild(i).GetComponent<HoverButton>()) {
+                        transform.parent.GetChild(i).GetComponent<HoverButton>().selected = false;
+                    }
+                }
+
                 UIManager.Instance.curChip = chip;
                 selected = true;
                 UIManager.Instance.game.GetComponent<GameR>().SetChipHighLightPos(transform);

@@ -134,7 +134,7 @@ public class InfoPanel : MonoBehaviour
         {
             if (currentpageNumber < totalPages && currentpageNumber > 0)
             {
-                currentOffset += 100;
+                currentOffset += 200;
                 currentpageNumber++;
             }
         }
@@ -143,7 +143,7 @@ public class InfoPanel : MonoBehaviour
             if (currentpageNumber > 0 && currentpageNumber <= totalPages)
             {
                 Debug.Log(currentpageNumber + " page no " + totalCurrentEntry);
-                currentOffset -= 100;
+                currentOffset -= 200;
                 currentpageNumber--;
             }
         }
@@ -179,6 +179,18 @@ public class InfoPanel : MonoBehaviour
 
                 url = "http://games.example/terminal/api/printerGameResult.php?username=" + GameController.Instance.userName + "&game=JJ1&fromDate=" + fDate + "&toDate=" + tDate + "&time=" + _t + "&offset=" + currentOffset;
                 break;
+            case UIManager.GameType.SC1:
+
+                url = "http://games.example/terminal/api/printerGameResult.php?username=" + GameController.Instance.userName + "&game=SC1&fromDate=" + fDate + "&toDate=" + tDate + "&time=" + _t + "&offset=" + currentOffset;
+                break;
+            case UIManager.GameType.FC1:
+
+                url = "http://games.example/terminal/api/printerGameResult.php?username=" + GameController.Instance.userName + "&game=FC1&fromDate=" + fDate + "&toDate=" + tDate + "&time=" + _t + "&offset=" + currentOffset;
+                break;
+            case UIManager.GameType.AB1:
+
+                url = "http://games.example/terminal/api/printerGameResult.php?username=" + GameController.Instance.userName + "&game=AB1&fromDate=" + fDate + "&toDate=" + tDate + "&time=" + _t + "&offset=" + currentOffset;
+                break;
             case UIManager.GameType.RT1:
 
                 url = "http://games.example/terminal/api/printerGameResult.php?username=" + GameController.Instance.userName + "&game=RT1&fromDate=" + fDate + "&toDate=" + tDate + "&time=" + _t + "&offset=" + currentOffset;
@@ -209,7 +221,7 @@ public class InfoPanel : MonoBehaviour
         {
             if (currentpageNumber < totalPages && currentpageNumber > 0)
             {
-                currentOffset += 100;
+                currentOffset += 200;
                 currentpageNumber++;              
             }
         }
@@ -218,7 +230,7 @@ public class InfoPanel : MonoBehaviour
             if (currentpageNumber > 0&& currentpageNumber <=totalPages)
             {
                 Debug.Log(currentpageNumber + " page no "+ totalCurrentEntry);
-                currentOffset -= 100;
+                currentOffset -= 200;
                 currentpageNumber--;
               
             }
@@ -254,6 +266,18 @@ public class InfoPanel : MonoBehaviour
 
                 url = "http://games.example/terminal/api/listTodayGames.php?username=" + GameController.Instance.userName + "&game=JJ1&fromDate=" + fDate + "&toDate=" + tDate + "&time=" + _t + "&offset=" + currentOffset;
                 break;
+            case UIManager.GameType.SC1:
+
+                url = "http://games.example/terminal/api/listTodayGames.php?username=" + GameController.Instance.userName + "&game=SC1&fromDate=" + fDate + "&toDate=" + tDate + "&time=" + _t + "&offset=" + currentOffset;
+                break;
+            case UIManager.GameType.FC1:
+
+                url = "http://games.example/terminal/api/listTodayGames.php?username=" + GameController.Instance.userName + "&game=FC1&fromDate=" + fDate + "&toDate=" + tDate + "&time=" + _t + "&offset=" + currentOffset;
+                break;
+            case UIManager.GameType.AB1:
+
+                url = "http://games.example/terminal/api/listTodayGames.php?username=" + GameController.Instance.userName + "&game=AB1&fromDate=" + fDate + "&toDate=" + tDate + "&time=" + _t + "&offset=" + currentOffset;
+                break;
             case UIManager.GameType.RT1:
 
                 url = "http://games.example/terminal/api/listTodayGames.php?username=" + GameController.Instance.userName + "&game=RT1&fromDate=" + fDate + "&toDate=" + tDate + "&time=" + _t + "&offset=" + currentOffset;
@@ -284,7 +308,7 @@ public class InfoPanel : MonoBehaviour
         {
             if (currentpageNumber < totalPages && currentpageNumber > 0)
             {
-                currentOffset += 100;
+                currentOffset += 200;
                 currentpageNumber++;
             }
         }
@@ -293,7 +317,7 @@ public class InfoPanel : MonoBehaviour
             if (currentpageNumber > 0 && currentpageNumber <= totalPages)
             {
                 Debug.Log(currentpageNumber + " page no " + totalCurrentEntry);
-                currentOffset -= 100;
+                currentOffset -= 200;
                 currentpageNumber--;
             }
         }
@@ -327,6 +351,18 @@ public class InfoPanel : MonoBehaviour
             case UIManager.GameType.GameJJ:
 
                 url = "http://games.example/terminal/api/unclaimedList.php?username=" + GameController.Instance.userName + "&game=JJ1&fromDate=" + fDate + "&toDate=" + tDate + "&time=" + _t + "&offset=" + currentOffset;
+                break;
+            case UIManager.GameType.SC1:
+
+                url = "http://games.example/terminal/api/unclaimedList.php?username=" + GameController.Instance.userName + "&game=SC1&fromDate=" + fDate + "&toDate=" + tDate + "&time=" + _t + "&offset=" + currentOffset;
+                break;
+            case UIManager.GameType.FC1:
+
+                url = "http://games.example/terminal/api/unclaimedList.php?username=" + GameController.Instance.userName + "&game=FC1&fromDate=" + fDate + "&toDate=" + tDate + "&time=" + _t + "&offset=" + currentOffset;
+                break;
+            case UIManager.GameType.AB1:
+
+                url = "http://games.example/terminal/api/unclaimedList.php?username=" + GameController.Instance.userName + "&game=AB1&fromDate=" + fDate + "&toDate=" + tDate + "&time=" + _t + "&offset=" + currentOffset;
                 break;
             case UIManager.GameType.RT1:
 
@@ -503,6 +539,14 @@ public class InfoPanel : MonoBehaviour
 
         Debug.Log(url.url);
         while (!url.isDone) { yield return null; }
+        // A failed request keeps the list shown and lets the user load it again.
+        if (url.error != null)
+        {
+            gameHistoryLoadingPanel.SetActive(false);
+            hisPageControl.EnableBlocker(false);
+            historyViewBtn.interactable = true;
+            yield break;
+        }
 
         data = jsonData(url);
         
@@ -718,6 +762,13 @@ public class InfoPanel : MonoBehaviour
 
         Debug.Log(url.url);
         while (!url.isDone) { yield return null; }
+        if (url.error != null)
+        {
+            unclaimedLoadingPanel.SetActive(false);
+            unclaimPageControl.EnableBlocker(false);
+            unclaimedViewButton.interactable = true;
+            yield break;
+        }
 
         string jsonData_S = jsonData(url);
 
@@ -1406,6 +1457,13 @@ public class InfoPanel : MonoBehaviour
 
         while (!url.isDone) { yield return null; }
         Debug.Log(url.url);
+        if (url.error != null)
+        {
+            resultLoadingPanel.SetActive(false);
+            resPageControl.EnableBlocker(false);
+            resultViewBtn.interactable = true;
+            yield break;
+        }
         resulthistory.Clear();
 
         data = jsonData(url);
@@ -1684,7 +1742,9 @@ public class InfoPanel : MonoBehaviour
                     }
                     else
                     {
+                        // Only a ticket of the running round is sent to be cancelled.
                         UIManager.Instance.UpdateStatusMsg(Constants.TICKET_CANCEL_FAILED);
+                        return;
                     }
 
                 }
@@ -1939,6 +1999,11 @@ public class InfoPanel : MonoBehaviour
 
     public void DetailsPressed()
     {
+        // Details shows the selected row's ticket: none until a row of the loaded list is picked.
+        if (!GameController.Instance.gameHistory.Exists(g => g.ticketId.ToString() == selectedTicket))
+        {
+            return;
+        }
         switch (infoState)
         {
             case InfoPanelState.HISTORY:

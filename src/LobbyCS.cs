@@ -54,6 +54,8 @@ public class LobbyCS : MonoBehaviour
                 //highlight game
                     for (int i = 0; i < go.transform.childCount; i++)
                     {
+                        // Removed first, so a lobby joined again still has one handler per button.
+                        go.transform.GetChild(i).GetComponent<ImageHover>().onClick -= OnClickGame;
                         go.transform.GetChild(i).GetComponent<ImageHover>().onClick += OnClickGame;
 
                         // Staggered start keeps every delay under half a second: with 4 children

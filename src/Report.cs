@@ -286,8 +286,16 @@ public class Report : MonoBehaviour
         {
             yield return null;
         }
+        // A failed request keeps the figures shown, not printable, and lets the user view again.
+        if (url.error != null)
+        {
+            reportViewBtn.interactable = true;
+            UIManager.Instance.infoPanel.GetComponent<InfoPanel>().ReportBtn.interactable = true;
+            yield break;
+        }
         data = jsonDataParse(url);
         Debug.Log(url.url);
+        url.Dispose();
         var data1 = JsonMapper.ToObject(data);
 
         var pCs = (int) data1["playedChips"];

@@ -555,7 +555,9 @@ public class UIManager : MonoBehaviour
     public void SaveUser()
     {
         LoginController loginController = GameObject.Find("Main Camera").GetComponent<LoginController>();
-        string saveString = loginController.nameInput.text + "," + loginController.passInput.text + "," + (rememberMe ? "1" : "0");
+        // The password is kept encrypted for this user of the machine (Base64, so it holds no comma).
+        string pass = Convert.ToBase64String(System.Security.Cryptography.ProtectedData.Protect(System.Text.Encoding.UTF8.GetBytes(loginController.passInput.text), null, System.Security.Cryptography.DataProtectionScope.CurrentUser));
+        string saveString = loginController.nameInput.text + "," + pass + "," + (rememberMe ? "1" : "0");
         Debug.Log("Saving Data : " + loginController.nameInput.text);
 
         PlayerPrefs.SetString(Application.identifier + string.Empty + Application.version, saveString);
@@ -570,12 +572,21 @@ public class UIManager : MonoBehaviour
             Debug.Log("Loading saved user");
             string[] split = loadString.Split(',');
 
-            bool rMe = (split[2] == "1");
+            // The name may hold commas; the password and the flag are the last two fields.
+            bool rMe = (split[split.Length - 1] == "1");
 
             if (rMe)
             {
-                loginController.nameInput.text = split[0];
-                loginController.passInput.text = split[1];
+                loginController.nameInput.text = string.Join(",", split, 0, split.Length - 2);
+                try
+                {
+                    loginController.passInput.text = System.Text.Encoding.UTF8.GetString(System.Security.Cryptography.ProtectedData.Unprotect(Convert.FromBase64String(split[split.Length - 2]), null, System.Security.Cryptography.DataProtectionScope.CurrentUser));
+                }
+                catch (Exception)
+                {
+                    // Saved before the password was encrypted.
+                    loginController.passInput.text = split[split.Length - 2];
+                }
                 rememberMeT.isOn = true;
             }
             else
@@ -789,14 +800,14 @@ public class UIManager : MonoBehaviour
                         lobbyTab.SetActive(true);
                         header.ToggleLoobyFontOpacity(false);
                         EnableWinLabel(false);
-                        lobbyText.color = new Color(73f, 29f, 1f, 255f);
+                        lobbyText.color = new Color32(73, 29, 1, 255);
                         EnablePasswordButton(true);
                     }
                     else
                     {
                         bulletinBoard.GetComponent<BulletinBoard>().Enable(false);
                         lobbyTab.GetComponent<Button>().interactable = false;
-                        lobbyText.color = new Color(68f, 48f, 11f, 255f);
+                        lobbyText.color = new Color32(68, 48, 11, 255);
                         SwapLobbyTabSprite(false);
                         SwapTCTabSprite(true);
                         lobbyTab.SetActive(true);
@@ -823,13 +834,13 @@ public class UIManager : MonoBehaviour
 
                         lobbyText.gameObject.SetActive(false);
                         header.ToggleLoobyFontOpacity(false);
-                        lobbyText.color = new Color(73f, 29f, 1f, 255f);
+                        lobbyText.color = new Color32(73, 29, 1, 255);
 
                         EnablePasswordButton(true);
                     }
                     else
                     {
-                        lobbyText.color = new Color(68f, 48f, 11f, 255f);
+                        lobbyText.color = new Color32(68, 48, 11, 255);
                         header.ToggleLoobyFontOpacity(true);
                         game.GetComponent<GameSpinPrint>().Result.text = string.Empty;
                         header.transform.GetChild(0).gameObject.SetActive(true);
@@ -861,12 +872,12 @@ public class UIManager : MonoBehaviour
                         EnableWinLabel(false);
                         lobbyText.gameObject.SetActive(false);
                         header.ToggleLoobyFontOpacity(false);
-                        lobbyText.color = new Color(73f, 29f, 1f, 255f);
+                        lobbyText.color = new Color32(73, 29, 1, 255);
                         EnablePasswordButton(true);
                     }
                     else
                     {
-                        lobbyText.color = new Color(68f, 48f, 11f, 255f);
+                        lobbyText.color = new Color32(68, 48, 11, 255);
                         header.ToggleLoobyFontOpacity(true);
                         bulletinBoard.GetComponent<BulletinBoard>().Enable(false);
                         lobbyTab.GetComponent<Button>().interactable = false;
@@ -892,11 +903,11 @@ public class UIManager : MonoBehaviour
                         EnableWinLabel(false);
                         EnablePasswordButton(true);
                         header.ToggleLoobyFontOpacity(false);
-                        lobbyText.color = new Color(73f, 29f, 1f, 255f);
+                        lobbyText.color = new Color32(73, 29, 1, 255);
                     }
                     else
                     {
-                        lobbyText.color = new Color(68f, 48f, 11f, 255f);
+                        lobbyText.color = new Color32(68, 48, 11, 255);
                         header.ToggleLoobyFontOpacity(true);
 
                         EnablePasswordButton(false);
@@ -926,11 +937,11 @@ public class UIManager : MonoBehaviour
                         lobbyText.gameObject.SetActive(true);
                         EnablePasswordButton(true);
                         header.ToggleLoobyFontOpacity(false);
-                        lobbyText.color = new Color(73f, 29f, 1f, 255f);
+                        lobbyText.color = new Color32(73, 29, 1, 255);
                     }
                     else
                     {
-                        lobbyText.color = new Color(68f, 48f, 11f, 255f);
+                        lobbyText.color = new Color32(68, 48, 11, 255);
                         header.ToggleLoobyFontOpacity(true);
 
                         EnablePasswordButton(false);
@@ -1139,7 +1150,7 @@ public class UIManager : MonoBehaviour
                 Canvas canvas = rootObj.GetComponent<Canvas>();
                 if (canvas != null && rootObj.transform.childCount > 0)
                 {
-                    game = rootObj.transform.GetChild(0).gameObject;
+                    this.game = rootObj.transform.GetChild(0).gameObject;
                 }
             }
         }
@@ -1480,12 +1491,13 @@ public class UIManager : MonoBehaviour
 
     public void ClaimTicket(string data)
     {
-        if (data != string.Empty)
+        long ticketId;
+        if (long.TryParse(data, out ticketId))
         {
             header.claimBtn.interactable = false;
             Debug.Log("Ticket claim request sent");
             SFSObject obj = new SFSObject();
-            obj.PutLong("ticket_id", Convert.ToInt64(data));
+            obj.PutLong("ticket_id", ticketId);
             obj.PutUtfString("cmd", "claim_ticket");
             SFSConnect.Instance.SendExtensionRequest("PRINTER_CLAIM_TICKET", obj);
         }

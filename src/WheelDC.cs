@@ -82,6 +82,7 @@ public class WheelDC : MonoBehaviour {
         // after this point.
         LeanTween.cancel (powerSpinImg.GetComponent<RectTransform> ());
         LeanTween.cancel(UIManager.Instance.GetResultTxt().gameObject);
+        UIManager.Instance.GetResultTxt().transform.localScale = new Vector3 (1, 1, 1);
 
         if (Aptitude.GameController.Instance.playerBonus) {
             powerSpinImg.gameObject.SetActive (true);
@@ -133,6 +134,8 @@ public class WheelDC : MonoBehaviour {
         powerSpinImg.color = new Color32 (255, 255, 255, 255);
 
         LeanTween.cancel(UIManager.Instance.GetResultTxt().gameObject);
+        // The reset pulse may have stopped mid-shrink, so the result text gets its full size back.
+        UIManager.Instance.GetResultTxt().transform.localScale = new Vector3 (1, 1, 1);
 
         if (Aptitude.GameController.Instance.playerBonus) {
             // The result text moves up 15 units when the bonus image is visible.

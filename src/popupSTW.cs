@@ -17,7 +17,8 @@ public class PopupSTW : MonoBehaviour
         this.gameObject.SetActive(true);
         msgTxt.text = data;
         // Opening always grows from zero to full size over half a second, even if a previous close
-        // tween left it mid-scale.
+        // tween left it mid-scale. A close still running is cancelled, so its end can't hide it.
+        LeanTween.cancel(popUp);
         popUp.transform.localScale = Vector3.zero;
         LeanTween.scale(popUp, new Vector3(1, 1, 1), .5f);
     }

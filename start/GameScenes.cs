@@ -55,7 +55,9 @@ static class GameScenes
         // A chip sets the game's chip (HoverButton does so only for some game types) and is highlighted by HoverButton.
         foreach (int value in chipValues)
         {
-            Btn("Chip" + value, chips.transform, () => game.curChip = value).gameObject.AddComponent<HoverButton>().chips = value;
+            HoverButton chip = Btn("Chip" + value, chips.transform, () => game.curChip = value).gameObject.AddComponent<HoverButton>();
+            chip.chips = value;
+            chip.transform.localPosition = new Vector3(value, 0, 0);
         }
 
         game.playButtons = new[]

@@ -120,15 +120,14 @@ static class LobbyScenes
         LobbyCS lobby = Add<LobbyCS>("Lobby", ui.frontPanel.transform, false);
         ui.lobby = lobby.gameObject;
         lobby.bannerDialog = Go("Banner", lobby.transform);
+        // The tab holds the game buttons: showing it hooks their clicks.
         GameObject tab = Go("Tab0", lobby.transform);
-        Add<Image>("Featured", tab.transform).gameObject.AddComponent<ImageHover>();
         lobby.tabs = new[] { tab };
         lobby.tabTitle = new[] { Txt("TabTitle0", lobby.transform, "GAMES") };
-        GameObject games = Go("Games", lobby.transform);
         lobby.gameButtons = new GameObject[Rooms.Length];
         for (int i = 0; i < Rooms.Length; i++)
         {
-            GameObject button = Go(Rooms[i], games.transform);
+            GameObject button = Go(Rooms[i], tab.transform);
             button.AddComponent<Image>();
             ImageHover hover = button.AddComponent<ImageHover>();
             hover.gameName = Rooms[i];

@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -51,6 +52,13 @@ public class GameTypeTests
             t.Cmd("click LastGame");
             Assert.Equal("990", Terminal.Text("LastGameHistory/Win"));
             NextRound(t, "GameDC");
+            // A power spin's result pulses at the reset; the next spin shows the result full size.
+            t.Server.Settings.resultSeconds = 3;
+            t.Server.Command("draw DC1 07 2");
+            Assert.True(t.Until(() => Terminal.Text("GameDC/Result") != string.Empty, 15));
+            Assert.True(t.Until(() => Terminal.Text("GameDC/Result") == string.Empty));
+            Assert.True(t.Until(() => Terminal.Text("GameDC/Result") != string.Empty, 15));
+            Assert.Equal(1f, GameObject.Find("GameDC/Result").transform.localScale.x);
         }
     }
 
@@ -157,6 +165,10 @@ public class GameTypeTests
             t.Cmd("click Clear");
             Assert.True(t.Until(() => !Terminal.Active("GameR/Rows/R1/BetChip")));
             Assert.Equal(10000.ToString("F"), Terminal.Text("GameR/Balance"));
+            // The highlight stays on the chip picked last.
+            t.Cmd("click Chip10");
+            t.Wait(0.2f);
+            Assert.Equal(10f, GameObject.Find("ChipHighlight").transform.localPosition.x);
         }
     }
 
@@ -187,6 +199,29 @@ public class GameTypeTests
             Assert.True(t.Until(() => Terminal.Text("GameAB/InPlay") == "5000"));
             t.Cmd("click GameAB/Bahar/B2");
             Assert.Equal("BET LIMIT 5000 REACHED", Terminal.Text("GameAB/Status"));
+        }
+    }
+
+    [Fact]
+    public void SpinToWinShowsTheLimitInItsPopup()
+    {
+        using (var t = new Terminal())
+        {
+            Open(t, "STW1", "GameS2WPrint");
+            t.Cmd("click Chip1000");
+            for (int i = 0; i < 5; i++)
+            {
+                t.Cmd("click GameS2WPrint/Singles/1");
+            }
+            Assert.True(t.Until(() => Terminal.Text("GameS2WPrint/InPlay") == "5000"));
+            t.Cmd("click GameS2WPrint/Singles/1");
+            Assert.Equal("BET LIMIT 5000 REACHED", Terminal.Text("GameS2WPrint/Popup/PopUpBox/Msg"));
+            // Opened again while it closes, it stays open.
+            t.Cmd("click ClosePopup");
+            t.Wait(0.2f);
+            t.Cmd("click GameS2WPrint/Singles/1");
+            t.Wait(0.6f);
+            Assert.True(Terminal.Active("GameS2WPrint/Popup"));
         }
     }
 

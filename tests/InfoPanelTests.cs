@@ -298,6 +298,9 @@ public class InfoPanelTests
             t.Cmd("click UnclaimedBtn");
             Loaded(t, Unclaimed);
             Assert.Equal(new[] { Id(pending) }, Rows(Unclaimed));
+            // Details shows nothing before a row is picked.
+            t.Cmd("click " + Unclaimed + "/Details");
+            Assert.False(Terminal.Active(Unclaimed + "/BetDetails"));
             Assert.Equal("9090", Cell(Unclaimed, pending, "WonTxt"));
             Assert.Equal("PENDING", Cell(Unclaimed, pending, "ClaimTxt"));
             Assert.Equal("-9070", Terminal.Text("InfoPanel/Totals/EndTotal"));
@@ -446,6 +449,14 @@ public class InfoPanelTests
             int before = Terminal.Pdfs().Length;
             t.Cmd("click ReportTab/Print");
             string report = t.Printed(before)[0];
+
+            // A failed view keeps the figures, not printable, and lets the user view again.
+            Environment.SetEnvironmentVariable("WEB_HOST", "127.0.0.1:1");
+            t.Cmd("click ReportTab/View");
+            Assert.True(t.Until(() => Enabled(t, "ReportTab/View")));
+            Assert.True(Enabled(t, "ReportBtn"));
+            Assert.False(Enabled(t, "ReportTab/Print"));
+            Assert.Equal(750.ToString("F"), Terminal.Text("ReportTab/Figures/Bet"));
             Assert.NotEqual(string.Empty, Terminal.Text("ReportTab/ReportTime"));
             foreach (string line in new[] { "RETAILER SALE REPORT", "Agent : agent1", "From Date : " + yesterday, "To Date : " + today,
                 "Sale Point : 750", "Win Point : 1350", "Claim Point : 450", "Commi Point : 18", "NTP Point : 282" })
@@ -518,6 +529,37 @@ public class InfoPanelTests
     }
 
     [Fact]
+    public void PagersOfAndarBaharPageItsOwnTicketsAndDraws()
+    {
+        using (var t = new Terminal())
+        {
+            lock (t.Server.Sync)
+            {
+                for (int i = 0; i < 250; i++)
+                {
+                    Tickets.Of(t.Server).Draws.Add(new DrawResult { Room = "AB1", LuckyNo = "25", Psv = 1, Time = Earlier(300 - i) });
+                }
+            }
+            for (int i = 0; i < 250; i++)
+            {
+                Seed(t, "AB1", Earlier(30), "25", 10, "25");
+            }
+            t.Login();
+            t.Join("AB1", "GameAB");
+            t.Cmd("click Info");
+            foreach (string[] tab in new[] { new[] { "HistoryBtn", History, "Tickets" }, new[] { "UnclaimedBtn", Unclaimed, "Tickets" }, new[] { "ResultBtn", "ResultTab", "Results" } })
+            {
+                t.Cmd("click " + tab[0]);
+                Loaded(t, tab[1]);
+                Assert.Equal(200, Rows(tab[1], tab[2]).Length);
+                t.Cmd("click " + tab[1] + "/Pager/Next");
+                Loaded(t, tab[1]);
+                Assert.Equal(50, Rows(tab[1], tab[2]).Length);
+            }
+        }
+    }
+
+    [Fact]
     public void UnclaimedPagerKeepsTheUnclaimedCalendarsDays()
     {
         using (var t = new Terminal())
@@ -564,6 +606,14 @@ public class InfoPanelTests
             t.Cmd("click " + History + "/View");
             Loaded(t, History);
             Assert.Equal(new[] { Id(yesterday) }, Rows(History));
+
+            // A failed load keeps the list and lets the user view again.
+            Environment.SetEnvironmentVariable("WEB_HOST", "127.0.0.1:1");
+            t.Cmd("click " + History + "/View");
+            Loaded(t, History);
+            Assert.True(Enabled(t, History + "/View"));
+            Assert.Equal(new[] { Id(yesterday) }, Rows(History));
+            Environment.SetEnvironmentVariable("WEB_HOST", "127.0.0.1:" + t.Server.WebPort);
 
             t.Cmd("click CloseInfo");
             t.Cmd("click Info");

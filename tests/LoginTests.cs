@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -71,15 +72,17 @@ public class LoginTests
     {
         using (var t = new Terminal())
         {
+            t.Server.Users[0].password = "12,34";
             t.Cmd("click RememberMe");
-            t.Login();
+            t.Login("agent1", "12,34");
             t.Boot();
             Assert.Equal("agent1", Terminal.Text("UserName"));
-            Assert.Equal("1234", Terminal.Text("Password"));
+            Assert.Equal("12,34", Terminal.Text("Password"));
             Assert.Contains("toggle=on", t.Cmd("show RememberMe"));
+            Assert.DoesNotContain("12,34", File.ReadAllText(Environment.GetEnvironmentVariable("UNITY_PLAYERPREFS")));
 
             t.Cmd("click RememberMe");
-            t.Login();
+            t.Login("agent1", "12,34");
             t.Boot();
             Assert.Equal(string.Empty, Terminal.Text("UserName"));
         }
@@ -148,6 +151,13 @@ public class LoginTests
             Assert.False(Terminal.Active("Lobby") || Terminal.Active("Header"));
 
             t.Login();
+            // The lobby shown again opens a game once.
+            t.Join("TC1", "Game90");
+            t.Wait(1);
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<Game>());
+            t.Cmd("click Exit");
+            t.Cmd("click ExitBox/Yes");
+            Assert.True(t.Until(() => Terminal.Active("Lobby") && !Terminal.Active("Game90")));
             t.Cmd("click Exit");
             t.Cmd("click ExitBox/Yes");
             Assert.True(t.Until(() => Terminal.Active("Login")));

@@ -97,13 +97,14 @@ public class TicketTests
             Assert.Contains("TICKET ID: " + win, slip);
             Assert.Contains("Claim Points : 450", slip);
 
-            foreach (string refused in new[] { win, lose, "999" })
+            foreach (string refused in new[] { win, lose, "999", "12a" })
             {
                 t.Cmd("type ClaimTicketId " + refused);
                 t.Cmd("click Header/Claim");
                 Assert.True(t.Until(() => Terminal.Text(G + "/Status") == Constants.INVALID_CLAIM), refused);
                 UIManager.Instance.UpdateStatusMsg(string.Empty);
             }
+            Assert.DoesNotContain("disabled", t.Cmd("show Header/Claim"));
             t.Cmd("type ClaimTicketId");
             t.Cmd("click Header/Claim");
             Assert.Equal(Constants.INVALID_CLAIM, Terminal.Text(G + "/Status"));
@@ -208,6 +209,14 @@ public class TicketTests
             SelectInHistory(t, old);
             UIManager.Instance.infoPanel.GetComponent<InfoPanel>().DeleteTicket();
             Assert.True(t.Until(() => Terminal.Text(G + "/Status") == Constants.TICKET_CANCEL_FAILED));
+
+            // Once the next round runs, the terminal refuses it itself and sends no cancel.
+            Assert.True(t.Until(() => Terminal.Text(G + "/Result") == string.Empty));
+            UIManager.Instance.infoPanel.GetComponent<InfoPanel>().DeleteTicket();
+            Assert.Equal(Constants.TICKET_CANCEL_FAILED, Terminal.Text(G + "/Status"));
+            UIManager.Instance.UpdateStatusMsg(string.Empty);
+            t.Wait(1);
+            Assert.Equal(string.Empty, Terminal.Text(G + "/Status"));
             Assert.Equal(9950.ToString("F"), Terminal.Text(G + "/Balance"));
         }
     }

@@ -815,6 +815,7 @@ namespace Aptitude
                 yield return null;
             }
             string data = jsonData(url);
+            url.Dispose();
             JsonData jsonMainData = JsonMapper.ToObject(data);
             JsonData jsonArrayData = jsonMainData["data"];
 

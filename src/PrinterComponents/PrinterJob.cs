@@ -1026,6 +1026,7 @@ namespace PrinterComponents {
                     // Print raises PrintPage on this thread and returns after the last page. Only
                     // then is it safe to close the reader in finally.
                     pd.Print();
+                    pd.Dispose();
 
                 } finally {
                     streamDataReader.Close();
@@ -1088,9 +1089,11 @@ namespace PrinterComponents {
                     PrintDocument pd = new PrintDocument();
                     pd.PrintPage += new PrintPageEventHandler(pd_PrintPage);
                     pd.Print();
+                    pd.Dispose();
 
                 } finally {
                     streamDataReader.Close();
+                    barcodeReader.Close();
                 }
             } catch (Exception ex) {
                 Debug.Log(ex.Message);
@@ -1120,6 +1123,8 @@ namespace PrinterComponents {
             linesPerPage = ev.MarginBounds.Height / printFont.GetHeight(ev.Graphics);
             while (count < linesPerPage && ((line = streamDataReader.ReadLine()) != null)) {
                 yPos = topMargin + (count * printFont.GetHeight(ev.Graphics));
+                // Each line gets its own font; the one before is released.
+                printFont.Dispose();
 
                 // The second line prints at 15pt bold and takes two rows. The line that lands on
                 // row 3, which is the third line, prints at 11pt and also takes two rows. The loop
@@ -1137,6 +1142,7 @@ namespace PrinterComponents {
                 }
 
                 ev.Graphics.DrawString(line, printFont, System.Drawing.Brushes.Black, leftMargin, yPos, new System.Drawing.StringFormat());
+                printFont.Dispose();
                 printFont = new System.Drawing.Font("Arial", 8);
                 count++;
             }
@@ -1172,6 +1178,8 @@ namespace PrinterComponents {
             linesPerPage = ev.MarginBounds.Height / printFont.GetHeight(ev.Graphics);
             while (count < linesPerPage && ((line = streamDataReader.ReadLine()) != null)) {
                 yPos = topMargin + (count * printFont.GetHeight(ev.Graphics));
+                // Each line gets its own font; the one before is released.
+                printFont.Dispose();
 
                 if (count == 1) {
                     printFont = new System.Drawing.Font("Arial", 15, System.Drawing.FontStyle.Bold);
@@ -1186,6 +1194,7 @@ namespace PrinterComponents {
                 }
 
                 ev.Graphics.DrawString(line, printFont, System.Drawing.Brushes.Black, leftMargin, yPos, new System.Drawing.StringFormat());
+                printFont.Dispose();
                 printFont = new System.Drawing.Font("Arial", 8);
                 count++;
             }
@@ -1204,7 +1213,9 @@ namespace PrinterComponents {
                 case GameUtil.PrintType.REPRINT:
                     // Image.FromStream needs its stream open while the image is used, so
                     // barcodeReader must stay open until printing ends.
-                    ev.Graphics.DrawImage(System.Drawing.Image.FromStream(barcodeReader.BaseStream), -10, yPos - 70);
+                    using (System.Drawing.Image barcode = System.Drawing.Image.FromStream(barcodeReader.BaseStream)) {
+                        ev.Graphics.DrawImage(barcode, -10, yPos - 70);
+                    }
                     break;                      
             }
         }

@@ -11,13 +11,11 @@ namespace GameServer
     /// <summary>
     /// Number forms follow the client's casts: a value read with (double) is written with a '.', one
     /// read with (int) without. Strings are never null.
-    /// Paging of the terminal ticket lists: the client steps offset by 100 but counts pages as
-    /// totalCount / 200, so page k comes with offset (k-1)*100 and gets the 200 tickets from
-    /// (offset / 100) * 200 on.
+    /// Paging of the terminal ticket lists: a page is the 200 entries from the query's offset on.
     /// </summary>
     public static class WebApi
     {
-        const int PageSize = 200, OffsetStep = 100;
+        const int PageSize = 200;
 
         public static string Handle(Server server, string path, NameValueCollection query)
         {
@@ -51,7 +49,7 @@ namespace GameServer
         {
             int offset;
             int.TryParse(q["offset"], out offset);
-            return list.Skip(Math.Max(0, offset) / OffsetStep * PageSize).Take(PageSize).ToList();
+            return list.Skip(Math.Max(0, offset)).Take(PageSize).ToList();
         }
 
         /// <summary>

@@ -240,7 +240,7 @@ namespace UnityEngine
 
     // A real HTTP GET on a background thread. The web hosts the code names map to env WEB_HOST
     // (default 127.0.0.1:8080), with path and query as written.
-    public class WWW
+    public class WWW : IDisposable
     {
         static readonly string[] hosts = { "games.example", "versions.example", "reports.example" };
         volatile bool done;
@@ -256,6 +256,8 @@ namespace UnityEngine
         public bool isDone { get { return done; } }
         public string text { get { return done ? body : ""; } }
         public string error { get { return done ? err : null; } }
+        // The reply is read whole into body, so there is nothing native to release.
+        public void Dispose() { }
 
         void Get()
         {
