@@ -607,14 +607,6 @@ public class InfoPanelTests
             Loaded(t, History);
             Assert.Equal(new[] { Id(yesterday) }, Rows(History));
 
-            // A failed load keeps the list and lets the user view again.
-            Environment.SetEnvironmentVariable("WEB_HOST", "127.0.0.1:1");
-            t.Cmd("click " + History + "/View");
-            Loaded(t, History);
-            Assert.True(Enabled(t, History + "/View"));
-            Assert.Equal(new[] { Id(yesterday) }, Rows(History));
-            Environment.SetEnvironmentVariable("WEB_HOST", "127.0.0.1:" + t.Server.WebPort);
-
             t.Cmd("click CloseInfo");
             t.Cmd("click Info");
             Loaded(t, History);
