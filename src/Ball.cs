@@ -27,7 +27,7 @@ public class Ball : MonoBehaviour
 
     public bool fixPos;
 
-    public void MoveBalll()
+    public void MoveBall()
     {
         if (startPosFix)
         {

@@ -8,7 +8,7 @@ public class BallR : MonoBehaviour
 
     private float counter;
 
-    public void SetballParameters(float w,float h,float s)
+    public void SetBallParameters(float w,float h,float s)
     {
         width = w;
         height = h;

@@ -10,7 +10,7 @@ using UnityEngine.UI;
 public class CalendarController : MonoBehaviour
 {
     public Text dateTxt;
-    public Action calenderClicked;
+    public Action calendarClicked;
 
     private DateTime day = DateTime.Today;
 
@@ -41,9 +41,9 @@ public class CalendarController : MonoBehaviour
     {
         day = day.AddDays(days);
         dateTxt.text = dateM;
-        if (calenderClicked != null)
+        if (calendarClicked != null)
         {
-            calenderClicked();
+            calendarClicked();
         }
     }
 

@@ -518,9 +518,9 @@ public abstract class GameBase : MonoBehaviour, GameCentre
         UpdatePoints(bal, betInplay);
     }
 
-    public void UpdateDoubleResponse(int bal, int betInplay, ISFSArray seatsChipsDoubeArr)
+    public void UpdateDoubleResponse(int bal, int betInplay, ISFSArray seatsChipsDoubleArr)
     {
-        UpdateSeats(seatsChipsDoubeArr);
+        UpdateSeats(seatsChipsDoubleArr);
         UpdatePoints(bal, betInplay);
     }
 

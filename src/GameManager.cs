@@ -46,7 +46,7 @@ public class GameManager : MonoBehaviour
         {
 
             // Only asks the server to close the game. The connection stays up.
-            UIManager.Instance.header.CloseTripleChance();
+            UIManager.Instance.header.CloseGame();
 
         }
         else if(UIManager.Instance.infoPanel)

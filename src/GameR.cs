@@ -12,7 +12,7 @@ public class GameR : GameBase
     /// <summary>The numbers' container; left holds the dozens, mid the rows, right the outside bets.</summary>
     public Transform buttonContainer, leftButtonContainer, midButtonContainer, rightButtonContainer;
     public GameObject winMarker;
-    public Transform chipHightLight;
+    public Transform chipHighlight;
     public Text splitIndicatorTxt;
     public InputField splitInput;
 
@@ -110,11 +110,11 @@ public class GameR : GameBase
 
     public void SetChipHighLightPos(Transform chip)
     {
-        chipHightLight.gameObject.SetActive(true);
-        chipHightLight.localPosition = chip.localPosition;
+        chipHighlight.gameObject.SetActive(true);
+        chipHighlight.localPosition = chip.localPosition;
     }
 
-    public void HighLightWonNumber(string number, int totalWon, int s, int d, int t)
+    public void HighlightWonNumber(string number, int totalWon, int s, int d, int t)
     {
         GameObject seat = GetSeatBySeatNo(number);
         winMarker.transform.SetParent(seat.transform, false);

@@ -53,7 +53,7 @@ public class Header : MonoBehaviour
 
     public GameObject headerButtonBlocker;
 
-    public bool muteB = true;
+    public bool soundOn = true;
 
     public Button claimBtn;
 
@@ -75,7 +75,7 @@ public class Header : MonoBehaviour
     /// <summary>
     /// Only sends the "close_game" extension request. Nothing in the UI changes here.
     /// </summary>
-    public void CloseTripleChance()
+    public void CloseGame()
     {
         Sfs2X.Entities.Data.SFSObject sfso = new Sfs2X.Entities.Data.SFSObject();
         sfso.PutUtfString("cmd", "close_game");
@@ -101,20 +101,20 @@ public class Header : MonoBehaviour
         // FindObjectsOfType skips inactive objects, so sources that are inactive or created later
         // are not touched.
         AudioSource[] audios = FindObjectsOfType<AudioSource>();
-        muteB = !muteB;
+        soundOn = !soundOn;
         foreach (AudioSource audio in audios)
         {
-            // Sources take muteB's new value, and AudioManager gets its negation. For example,
+            // Sources take soundOn's new value, and AudioManager gets its negation. For example,
             // from the initial true, one click disables all sources, shows muteOff and calls
             // Mute(true); the next enables them again and calls Mute(false).
-            audio.enabled = muteB;
+            audio.enabled = soundOn;
         }
 
-        if (muteB)
+        if (soundOn)
             muteButton.GetComponent<Image>().sprite = muteOn;
         else
             muteButton.GetComponent<Image>().sprite = muteOff;
-        AudioManager.Instance.Mute(!muteB);
+        AudioManager.Instance.Mute(!soundOn);
     }
 
     public void OnSelectLobby()
@@ -125,7 +125,7 @@ public class Header : MonoBehaviour
     public void OnSelectTC()
     {
         // Login and lobby are reset before the tab switch.
-        UIManager.Instance.RestLoginAndLobby(false,false);
+        UIManager.Instance.ResetLoginAndLobby(false,false);
         UIManager.Instance.SwitchTab(false);
     }
 
@@ -138,7 +138,7 @@ public class Header : MonoBehaviour
     /// true greys the lobby tab label (128,128,128) and false restores white. The tab's first child
     /// must hold a Text.
     /// </summary>
-    public void ToggleLoobyFontOpacity(bool enable)
+    public void ToggleLobbyFontOpacity(bool enable)
     {
         if (enable)
         {

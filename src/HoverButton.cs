@@ -23,7 +23,7 @@ public class HoverButton : HandCursorButton, IPointerEnterHandler, IPointerExitH
                 // In RT1 the shared highlight follows the selected chip every frame, so it stays
                 // on the chip even if the chip moves.
                 if (selected) {
-                    UIManager.Instance.game.GetComponent<GameR>().chipHightLight.localPosition =
+                    UIManager.Instance.game.GetComponent<GameR>().chipHighlight.localPosition =
                         transform.localPosition;
                 }
 

@@ -17,7 +17,7 @@ public class InfoPanel : MonoBehaviour
 
     public GameObject rulesTab,  payCheckTab,  historyTab, unclaimTab, reportTab, ResultTab, betDetailsTab, betDetailsTabUN;
 
-    [Header("Calenders")]
+    [Header("Calendars")]
     public CalendarController resultCalendar;
     public CalendarController gameHistory0, gameHistory1;
 
@@ -34,8 +34,8 @@ public class InfoPanel : MonoBehaviour
     
     
     [Space]
-    [Header("Contants")]
-    public GameObject singlePaySlipCont, doublePaySlipCont, triplePaySlipCont, resultCont, gameHistoryCont,unclaimedCont,betDetailsConstant,betDetailsConstantUN;
+    [Header("Containers")]
+    public GameObject singlePaySlipCont, doublePaySlipCont, triplePaySlipCont, resultCont, gameHistoryCont,unclaimedCont,betDetailsCont,betDetailsContUN;
 
     [Space]
     [Header("Buttons")]
@@ -81,7 +81,7 @@ public class InfoPanel : MonoBehaviour
 
     public int[] tempI;
 
-    private List<ResultHistory> resulthistory = new List<ResultHistory>();
+    private List<ResultHistory> resultHistory = new List<ResultHistory>();
 
     private long ticketLong;
     public Text playTotalT,wonTotalT,endPTotalT,commTotalTxt;
@@ -559,17 +559,17 @@ public class InfoPanel : MonoBehaviour
         totalCurrentEntry = 0;
 
         JsonData _data = data1["data"];        
-        int totalEntrys = (int)data1["totalCount"];
+        int totalEntries = (int)data1["totalCount"];
        
         totalPages = 0;
-        Debug.Log(totalEntrys + " total entrys");
-        while (totalEntrys > 200)
+        Debug.Log(totalEntries + " total entrys");
+        while (totalEntries > 200)
         {
             totalPages++;
-            totalEntrys -= 200;
+            totalEntries -= 200;
         }
 
-        if (totalEntrys > 0)
+        if (totalEntries > 0)
         {
             totalPages++;
         }
@@ -781,17 +781,17 @@ public class InfoPanel : MonoBehaviour
 
         JsonData _data = data1["data"];
 
-        int totalEntrys = (int)data1["totalCount"];
+        int totalEntries = (int)data1["totalCount"];
 
         totalPages = 0;
-        Debug.Log(totalEntrys + " total entrys");
-        while (totalEntrys > 200)
+        Debug.Log(totalEntries + " total entrys");
+        while (totalEntries > 200)
         {
             totalPages++;
-            totalEntrys -= 200;
+            totalEntries -= 200;
         }
 
-        if (totalEntrys > 0)
+        if (totalEntries > 0)
         {
             totalPages++;
         }
@@ -1464,7 +1464,7 @@ public class InfoPanel : MonoBehaviour
             resultViewBtn.interactable = true;
             yield break;
         }
-        resulthistory.Clear();
+        resultHistory.Clear();
 
         data = jsonData(url);
 
@@ -1474,16 +1474,16 @@ public class InfoPanel : MonoBehaviour
 
         JsonData _data = data1["data"];
 
-        int totalEntrys = (int)data1["totalCount"];
+        int totalEntries = (int)data1["totalCount"];
 
         totalPages = 0;
-        while (totalEntrys > 200)
+        while (totalEntries > 200)
         {
             totalPages++;
-            totalEntrys -= 200;
+            totalEntries -= 200;
         }
 
-        if (totalEntrys > 0)
+        if (totalEntries > 0)
         {
             totalPages++;
         }
@@ -1509,12 +1509,12 @@ public class InfoPanel : MonoBehaviour
 
             ResultHistory t = new ResultHistory(drawTime, LN, v);
 
-            resulthistory.Add(t);
+            resultHistory.Add(t);
 
         
         }
 
-        if (resulthistory.Count > 1)
+        if (resultHistory.Count > 1)
         {
             if (currentpageNumber == 1 && totalPages > 1)
             {
@@ -1965,7 +1965,7 @@ public class InfoPanel : MonoBehaviour
     private void PrepareResultHistory()
     {
         ClearResultHistory(resultCont);
-        PopulateResultHistory(resulthistory);
+        PopulateResultHistory(resultHistory);
     }
 
     private void ClearResultHistory(GameObject resultConstant)
@@ -2008,7 +2008,7 @@ public class InfoPanel : MonoBehaviour
         {
             case InfoPanelState.HISTORY:
                 betDetailsTab.SetActive(true);
-                ClearGameHistory(betDetailsConstant);
+                ClearGameHistory(betDetailsCont);
 
 
                 GameHistory gameh = null;
@@ -2025,13 +2025,13 @@ public class InfoPanel : MonoBehaviour
 
                 List<GameObject> items = new List<GameObject>();
 
-                betDetailsConstant.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
+                betDetailsCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
 
                 foreach (Bets bt in gameh.BetS)
                 {
                     GameObject t = Instantiate(BetDetailsItem);
 
-                    t.transform.SetParent(betDetailsConstant.transform.GetChild(0).GetChild(0), false);
+                    t.transform.SetParent(betDetailsCont.transform.GetChild(0).GetChild(0), false);
                     string c = string.Empty;
                     if (bt.seatNo.Length == 1)
                     {
@@ -2058,7 +2058,7 @@ public class InfoPanel : MonoBehaviour
                 {
                     GameObject t = Instantiate(BetDetailsItem);
 
-                    t.transform.SetParent(betDetailsConstant.transform.GetChild(0).GetChild(0), false);
+                    t.transform.SetParent(betDetailsCont.transform.GetChild(0).GetChild(0), false);
                     string c = string.Empty;
                     if (bt.seatNo.Length == 1)
                     {
@@ -2085,7 +2085,7 @@ public class InfoPanel : MonoBehaviour
                 {
                     GameObject t = Instantiate(BetDetailsItem);
 
-                    t.transform.SetParent(betDetailsConstant.transform.GetChild(0).GetChild(0), false);
+                    t.transform.SetParent(betDetailsCont.transform.GetChild(0).GetChild(0), false);
                     string c = string.Empty;
                     if (bt.seatNo.Length == 1)
                     {
@@ -2112,7 +2112,7 @@ public class InfoPanel : MonoBehaviour
                 {
                     GameObject t = Instantiate(BetDetailsItem);
 
-                    t.transform.SetParent(betDetailsConstant.transform.GetChild(0).GetChild(0), false);
+                    t.transform.SetParent(betDetailsCont.transform.GetChild(0).GetChild(0), false);
 
                     switch (UIManager.Instance.gameType)
                     {
@@ -2137,12 +2137,12 @@ public class InfoPanel : MonoBehaviour
 
                 }
 
-                betDetailsConstant.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(cellSize.x, (cellSize.y + 5) * items.Count);
+                betDetailsCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(cellSize.x, (cellSize.y + 5) * items.Count);
                 break;
             case InfoPanelState.UNCLAIM:
 
                 betDetailsTabUN.SetActive(true);
-                ClearGameHistory(betDetailsConstantUN);
+                ClearGameHistory(betDetailsContUN);
 
 
                 gameh = null;
@@ -2159,13 +2159,13 @@ public class InfoPanel : MonoBehaviour
                 
                 items = new List<GameObject>();
 
-                betDetailsConstantUN.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(cellSize.x, cellSize.y * (gameh.BetS.Count + (gameh.BetS.Count * 35) + (gameh.GroupBs.Count + (gameh.GroupBs.Count * 35))));
-                betDetailsConstantUN.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
+                betDetailsContUN.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(cellSize.x, cellSize.y * (gameh.BetS.Count + (gameh.BetS.Count * 35) + (gameh.GroupBs.Count + (gameh.GroupBs.Count * 35))));
+                betDetailsContUN.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
                 foreach (Bets bt in gameh.BetS)
                 {
                     GameObject t = Instantiate(BetDetailsItem);
 
-                    t.transform.SetParent(betDetailsConstantUN.transform.GetChild(0).GetChild(0), false);
+                    t.transform.SetParent(betDetailsContUN.transform.GetChild(0).GetChild(0), false);
                     string c = string.Empty;
                     if (bt.seatNo.Length == 1)
                     {
@@ -2194,7 +2194,7 @@ public class InfoPanel : MonoBehaviour
                 {
                     GameObject t = Instantiate(BetDetailsItem);
 
-                    t.transform.SetParent(betDetailsConstantUN.transform.GetChild(0).GetChild(0), false);
+                    t.transform.SetParent(betDetailsContUN.transform.GetChild(0).GetChild(0), false);
                     string c = string.Empty;
                     if (bt.seatNo.Length == 1)
                     {
@@ -2224,7 +2224,7 @@ public class InfoPanel : MonoBehaviour
                 {
                     GameObject t = Instantiate(BetDetailsItem);
 
-                    t.transform.SetParent(betDetailsConstantUN.transform.GetChild(0).GetChild(0), false);
+                    t.transform.SetParent(betDetailsContUN.transform.GetChild(0).GetChild(0), false);
                     string c = string.Empty;
                     if (bt.seatNo.Length == 1)
                     {
@@ -2255,7 +2255,7 @@ public class InfoPanel : MonoBehaviour
                 {
                     GameObject t = Instantiate(BetDetailsItem);
 
-                    t.transform.SetParent(betDetailsConstantUN.transform.GetChild(0).GetChild(0), false);
+                    t.transform.SetParent(betDetailsContUN.transform.GetChild(0).GetChild(0), false);
 
                     switch (UIManager.Instance.gameType)
                     {
@@ -2278,7 +2278,7 @@ public class InfoPanel : MonoBehaviour
 
                 }
 
-                betDetailsConstantUN.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(cellSize.x, (cellSize.y + 5) * items.Count);
+                betDetailsContUN.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(cellSize.x, (cellSize.y + 5) * items.Count);
                 
                 break;
         }

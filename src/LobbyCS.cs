@@ -101,7 +101,7 @@ public class LobbyCS : MonoBehaviour
 
             // A button is shown only when its GameObject name equals an assigned game name
             // exactly. Assigned names with no matching button are ignored.
-            foreach (string assignedGame in GameController.Instance.assginedGames) {
+            foreach (string assignedGame in GameController.Instance.assignedGames) {
                 for (int i = 0; i < gameButtons.Length; i++)
                 {
                     if (gameButtons[i].name == assignedGame) {
@@ -122,7 +122,7 @@ public class LobbyCS : MonoBehaviour
         uiMgr.SwapLobbyTabSprite(true);
         uiMgr.login.GetComponent<Login>().EnableBtnHolderBg(false);
         uiMgr.lobbyTab.GetComponent<Button>().interactable = true;
-        uiMgr.header.GetComponent<Header>().ToggleLoobyFontOpacity(false);
+        uiMgr.header.GetComponent<Header>().ToggleLobbyFontOpacity(false);
  
         UIManager.Instance.header.SwitchToLobby();
 

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 public class Report : MonoBehaviour
 {
-    [Header("Calenders")] public CalendarController gameHistory0;
+    [Header("Calendars")] public CalendarController gameHistory0;
     public CalendarController gameHistory1;
 
     [Space] public Button reportViewBtn;
@@ -15,7 +15,7 @@ public class Report : MonoBehaviour
 
     private string data;
     public GameObject reportHistoryPrefab;
-    public Transform reportHistoryConstant;
+    public Transform reportHistoryCont;
 
     public GameObject reportHistoryTab;
     public GameObject reportObject;
@@ -64,10 +64,10 @@ public class Report : MonoBehaviour
     {
         reportTimeTxt.text = string.Empty;
         reportObject.SetActive(false);
-        gameHistory0.calenderClicked = null;
-        gameHistory1.calenderClicked = null;
-        gameHistory0.calenderClicked += CalenderCLicked;
-        gameHistory1.calenderClicked += CalenderCLicked;
+        gameHistory0.calendarClicked = null;
+        gameHistory1.calendarClicked = null;
+        gameHistory0.calendarClicked += CalendarClicked;
+        gameHistory1.calendarClicked += CalendarClicked;
         reportViewBtn.interactable = false;
         reportPrintBtn.interactable = false;
         gameObject.SetActive(true);
@@ -88,7 +88,7 @@ public class Report : MonoBehaviour
         reportPrintBtn.interactable = false;
     }
 
-    private void CalenderCLicked()
+    private void CalendarClicked()
     {
         userName.text = Aptitude.GameController.Instance.userName;
         bet.text = "0";
@@ -104,9 +104,9 @@ public class Report : MonoBehaviour
 
     public void OnUnclaimedClicked()
     {
-        for (var i = 0; i < reportHistoryConstant.childCount; i++)
+        for (var i = 0; i < reportHistoryCont.childCount; i++)
         {
-            Destroy(reportHistoryConstant.GetChild(i).gameObject);
+            Destroy(reportHistoryCont.GetChild(i).gameObject);
         }
 
 
@@ -117,9 +117,9 @@ public class Report : MonoBehaviour
 
         var prefabSize = new Vector2(743, 70);
 
-        reportHistoryConstant.GetComponent<RectTransform>().sizeDelta
+        reportHistoryCont.GetComponent<RectTransform>().sizeDelta
             = new Vector2(prefabSize.x, prefabSize.y * gameSummary.Count);
-        reportHistoryConstant.GetComponent<RectTransform>().localPosition =
+        reportHistoryCont.GetComponent<RectTransform>().localPosition =
             new Vector3(0, 0, 0);
 
         foreach (var game in gameSummary)
@@ -131,7 +131,7 @@ public class Report : MonoBehaviour
                 {
                     Debug.Log(game.claimed + " claimed");
                     var gameOBJ = Instantiate(reportHistoryPrefab);
-                    gameOBJ.transform.SetParent(reportHistoryConstant, false);
+                    gameOBJ.transform.SetParent(reportHistoryCont, false);
                     gameOBJ.transform.Find("TicketID").GetComponent<Text>().text = game.ticketId.ToString();
                     gameOBJ.transform.Find("BetTxt").GetComponent<Text>().text = game.playedChips.ToString();
                     gameOBJ.transform.Find("GameIdTxt").GetComponent<Text>().text = game.gameId;
@@ -469,7 +469,7 @@ public class Report : MonoBehaviour
         reportPrintBtn.interactable = true;
     }
 
-    public void OnViewReultPresed()
+    public void OnViewResultPressed()
     {
         reportViewBtn.interactable =false;
         reportPrintBtn.interactable = false;
@@ -505,7 +505,7 @@ public class Report : MonoBehaviour
     {
         for (var i = 1; i <= a.Count; i++)
         for (var j = 0; j < a.Count - i; j++)
-            if (ParseStrin(a[j].seatNo) > ParseStrin(a[j + 1].seatNo))
+            if (ParseString(a[j].seatNo) > ParseString(a[j + 1].seatNo))
             {
                 var intr = a[j];
                 a[j] = a[j + 1];
@@ -515,7 +515,7 @@ public class Report : MonoBehaviour
         return a;
     }
 
-    private int ParseStrin(string parseData)
+    private int ParseString(string parseData)
     {
         int.TryParse(parseData, out var a);
         return a;

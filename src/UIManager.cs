@@ -603,7 +603,7 @@ public class UIManager : MonoBehaviour
         }
     }
 
-    public void RemeberToggle()
+    public void RememberToggle()
     {
         if (rememberMe)
         {
@@ -738,7 +738,7 @@ public class UIManager : MonoBehaviour
         }
     }
 
-    public void RestLoginAndLobby(bool enableLogin, bool enableLobby = false)
+    public void ResetLoginAndLobby(bool enableLogin, bool enableLobby = false)
     {
         EnableLogin(enableLogin);
         EnableLobby(enableLobby);
@@ -798,7 +798,7 @@ public class UIManager : MonoBehaviour
                         SwapLobbyTabSprite(true);
                         SwapTCTabSprite(false);
                         lobbyTab.SetActive(true);
-                        header.ToggleLoobyFontOpacity(false);
+                        header.ToggleLobbyFontOpacity(false);
                         EnableWinLabel(false);
                         lobbyText.color = new Color32(73, 29, 1, 255);
                         EnablePasswordButton(true);
@@ -812,7 +812,7 @@ public class UIManager : MonoBehaviour
                         SwapTCTabSprite(true);
                         lobbyTab.SetActive(true);
                         tripleChanceTab.SetActive(true);
-                        header.ToggleLoobyFontOpacity(true);
+                        header.ToggleLobbyFontOpacity(true);
                         GameNameTxt.text = GameName();
                         EnablePasswordButton(false);
                         header.SwitchGame(gameType);
@@ -833,7 +833,7 @@ public class UIManager : MonoBehaviour
                         lobbyText.gameObject.SetActive(true);
 
                         lobbyText.gameObject.SetActive(false);
-                        header.ToggleLoobyFontOpacity(false);
+                        header.ToggleLobbyFontOpacity(false);
                         lobbyText.color = new Color32(73, 29, 1, 255);
 
                         EnablePasswordButton(true);
@@ -841,7 +841,7 @@ public class UIManager : MonoBehaviour
                     else
                     {
                         lobbyText.color = new Color32(68, 48, 11, 255);
-                        header.ToggleLoobyFontOpacity(true);
+                        header.ToggleLobbyFontOpacity(true);
                         game.GetComponent<GameSpinPrint>().Result.text = string.Empty;
                         header.transform.GetChild(0).gameObject.SetActive(true);
                         header.transform.GetChild(1).gameObject.SetActive(true);
@@ -871,14 +871,14 @@ public class UIManager : MonoBehaviour
                         lobbyTab.SetActive(true);
                         EnableWinLabel(false);
                         lobbyText.gameObject.SetActive(false);
-                        header.ToggleLoobyFontOpacity(false);
+                        header.ToggleLobbyFontOpacity(false);
                         lobbyText.color = new Color32(73, 29, 1, 255);
                         EnablePasswordButton(true);
                     }
                     else
                     {
                         lobbyText.color = new Color32(68, 48, 11, 255);
-                        header.ToggleLoobyFontOpacity(true);
+                        header.ToggleLobbyFontOpacity(true);
                         bulletinBoard.GetComponent<BulletinBoard>().Enable(false);
                         lobbyTab.GetComponent<Button>().interactable = false;
                         lobbyText.gameObject.SetActive(true);
@@ -902,13 +902,13 @@ public class UIManager : MonoBehaviour
                         EnableWinLabel(false);
                         EnableWinLabel(false);
                         EnablePasswordButton(true);
-                        header.ToggleLoobyFontOpacity(false);
+                        header.ToggleLobbyFontOpacity(false);
                         lobbyText.color = new Color32(73, 29, 1, 255);
                     }
                     else
                     {
                         lobbyText.color = new Color32(68, 48, 11, 255);
-                        header.ToggleLoobyFontOpacity(true);
+                        header.ToggleLobbyFontOpacity(true);
 
                         EnablePasswordButton(false);
 
@@ -936,13 +936,13 @@ public class UIManager : MonoBehaviour
                         EnableWinLabel(false);
                         lobbyText.gameObject.SetActive(true);
                         EnablePasswordButton(true);
-                        header.ToggleLoobyFontOpacity(false);
+                        header.ToggleLobbyFontOpacity(false);
                         lobbyText.color = new Color32(73, 29, 1, 255);
                     }
                     else
                     {
                         lobbyText.color = new Color32(68, 48, 11, 255);
-                        header.ToggleLoobyFontOpacity(true);
+                        header.ToggleLobbyFontOpacity(true);
 
                         EnablePasswordButton(false);
 
@@ -1034,7 +1034,7 @@ public class UIManager : MonoBehaviour
                 case GameType.GameJJ:
                     { game.GetComponent<GameJoker>().HighlightWonNumber(number, totalWon); break; }
                 case GameType.RT1:
-                    { game.GetComponent<GameR>().HighLightWonNumber(number, totalWon, s, d, t); break; }
+                    { game.GetComponent<GameR>().HighlightWonNumber(number, totalWon, s, d, t); break; }
             }
         }
     }
@@ -1553,9 +1553,9 @@ public class UIManager : MonoBehaviour
         gameInterface.UpdateBettingResponse(dt, bal, betInplay);
     }
 
-    internal void UpdateDoubleResponse(int bal, int betInplay, ISFSArray seatsChipsDoubeArr)
+    internal void UpdateDoubleResponse(int bal, int betInplay, ISFSArray seatsChipsDoubleArr)
     {
-        gameInterface.UpdateDoubleResponse(bal, betInplay, seatsChipsDoubeArr);
+        gameInterface.UpdateDoubleResponse(bal, betInplay, seatsChipsDoubleArr);
     }
 
     public void UpdateClearResponse(int bal, int betInplay)

@@ -10,7 +10,7 @@ public class WindialogSTW : MonoBehaviour
 	
 	
 	[Space]
-	[Header("PowerSPin")]
+	[Header("PowerSpin")]
 	public Text winAmout;
 	public Text totalWinAmout;
 	public GameObject winDialog2;

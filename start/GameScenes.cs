@@ -256,7 +256,7 @@ static class GameScenes
         game.splitIndicatorTxt = Txt("SplitIndicator", g);
         game.playButtons = Concat(game.playButtons, new[] { Btn("SplitBet", g, game.OnSplitBet) });
         game.winMarker = Go("WinMarker", g, false);
-        game.chipHightLight = Go("ChipHighlight", g, false).transform;
+        game.chipHighlight = Go("ChipHighlight", g, false).transform;
         game.betChipPrefab = Txt("BetChip", game.transform.parent.Find("Prefabs")).gameObject;
     }
 

@@ -61,7 +61,7 @@ static class InfoScenes
         info.allClaimButtonGH = Btn("AllClaim", h, info.AllClaimTicket);
         info.detailsButtonGH = Btn("Details", h, info.DetailsPressed);
         Btn("Reprint", h, info.PrintTicket);
-        info.betDetailsTab = Details(h, out info.betDetailsConstant);
+        info.betDetailsTab = Details(h, out info.betDetailsCont);
 
         Transform u = (info.unclaimTab = Go("UnclaimedTab", p, false)).transform;
         info.unclaimed0 = Calendar("From", u);
@@ -76,7 +76,7 @@ static class InfoScenes
         info.cancelButton_UC_GH = Btn("Cancel", u, info.DeleteTicket);
         info.allClaimButton_UC_GH = Btn("AllClaim", u, info.AllClaimTicket);
         info.detailsButton_UC_GH = Btn("Details", u, info.DetailsPressed);
-        info.betDetailsTabUN = Details(u, out info.betDetailsConstantUN);
+        info.betDetailsTabUN = Details(u, out info.betDetailsContUN);
 
         Transform r = (info.ResultTab = Go("ResultTab", p, false)).transform;
         info.resultCalendar = Calendar("Day", r);
@@ -96,7 +96,7 @@ static class InfoScenes
         Transform rt = report.transform;
         report.gameHistory0 = Calendar("From", rt);
         report.gameHistory1 = Calendar("To", rt);
-        report.reportViewBtn = Btn("View", rt, report.OnViewReultPresed);
+        report.reportViewBtn = Btn("View", rt, report.OnViewResultPressed);
         report.reportPrintBtn = Btn("Print", rt, report.PrintReport);
         report.reportTimeTxt = Txt("ReportTime", rt);
         report.resultImages = info.resultImages;

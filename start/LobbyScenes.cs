@@ -107,7 +107,7 @@ static class LobbyScenes
         login.usernameField = loginController.nameInput = Field("UserName", l);
         loginController.passInput = Field("Password", l);
         login.usernameField.selectOnDown = loginController.passInput;
-        login.rememberMe = ui.rememberMeT = Tgl("RememberMe", l, ui.RemeberToggle);
+        login.rememberMe = ui.rememberMeT = Tgl("RememberMe", l, ui.RememberToggle);
         login.loginButton = Btn("LoginButton", l, loginController.OnLoginButtonClick);
         Btn("SignUp", l, login.OnSignUp);
         login.clsBtnHolderBg = Add<Image>("ClsBtnHolderBg", l);

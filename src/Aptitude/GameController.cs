@@ -42,7 +42,7 @@ namespace Aptitude
         public List<string> section6Slots = new List<string>();
         public Dictionary<int, int> betPriceMap = new Dictionary<int, int>();
         public const string baseURL = "http://games.example/api/";
-        public List<string> assginedGames = new List<string>();
+        public List<string> assignedGames = new List<string>();
 
         public List<GameHistory> gameHistory = new List<GameHistory>();
 
@@ -50,7 +50,7 @@ namespace Aptitude
 
 
 
-        DateTime requesTime, responceTime;
+        DateTime requestTime, responseTime;
 
         // Setting
         public string spinID;
@@ -218,7 +218,7 @@ namespace Aptitude
                     // StopAllCoroutines above only stops the coroutines on this component.
                     SFSConnect.Instance.CancelInvoke();
                     UIManager.Instance.EnableHeader(false);
-                    UIManager.Instance.RestLoginAndLobby(true);
+                    UIManager.Instance.ResetLoginAndLobby(true);
                     UIManager.Instance.frontPanel.SetActive(true);
                     UIManager.Instance.retryConPanel.SetActive(true);
                     UIManager.Instance.alertDialog.GetComponent<AlertDialog>().SetText(Constants.CONNECTION_ERROR);
@@ -415,7 +415,7 @@ namespace Aptitude
                         SFSConnect.Instance.CancelInvoke();
                         UIManager.Instance.lobby.GetComponent<LobbyCS>().showBanner = true;
                         UIManager.Instance.EnableHeader(false);
-                        UIManager.Instance.RestLoginAndLobby(true);
+                        UIManager.Instance.ResetLoginAndLobby(true);
                         UIManager.Instance.frontPanel.SetActive(true);
                         UIManager.Instance.retryConPanel.SetActive(true);
                         UIManager.Instance.alertDialog.GetComponent<AlertDialog>().SetText(Constants.CONNECTION_ERROR);
@@ -819,7 +819,7 @@ namespace Aptitude
             JsonData jsonMainData = JsonMapper.ToObject(data);
             JsonData jsonArrayData = jsonMainData["data"];
 
-            int totalEntrys = (int)jsonMainData["totalCount"];
+            int totalEntries = (int)jsonMainData["totalCount"];
 
             // The list is cleared only after the reply has parsed, so any earlier parse failure
             // keeps the old entries.
@@ -1022,7 +1022,7 @@ namespace Aptitude
         /// Returns 0 for text that does not parse, because TryParse sets the out value to 0 on
         /// failure.
         /// </summary>
-        int parseStrin(string data)
+        int parseString(string data)
         {
             int intgr;
             int.TryParse(data, out intgr);
@@ -1042,7 +1042,7 @@ namespace Aptitude
                 for (int j = 0; j < input.Count - i; j++) //checks for swap since each sequence is adjacently interchangeable.
                 {
                     //Swap low order sequences to low end
-                    if (parseStrin(input[j].seatNo) > parseStrin(input[j + 1].seatNo))
+                    if (parseString(input[j].seatNo) > parseString(input[j + 1].seatNo))
                     {
                         Bets temp = input[j];
                         input[j] = input[j + 1];
@@ -1061,8 +1061,8 @@ namespace Aptitude
         /// </summary>
         public void SendSpawnRequest()
         {
-            requesTime = DateTime.Now;
-            Debug.Log(requesTime + " : reques time");
+            requestTime = DateTime.Now;
+            Debug.Log(requestTime + " : reques time");
 			SFSObject sfsObject = new SFSObject();
 			sfsObject.PutUtfString("cmd", "spawnMe");
             SFSConnect.Instance.SendExtensionRequest("PRINTER_SPAWN_ME", sfsObject);

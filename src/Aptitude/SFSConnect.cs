@@ -124,7 +124,7 @@ namespace Aptitude
                 uiMgr.UnloadGameScene(uiMgr.game.name);
             }
             uiMgr.EnableHeader(false);
-            uiMgr.RestLoginAndLobby(true);
+            uiMgr.ResetLoginAndLobby(true);
             uiMgr.frontPanel.SetActive(true);
             uiMgr.retryConPanel.SetActive(true);
             uiMgr.alertDialog.GetComponent<AlertDialog>().SetText(Constants.CONNECTION_ERROR);
@@ -139,11 +139,11 @@ namespace Aptitude
             controller.userName = userName;
             controller.balance = data.GetInt("balance");
             controller.lagProcessed = false;
-            controller.assginedGames.Clear();
+            controller.assignedGames.Clear();
             ISFSArray games = data.GetSFSArray("games");
             for (int i = 0; i < games.Count; i++)
             {
-                controller.assginedGames.Add(games.GetUtfString(i));
+                controller.assignedGames.Add(games.GetUtfString(i));
             }
             sfs.EnableLagMonitor(true);
 
@@ -171,7 +171,7 @@ namespace Aptitude
         {
             UIManager uiMgr = UIManager.Instance;
             uiMgr.EnableHeader(false);
-            uiMgr.RestLoginAndLobby(true);
+            uiMgr.ResetLoginAndLobby(true);
             uiMgr.frontPanel.SetActive(true);
         }
 

@@ -24,7 +24,7 @@ namespace GameUtil
         void UpdateLuckyResponse(string luckyNumber, bool hasWin, int winAmount, TotalWinAmount totalWinAmount, List<SpinHistory> spinHistory, int bal, string gID, bool powerSpinM, int powerSpinV);
         void UpdateCheckNetworkResponse(string cmd, SFSObject obj);
         void UpdateBettingResponse(ISFSObject dt, int bal, int betInplay);
-        void UpdateDoubleResponse(int bal, int betInplay, ISFSArray seatsChipsDoubeArr);
+        void UpdateDoubleResponse(int bal, int betInplay, ISFSArray seatsChipsDoubleArr);
         void UpdateClearResponse(int bal, int betInplay);
         void UpdateStopResponse(string cmd, SFSObject obj);
         void UpdateBonusResponse(bool powerMode, int powerValue);

@@ -8,7 +8,7 @@ namespace PrinterComponents {
     /// <summary>
     /// Builds ticket and report text and prints it to the default printer through System.Drawing
     /// PrintDocument. Play and reprint tickets also get a Code 128 barcode of the ticket number.
-    /// The print handlers read the fields streamDataReader, barcodeReader and PT, so these must be
+    /// The print handlers read the fields streamDataReader, barcodeReader and printType, so these must be
     /// set before Print is called.
     /// </summary>
     public class PrinterJob : MonoBehaviour {
@@ -21,7 +21,7 @@ namespace PrinterComponents {
         /// Set by CreateFile before printing and read in pd_PrintPage to decide whether to draw the
         /// barcode.
         /// </summary>
-        GameUtil.PrintType PT;
+        GameUtil.PrintType printType;
         public Sprite logo;
 
         /// <summary>
@@ -1045,8 +1045,8 @@ namespace PrinterComponents {
             try {
                 string sBill = string.Empty;
 
-                PT = pType;
-                switch (PT) {
+                printType = pType;
+                switch (printType) {
                     case GameUtil.PrintType.BETSAVED:
                     case GameUtil.PrintType.REPRINT:
                         // The five empty lines leave room above the footer. The barcode is drawn
@@ -1208,7 +1208,7 @@ namespace PrinterComponents {
             }
             // Only placed and reprinted tickets carry the barcode. Cancel and claim tickets print
             // text only.
-            switch (PT) {
+            switch (printType) {
                 case GameUtil.PrintType.BETSAVED:
                 case GameUtil.PrintType.REPRINT:
                     // Image.FromStream needs its stream open while the image is used, so
