@@ -36,7 +36,6 @@ public class Ball : MonoBehaviour
         }
         var dest = movePath[currentNodeID].position;
         var dir = dest - transform.position;
-        var distActual = 5f;
         if (currentNodeID <= 24)
         {
             longPath = false;
@@ -46,7 +45,6 @@ public class Ball : MonoBehaviour
         {
             dir = dir.normalized;
             transform.Translate(dir * speed * Time.deltaTime, Space.World);
-            var rot = Quaternion.LookRotation(dir);
         }
         else
         {

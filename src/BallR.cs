@@ -8,11 +8,11 @@ public class BallR : MonoBehaviour
 
     private float counter;
 
-    public void SetBallParameters(float w,float h,float s)
+    public void SetBallParameters(float width,float height,float speed)
     {
-        width = w;
-        height = h;
-        speedBall = s;
+        this.width = width;
+        this.height = height;
+        speedBall = speed;
     }
     
     private void Update()

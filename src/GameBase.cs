@@ -297,7 +297,7 @@ public abstract class GameBase : MonoBehaviour, GameCentre
     }
 
     /// <summary>Asks the server for count random seats of a section, the current chip on each.</summary>
-    public void RandBet(int section, int randomChip, Button button)
+    public void RandBet(int section, int count, Button button)
     {
         if (!bettingOpen || curChip <= 0)
         {
@@ -305,7 +305,7 @@ public abstract class GameBase : MonoBehaviour, GameCentre
         }
         SFSObject obj = new SFSObject();
         obj.PutInt("section", section);
-        obj.PutInt("count", randomChip);
+        obj.PutInt("count", count);
         obj.PutInt("chips", curChip);
         Send("PRINTER_RANDOM_BET", "randomBet", obj);
     }
@@ -659,9 +659,9 @@ public abstract class GameBase : MonoBehaviour, GameCentre
         UpdatePoints(bal, betInplay);
     }
 
-    public void UpdateClaimTodayTicketResponse(string tid, int b)
+    public void UpdateClaimTodayTicketResponse(string tid, int balance)
     {
-        UpdatePoints(b, inplay);
+        UpdatePoints(balance, inplay);
     }
 
     public void UpdateNotClaimedResponse(string cmd, SFSObject obj)
@@ -754,10 +754,10 @@ public abstract class GameBase : MonoBehaviour, GameCentre
         }
     }
 
-    /// <summary>A late ping (h) takes its delay off the timer; otherwise the timer is set to v.</summary>
-    public void UpdateGameTimer(int v, bool h)
+    /// <summary>A late ping takes its delay in seconds off the timer; otherwise the timer is set to seconds.</summary>
+    public void UpdateGameTimer(int seconds, bool latePing)
     {
-        timer = h ? Mathf.Max(0, timer - v) : v;
+        timer = latePing ? Mathf.Max(0, timer - seconds) : seconds;
     }
 
     public void StopGame()

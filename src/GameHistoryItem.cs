@@ -7,8 +7,8 @@ public class GameHistoryItem : MonoBehaviour
     {
         // The GameObject's name serves as the item's identifier, so each row must be named with
         // it.
-        string num = transform.name;
+        string itemId = transform.name;
 
-        UIManager.Instance.GameHistoryItemClicked(num);
+        UIManager.Instance.GameHistoryItemClicked(itemId);
     }
 }

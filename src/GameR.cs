@@ -77,9 +77,9 @@ public class GameR : GameBase
         PlaceBet(split, "R_GRP" + count);
     }
 
-    public void SplitIndicatorTxtUpdate(string split2)
+    public void SplitIndicatorTxtUpdate(string split)
     {
-        splitIndicatorTxt.text = split2;
+        splitIndicatorTxt.text = split;
     }
 
     /// <summary>A seat's bet shows as a chip on its button; a seat with no bet has none.</summary>

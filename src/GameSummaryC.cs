@@ -21,25 +21,25 @@ public class GameSummaryC
     public List<Bets> BetD = new List<Bets>();
     public List<Bets> BetT = new List<Bets>();
 
-    public GameSummaryC(string game, string device, string gId, int playerChip, int winChips, bool claim,
-        int ticketID, List<Bets> betS, List<Bets> betD, List<Bets> betT, string LNum, int powerS,
-        string drawTime, string tickTime, bool cancelledd, double stockez)
+    public GameSummaryC(string game, string device, string gId, int playedChips, int winChips, bool claimed,
+        int ticketId, List<Bets> betS, List<Bets> betD, List<Bets> betT, string luckyNo, int bonusSpinVal,
+        string drawTime, string ticketTime, bool cancelled, double stockzPoint)
     {
-        stockzPoint = stockez;
+        this.stockzPoint = stockzPoint;
         gameName = game;
         deviceType = device;
-        cancelled = cancelledd;
-        ticketTime = tickTime;
+        this.cancelled = cancelled;
+        this.ticketTime = ticketTime;
         gameId = gId;
-        playedChips = playerChip;
+        this.playedChips = playedChips;
         this.winChips = winChips;
-        claimed = claim;
-        ticketId = ticketID;
+        this.claimed = claimed;
+        this.ticketId = ticketId;
         BetS = betS;
         BetD = betD;
         BetT = betT;
-        luckyNo = LNum;
-        bonusSpinVal = powerS;
+        this.luckyNo = luckyNo;
+        this.bonusSpinVal = bonusSpinVal;
         DrawTime = drawTime;
     }
 }

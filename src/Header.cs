@@ -177,7 +177,7 @@ public class Header : MonoBehaviour
                 amuseTxt.gameObject.SetActive(false);
 
                 keyBtn.GetComponent<Image>().sprite = game1DisableKeySprite;
-                keyBtn.GetComponent<Button>().interactable = false;
+                keyBtn.interactable = false;
                 keyBtn.gameObject.SetActive(false);
 
                 welcomeImg.enabled = false;
@@ -186,7 +186,7 @@ public class Header : MonoBehaviour
                 balTxt.color = new Color32(255, 255, 255, 255);
 
                 balChipTxt.color = new Color32(0, 0, 0, 255);
-                headerButtonBlocker.gameObject.SetActive(false);
+                headerButtonBlocker.SetActive(false);
 
                 // Hover reuses the pressed sprite, so hovering and pressing look the same.
                 exitSpriteState.highlightedSprite = game1ExitPressedSprite;
@@ -206,10 +206,10 @@ public class Header : MonoBehaviour
             case UIManager.GameType.GameS2W2_P:
             case UIManager.GameType.GameS2W_P:
             case UIManager.GameType.LC12_1:
-                headerButtonBlocker.gameObject.SetActive(false);
+                headerButtonBlocker.SetActive(false);
                 amuseTxt.gameObject.SetActive(false);
 
-                keyBtn.GetComponent<Button>().interactable = false;
+                keyBtn.interactable = false;
                 keyBtn.gameObject.SetActive(false);
 
                 balance.GetComponent<Image>().sprite = game1BalSprite;
@@ -223,7 +223,7 @@ public class Header : MonoBehaviour
 
                 keyBtn.GetComponent<Image>().sprite = game2KeySprite;
 
-                keyBtn.GetComponent<Button>().interactable = false;
+                keyBtn.interactable = false;
                 keyBtn.gameObject.SetActive(false);
                 welcomeImg.enabled = false;
 
@@ -244,7 +244,7 @@ public class Header : MonoBehaviour
                 amuseTxt.gameObject.SetActive(false);
 
                 keyBtn.GetComponent<Image>().sprite = game1BalSprite;
-                keyBtn.GetComponent<Button>().interactable = false;
+                keyBtn.interactable = false;
                 keyBtn.gameObject.SetActive(false);
 
                 exitSpriteState.highlightedSprite = game1ExitPressedSprite;
@@ -262,7 +262,7 @@ public class Header : MonoBehaviour
                 amuseTxt.gameObject.SetActive(false);
 
                 keyBtn.GetComponent<Image>().sprite = game1BalSprite;
-                keyBtn.GetComponent<Button>().interactable = false;
+                keyBtn.interactable = false;
                 keyBtn.gameObject.SetActive(false);
 
                 exitSpriteState.highlightedSprite = game1ExitPressedSprite;
@@ -296,7 +296,7 @@ public class Header : MonoBehaviour
 
         keyBtn.gameObject.SetActive(true);
         keyBtn.GetComponent<Image>().sprite = game1EnableKeySprite;
-        keyBtn.GetComponent<Button>().interactable = true;
+        keyBtn.interactable = true;
 
         welcomeImg.enabled = true;
 
@@ -342,8 +342,8 @@ public class Header : MonoBehaviour
     /// <summary>
     /// Turns the whole header on or off. Awake runs only the first time it becomes active.
     /// </summary>
-    internal void EnableHeader(bool v)
+    internal void EnableHeader(bool enable)
     {
-        gameObject.SetActive(v);
+        gameObject.SetActive(enable);
     }
 }

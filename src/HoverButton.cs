@@ -57,7 +57,7 @@ public class HoverButton : HandCursorButton, IPointerEnterHandler, IPointerExitH
                 // JEETO assumes every sibling has a HoverButton; a sibling without one throws
                 // here, unlike the other cases, which check first.
                 for (int i = 0; i < len; i++) {
-                    transform.parent.GetChild(i).transform.localScale = new Vector3(1f, 1f, 1f);
+                    transform.parent.GetChild(i).localScale = new Vector3(1f, 1f, 1f);
                     transform.parent.GetChild(i).GetComponent<HoverButton>().selected = false;
                 }
 
@@ -71,7 +71,7 @@ public class HoverButton : HandCursorButton, IPointerEnterHandler, IPointerExitH
                 AudioManager.Instance.PlayMusic(Music.CHIPS);
                 len = transform.parent.childCount;
                 for (int i = 0; i < len; i++) {
-                    transform.parent.GetChild(i).transform.localScale = new Vector3(1f, 1f, 1f);
+                    transform.parent.GetChild(i).localScale = new Vector3(1f, 1f, 1f);
 
                     if (transform.parent.GetChild(i).GetComponent<HoverButton>()) {
                         transform.parent.GetChild(i).GetComponent<HoverButton>().selected = false;
@@ -102,7 +102,7 @@ public class HoverButton : HandCursorButton, IPointerEnterHandler, IPointerExitH
                 len = transform.parent.childCount;
 
                 for (int i = 0; i < len; i++) {
-                    transform.parent.GetChild(i).transform.localScale = new Vector3(1f, 1f, 1f);
+                    transform.parent.GetChild(i).localScale = new Vector3(1f, 1f, 1f);
                     if (transform.parent.GetChild(i).GetComponent<HoverButton>()) {
                         transform.parent.GetChild(i).GetComponent<HoverButton>().selected = false;
                     }
@@ -119,7 +119,7 @@ public class HoverButton : HandCursorButton, IPointerEnterHandler, IPointerExitH
                 AudioManager.Instance.PlayMusic(Music.CHIPS);
                 len = transform.parent.childCount;
                 for (int i = 0; i < len; i++) {
-                    transform.parent.GetChild(i).transform.localScale = new Vector3(1f, 1f, 1f);
+                    transform.parent.GetChild(i).localScale = new Vector3(1f, 1f, 1f);
                     if (transform.parent.GetChild(i).GetComponent<HoverButton>()) {
                         transform.parent.GetChild(i).GetComponent<HoverButton>().selected = false;
                     }

@@ -388,12 +388,12 @@ public class InfoPanel : MonoBehaviour
 
    
 
-    internal void GHClicked(string a)
+    internal void GHClicked(string ticketId)
     {
-        selectedTicket = a;
+        selectedTicket = ticketId;
         detailsButtonGH.interactable = true;
       
-        if (a != string.Empty && a != null)
+        if (ticketId != string.Empty && ticketId != null)
         {
 
             GameController gc = GameController.Instance;
@@ -402,7 +402,7 @@ public class InfoPanel : MonoBehaviour
                 {
                     foreach (GameHistory tempTicket in gc.gameHistory)
                     {
-                        if (tempTicket.ticketId == int.Parse(a))
+                        if (tempTicket.ticketId == int.Parse(ticketId))
                         {
 
                             if (tempTicket.luckyNo == string.Empty)
@@ -435,7 +435,7 @@ public class InfoPanel : MonoBehaviour
 
                     foreach (GameHistory tempTicket in gc.gameHistory)
                     {
-                        if (tempTicket.ticketId == int.Parse(a))
+                        if (tempTicket.ticketId == int.Parse(ticketId))
                         {
                             if (tempTicket.luckyNo == string.Empty)
                             {
@@ -519,11 +519,11 @@ public class InfoPanel : MonoBehaviour
         PreparePayslip();
     }
 
-    string jsonData(WWW url)
+    string jsonData(WWW www)
     {
-        if (url.isDone)
+        if (www.isDone)
         {
-            return url.text;
+            return www.text;
         }
         else
         {
@@ -534,13 +534,13 @@ public class InfoPanel : MonoBehaviour
     
    
 
-    IEnumerator loadData(WWW url)
+    IEnumerator loadData(WWW www)
     {
 
-        Debug.Log(url.url);
-        while (!url.isDone) { yield return null; }
+        Debug.Log(www.url);
+        while (!www.isDone) { yield return null; }
         // A failed request keeps the list shown and lets the user load it again.
-        if (url.error != null)
+        if (www.error != null)
         {
             gameHistoryLoadingPanel.SetActive(false);
             hisPageControl.EnableBlocker(false);
@@ -548,18 +548,18 @@ public class InfoPanel : MonoBehaviour
             yield break;
         }
 
-        data = jsonData(url);
+        data = jsonData(www);
         
 
        
-        JsonData data1 = JsonMapper.ToObject(data);
+        JsonData response = JsonMapper.ToObject(data);
       
 
         GameController.Instance.gameHistory.Clear();
         totalCurrentEntry = 0;
 
-        JsonData _data = data1["data"];        
-        int totalEntries = (int)data1["totalCount"];
+        JsonData _data = response["data"];        
+        int totalEntries = (int)response["totalCount"];
        
         totalPages = 0;
         Debug.Log(totalEntries + " total entrys");
@@ -577,26 +577,26 @@ public class InfoPanel : MonoBehaviour
 
         for (int i = 0; i < _data.Count; i++)
         {
-            int tId = (int)_data[i]["ticketId"];
-            int pCs = (int)_data[i]["playedChips"];
-            int wCs = (int)_data[i]["winChips"];
-            bool claimedd = (bool)_data[i]["claimed"];
-            int gameIdd = (int)_data[i]["gameId"];
+            int ticketId = (int)_data[i]["ticketId"];
+            int playedChips = (int)_data[i]["playedChips"];
+            int winChips = (int)_data[i]["winChips"];
+            bool claimed = (bool)_data[i]["claimed"];
+            int gameIdNumber = (int)_data[i]["gameId"];
             double comm = (double)_data[i]["stokezPoints"];
-            string LN = (string)_data[i]["luckyNo"];
-            int PSV = (int)_data[i]["bonusSpinVal"];
+            string luckyNo = (string)_data[i]["luckyNo"];
+            int bonusSpinVal = (int)_data[i]["bonusSpinVal"];
             string drawTime = (string)_data[i]["spinTime"];
             string ticketTime = (string)_data[i]["ticketTime"];
             bool canceled = (bool)_data[i]["cancelled"];
             bool hasBonus = (bool)_data[i]["bonusSpin"];
-            int sPoint = (int)_data[i]["startChips"];
-            int ePoint = (int)_data[i]["endChips"];
+            int startChips = (int)_data[i]["startChips"];
+            int endChips = (int)_data[i]["endChips"];
 
-            List<Bets> _Single = new List<Bets>();
-            List<Bets> _Double = new List<Bets>();
-            List<Bets> _Triple = new List<Bets>();
+            List<Bets> singleBets = new List<Bets>();
+            List<Bets> doubleBets = new List<Bets>();
+            List<Bets> tripleBets = new List<Bets>();
 
-            string gameId = gameIdd.ToString();
+            string gameId = gameIdNumber.ToString();
 
             switch (UIManager.Instance.gameType)
             {
@@ -665,57 +665,57 @@ public class InfoPanel : MonoBehaviour
             for (int d = 0; d < _data[i]["bets"].Count; d++)
             {
                 string seatNo = (string)_data[i]["bets"][d]["seatNo"];
-                int chipsL = (int)_data[i]["bets"][d]["chips"];
-                double prizeL = (int)_data[i]["bets"][d]["prize"];
+                int chips = (int)_data[i]["bets"][d]["chips"];
+                double prize = (int)_data[i]["bets"][d]["prize"];
 
-                Bets tBet = new Bets(seatNo, chipsL, prizeL);
+                Bets bet = new Bets(seatNo, chips, prize);
 
                 if (seatNo.Length == 1)
                 {
-                    _Single.Add(tBet);
+                    singleBets.Add(bet);
                 }
                 else if (seatNo.Length == 2)
                 {
-                    _Double.Add(tBet);
+                    doubleBets.Add(bet);
                 }
                 else if (seatNo.Length == 3)
                 {
-                    _Triple.Add(tBet);
+                    tripleBets.Add(bet);
                 }
 
             }
             switch (UIManager.Instance.gameType)
             {
                 case UIManager.GameType.AB1:
-                    _Single.Sort((Bets x, Bets y) => x.seatNo.Substring(1, 1).CompareTo(y.seatNo.Substring(1, 1)));
-                    _Double.Sort((Bets x, Bets y) => x.seatNo.CompareTo(y.seatNo));
-                    _Triple.Sort((Bets x, Bets y) => x.seatNo.CompareTo(y.seatNo));
+                    singleBets.Sort((Bets x, Bets y) => x.seatNo.Substring(1, 1).CompareTo(y.seatNo.Substring(1, 1)));
+                    doubleBets.Sort((Bets x, Bets y) => x.seatNo.CompareTo(y.seatNo));
+                    tripleBets.Sort((Bets x, Bets y) => x.seatNo.CompareTo(y.seatNo));
                     break;
 
                 default:
-                    _Single.Sort((Bets x, Bets y) => x.seatNo.CompareTo(y.seatNo));
-                    _Double.Sort((Bets x, Bets y) => x.seatNo.CompareTo(y.seatNo));
-                    _Triple.Sort((Bets x, Bets y) => x.seatNo.CompareTo(y.seatNo));
+                    singleBets.Sort((Bets x, Bets y) => x.seatNo.CompareTo(y.seatNo));
+                    doubleBets.Sort((Bets x, Bets y) => x.seatNo.CompareTo(y.seatNo));
+                    tripleBets.Sort((Bets x, Bets y) => x.seatNo.CompareTo(y.seatNo));
                     break;
             }
 
 
-            List<GroupBets> tGroupBet = new List<GroupBets>();
+            List<GroupBets> groupBets = new List<GroupBets>();
             for (int d = 0; d < _data[i]["groupBets"].Count; d++)
             {
                 string group = (string)_data[i]["groupBets"][d]["group"];
                 string seatNo = (string)_data[i]["groupBets"][d]["seatNo"];
-                int chipsL = (int)_data[i]["groupBets"][d]["chips"];
-                double prizeL = (int)_data[i]["groupBets"][d]["prize"];
+                int chips = (int)_data[i]["groupBets"][d]["chips"];
+                double prize = (int)_data[i]["groupBets"][d]["prize"];
 
-                GroupBets tBet = new GroupBets(group, seatNo, chipsL, prizeL);
+                GroupBets groupBet = new GroupBets(group, seatNo, chips, prize);
 
-                tGroupBet.Add(tBet);
+                groupBets.Add(groupBet);
             }
 
 
-            GameHistory gameHistoryItem = new GameHistory(gameId, pCs, wCs, claimedd, tId,
-                _Single, _Double, _Triple, LN, PSV, drawTime, ticketTime, canceled, comm, tGroupBet, hasBonus, sPoint, ePoint);
+            GameHistory gameHistoryItem = new GameHistory(gameId, playedChips, winChips, claimed, ticketId,
+                singleBets, doubleBets, tripleBets, luckyNo, bonusSpinVal, drawTime, ticketTime, canceled, comm, groupBets, hasBonus, startChips, endChips);
 
             GameController.Instance.gameHistory.Add(gameHistoryItem);
         }
@@ -757,12 +757,12 @@ public class InfoPanel : MonoBehaviour
 
     
 
-    IEnumerator loadUnclaimedData(WWW url)
+    IEnumerator loadUnclaimedData(WWW www)
     {
 
-        Debug.Log(url.url);
-        while (!url.isDone) { yield return null; }
-        if (url.error != null)
+        Debug.Log(www.url);
+        while (!www.isDone) { yield return null; }
+        if (www.error != null)
         {
             unclaimedLoadingPanel.SetActive(false);
             unclaimPageControl.EnableBlocker(false);
@@ -770,18 +770,16 @@ public class InfoPanel : MonoBehaviour
             yield break;
         }
 
-        string jsonData_S = jsonData(url);
 
-
-        JsonData data1 = JsonMapper.ToObject(jsonData_S);
+        JsonData response = JsonMapper.ToObject(jsonData(www));
        
 
         GameController.Instance.gameHistory.Clear();
         totalCurrentEntry = 0;
 
-        JsonData _data = data1["data"];
+        JsonData _data = response["data"];
 
-        int totalEntries = (int)data1["totalCount"];
+        int totalEntries = (int)response["totalCount"];
 
         totalPages = 0;
         Debug.Log(totalEntries + " total entrys");
@@ -799,26 +797,26 @@ public class InfoPanel : MonoBehaviour
 
         for (int i = 0; i < _data.Count; i++)
         {
-            int tId = (int)_data[i]["ticketId"];
-            int pCs = (int)_data[i]["playedChips"];
-            int wCs = (int)_data[i]["winChips"];
-            bool claimedd = (bool)_data[i]["claimed"];
-            int gameIdd = (int)_data[i]["gameId"];
+            int ticketId = (int)_data[i]["ticketId"];
+            int playedChips = (int)_data[i]["playedChips"];
+            int winChips = (int)_data[i]["winChips"];
+            bool claimed = (bool)_data[i]["claimed"];
+            int gameIdNumber = (int)_data[i]["gameId"];
             double comm = (double)_data[i]["stokezPoints"];
-            string LN = (string)_data[i]["luckyNo"];
-            int PSV = (int)_data[i]["bonusSpinVal"];
+            string luckyNo = (string)_data[i]["luckyNo"];
+            int bonusSpinVal = (int)_data[i]["bonusSpinVal"];
             string drawTime = (string)_data[i]["spinTime"];
             string ticketTime = (string)_data[i]["ticketTime"];
             bool canceled = (bool)_data[i]["cancelled"];
             bool hasBonus = (bool)_data[i]["bonusSpin"];
-            int sPoint = (int)_data[i]["startChips"];
-            int ePoint = (int)_data[i]["endChips"];
+            int startChips = (int)_data[i]["startChips"];
+            int endChips = (int)_data[i]["endChips"];
             
-            List<Bets> _Single = new List<Bets>();
-            List<Bets> _Double = new List<Bets>();
-            List<Bets> _Triple = new List<Bets>();
+            List<Bets> singleBets = new List<Bets>();
+            List<Bets> doubleBets = new List<Bets>();
+            List<Bets> tripleBets = new List<Bets>();
 
-            string gameId = gameIdd.ToString();
+            string gameId = gameIdNumber.ToString();
             switch (UIManager.Instance.gameType)
             {
 
@@ -872,54 +870,54 @@ public class InfoPanel : MonoBehaviour
             for (int d = 0; d < _data[i]["bets"].Count; d++)
             {
                 string seatNo = (string)_data[i]["bets"][d]["seatNo"];
-                int chipsL = (int)_data[i]["bets"][d]["chips"];
-                double prizeL = (double)_data[i]["bets"][d]["prize"];
+                int chips = (int)_data[i]["bets"][d]["chips"];
+                double prize = (double)_data[i]["bets"][d]["prize"];
 
-                Bets tBet = new Bets(seatNo, chipsL, prizeL);
+                Bets bet = new Bets(seatNo, chips, prize);
 
                 if (seatNo.Length == 1)
                 {
-                    _Single.Add(tBet);
+                    singleBets.Add(bet);
                 }
                 else if (seatNo.Length == 2)
                 {
-                    _Double.Add(tBet);
+                    doubleBets.Add(bet);
                 }
                 else if (seatNo.Length == 3)
                 {
-                    _Triple.Add(tBet);
+                    tripleBets.Add(bet);
                 }
             }
             switch (UIManager.Instance.gameType)
             {
                 case UIManager.GameType.AB1:
-                    _Single.Sort((Bets x, Bets y) => x.seatNo.Substring(1, 1).CompareTo(y.seatNo.Substring(1, 1)));
-                    _Double.Sort((Bets x, Bets y) => x.seatNo.CompareTo(y.seatNo));
-                    _Triple.Sort((Bets x, Bets y) => x.seatNo.CompareTo(y.seatNo));
+                    singleBets.Sort((Bets x, Bets y) => x.seatNo.Substring(1, 1).CompareTo(y.seatNo.Substring(1, 1)));
+                    doubleBets.Sort((Bets x, Bets y) => x.seatNo.CompareTo(y.seatNo));
+                    tripleBets.Sort((Bets x, Bets y) => x.seatNo.CompareTo(y.seatNo));
                     break;
 
                 default:
-                    _Single.Sort((Bets x, Bets y) => x.seatNo.CompareTo(y.seatNo));
-                    _Double.Sort((Bets x, Bets y) => x.seatNo.CompareTo(y.seatNo));
-                    _Triple.Sort((Bets x, Bets y) => x.seatNo.CompareTo(y.seatNo));
+                    singleBets.Sort((Bets x, Bets y) => x.seatNo.CompareTo(y.seatNo));
+                    doubleBets.Sort((Bets x, Bets y) => x.seatNo.CompareTo(y.seatNo));
+                    tripleBets.Sort((Bets x, Bets y) => x.seatNo.CompareTo(y.seatNo));
                     break;
             }
 
-            List<GroupBets> tGroupBet = new List<GroupBets>();
+            List<GroupBets> groupBets = new List<GroupBets>();
             for (int d = 0; d < _data[i]["groupBets"].Count; d++)
             {
                 string group = (string)_data[i]["groupBets"][d]["group"];
                 string seatNo = (string)_data[i]["groupBets"][d]["seatNo"];
-                int chipsL = (int)_data[i]["groupBets"][d]["chips"];
-                double prizeL = (double)_data[i]["groupBets"][d]["prize"];
+                int chips = (int)_data[i]["groupBets"][d]["chips"];
+                double prize = (double)_data[i]["groupBets"][d]["prize"];
 
-                GroupBets tBet = new GroupBets(group, seatNo, chipsL, prizeL);
+                GroupBets groupBet = new GroupBets(group, seatNo, chips, prize);
 
-                tGroupBet.Add(tBet);
+                groupBets.Add(groupBet);
             }
 
-            GameHistory gameHistoryItem = new GameHistory(gameId, pCs, wCs, claimedd, tId,
-                 _Single, _Double, _Triple, LN, PSV, drawTime, ticketTime, canceled, comm,tGroupBet,hasBonus,sPoint,ePoint);
+            GameHistory gameHistoryItem = new GameHistory(gameId, playedChips, winChips, claimed, ticketId,
+                 singleBets, doubleBets, tripleBets, luckyNo, bonusSpinVal, drawTime, ticketTime, canceled, comm,groupBets,hasBonus,startChips,endChips);
 
             GameController.Instance.gameHistory.Add(gameHistoryItem);     
 
@@ -1452,12 +1450,12 @@ public class InfoPanel : MonoBehaviour
         }      
     }
 
-    IEnumerator loadResult(WWW url)
+    IEnumerator loadResult(WWW www)
     {
 
-        while (!url.isDone) { yield return null; }
-        Debug.Log(url.url);
-        if (url.error != null)
+        while (!www.isDone) { yield return null; }
+        Debug.Log(www.url);
+        if (www.error != null)
         {
             resultLoadingPanel.SetActive(false);
             resPageControl.EnableBlocker(false);
@@ -1466,15 +1464,15 @@ public class InfoPanel : MonoBehaviour
         }
         resultHistory.Clear();
 
-        data = jsonData(url);
+        data = jsonData(www);
 
-        JsonData data1 = JsonMapper.ToObject(data);
+        JsonData response = JsonMapper.ToObject(data);
         totalCurrentEntry = 0;
 
 
-        JsonData _data = data1["data"];
+        JsonData _data = response["data"];
 
-        int totalEntries = (int)data1["totalCount"];
+        int totalEntries = (int)response["totalCount"];
 
         totalPages = 0;
         while (totalEntries > 200)
@@ -1493,23 +1491,23 @@ public class InfoPanel : MonoBehaviour
         {
 
             string drawTime = (string)_data[i]["spinTime"];
-            string LN = (string)_data[i]["luckyNo"];
-            string PSV = (string)_data[i]["bonusSpinVal"];
-            string v;
+            string luckyNo = (string)_data[i]["luckyNo"];
+            string bonusSpinVal = (string)_data[i]["bonusSpinVal"];
+            string bonusText;
 
-            if (PSV == "1")
+            if (bonusSpinVal == "1")
             {
-                v = "1X";
+                bonusText = "1X";
             }
             else
             {
-                v = PSV + "X";
+                bonusText = bonusSpinVal + "X";
             }
 
 
-            ResultHistory t = new ResultHistory(drawTime, LN, v);
+            ResultHistory entry = new ResultHistory(drawTime, luckyNo, bonusText);
 
-            resultHistory.Add(t);
+            resultHistory.Add(entry);
 
         
         }
@@ -1650,10 +1648,9 @@ public class InfoPanel : MonoBehaviour
                         {
                             claimButtonGH.interactable = false;
                             claimButton_UC_GH.interactable = false;
-                            String ticketId1 = tempTicket.ticketId.ToString();
                             SFSObject so = new SFSObject();
                             so.PutUtfString("cmd", "claim_ticket");
-                            so.PutLong("ticket_id", Convert.ToInt64(ticketId1));
+                            so.PutLong("ticket_id", tempTicket.ticketId);
                             SFSConnect.Instance.SendExtensionRequest("PRINTER_CLAIM_TICKET", so);
                         }
                         else if (tempTicket.luckyNo == string.Empty)
@@ -1730,7 +1727,6 @@ public class InfoPanel : MonoBehaviour
         if (selectedTicket != string.Empty && selectedTicket != null)
         {
             SFSObject so = new SFSObject();
-            GameController gc = GameController.Instance;
 
             foreach (GameHistory tempTicket in GameController.Instance.gameHistory)
             {
@@ -1738,7 +1734,7 @@ public class InfoPanel : MonoBehaviour
                 {
                     if (tempTicket.gameId == GameController.Instance.spinID)
                     {
-                        long.TryParse(tempTicket.ticketId.ToString(), out ticketLong);
+                        ticketLong = tempTicket.ticketId;
                     }
                     else
                     {
@@ -1916,32 +1912,32 @@ public class InfoPanel : MonoBehaviour
 
             int price = gc.betPriceMap[seat.Length];
 
-            PayslipSlot temp = new PayslipSlot(seat, chips, chips * price);
+            PayslipSlot slot = new PayslipSlot(seat, chips, chips * price);
 
             switch (seat.Length)
             {
                 case 1:
 
-                    paySlipSinglePlayed.AddLast(temp); // single
+                    paySlipSinglePlayed.AddLast(slot); // single
                     break;
 
                 case 2:
 
-                    paySlipDoublePlayed.AddLast(temp); // double
+                    paySlipDoublePlayed.AddLast(slot); // double
                     break;
 
                 case 3:
-                    paySlipTriplePlayed.AddLast(temp); // triple
+                    paySlipTriplePlayed.AddLast(slot); // triple
                     break;
             }
         }
 
-        List<PayslipSlot> temp1 = paySlipSinglePlayed.OrderBy(t => Convert.ToInt32(t.seat)).ToList();
-        List<PayslipSlot> temp2 = paySlipDoublePlayed.OrderBy(t => Convert.ToInt32(t.seat)).ToList();
-        List<PayslipSlot> temp3 = paySlipTriplePlayed.OrderBy(t => Convert.ToInt32(t.seat)).ToList();
-        PopulatePaySlip(temp1, 1);
-        PopulatePaySlip(temp2, 2);
-        PopulatePaySlip(temp3, 3);
+        List<PayslipSlot> sortedSingles = paySlipSinglePlayed.OrderBy(t => Convert.ToInt32(t.seat)).ToList();
+        List<PayslipSlot> sortedDoubles = paySlipDoublePlayed.OrderBy(t => Convert.ToInt32(t.seat)).ToList();
+        List<PayslipSlot> sortedTriples = paySlipTriplePlayed.OrderBy(t => Convert.ToInt32(t.seat)).ToList();
+        PopulatePaySlip(sortedSingles, (int)UIManager.PayslipType.SINGLE);
+        PopulatePaySlip(sortedDoubles, (int)UIManager.PayslipType.DOUBLE);
+        PopulatePaySlip(sortedTriples, (int)UIManager.PayslipType.TRIPLE);
     }
 
     private void TabsActivate(bool rules, bool payCheck, bool history, bool report, bool result, bool unclaim)
@@ -1968,9 +1964,9 @@ public class InfoPanel : MonoBehaviour
         PopulateResultHistory(resultHistory);
     }
 
-    private void ClearResultHistory(GameObject resultConstant)
+    private void ClearResultHistory(GameObject resultContainer)
     {
-        foreach (Transform t in resultConstant.transform.GetChild(0).GetChild(0))
+        foreach (Transform t in resultContainer.transform.GetChild(0).GetChild(0))
         {
             Destroy(t.gameObject);
         }
@@ -2011,12 +2007,12 @@ public class InfoPanel : MonoBehaviour
                 ClearGameHistory(betDetailsCont);
 
 
-                GameHistory gameh = null;
+                GameHistory ticket = null;
                 foreach (GameHistory g in GameController.Instance.gameHistory)
                 {
                     if (g.ticketId == int.Parse(selectedTicket))
                     {
-                        gameh = g;
+                        ticket = g;
                     }
                 }
 
@@ -2027,7 +2023,7 @@ public class InfoPanel : MonoBehaviour
 
                 betDetailsCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
 
-                foreach (Bets bt in gameh.BetS)
+                foreach (Bets bt in ticket.BetS)
                 {
                     GameObject t = Instantiate(BetDetailsItem);
 
@@ -2054,7 +2050,7 @@ public class InfoPanel : MonoBehaviour
 
                 }
 
-                foreach (Bets bt in gameh.BetD)
+                foreach (Bets bt in ticket.BetD)
                 {
                     GameObject t = Instantiate(BetDetailsItem);
 
@@ -2081,7 +2077,7 @@ public class InfoPanel : MonoBehaviour
 
                 }
 
-                foreach (Bets bt in gameh.BetT)
+                foreach (Bets bt in ticket.BetT)
                 {
                     GameObject t = Instantiate(BetDetailsItem);
 
@@ -2108,7 +2104,7 @@ public class InfoPanel : MonoBehaviour
 
                 }
 
-                foreach (GroupBets bt in gameh.GroupBs)
+                foreach (GroupBets bt in ticket.GroupBs)
                 {
                     GameObject t = Instantiate(BetDetailsItem);
 
@@ -2145,12 +2141,12 @@ public class InfoPanel : MonoBehaviour
                 ClearGameHistory(betDetailsContUN);
 
 
-                gameh = null;
+                ticket = null;
                 foreach (GameHistory g in GameController.Instance.gameHistory)
                 {
                     if (g.ticketId == int.Parse(selectedTicket))
                     {
-                        gameh = g;
+                        ticket = g;
                     }
                 }
 
@@ -2159,9 +2155,9 @@ public class InfoPanel : MonoBehaviour
                 
                 items = new List<GameObject>();
 
-                betDetailsContUN.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(cellSize.x, cellSize.y * (gameh.BetS.Count + (gameh.BetS.Count * 35) + (gameh.GroupBs.Count + (gameh.GroupBs.Count * 35))));
+                betDetailsContUN.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(cellSize.x, cellSize.y * (ticket.BetS.Count + (ticket.BetS.Count * 35) + (ticket.GroupBs.Count + (ticket.GroupBs.Count * 35))));
                 betDetailsContUN.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
-                foreach (Bets bt in gameh.BetS)
+                foreach (Bets bt in ticket.BetS)
                 {
                     GameObject t = Instantiate(BetDetailsItem);
 
@@ -2190,7 +2186,7 @@ public class InfoPanel : MonoBehaviour
                     i++;
                 }
 
-                foreach (Bets bt in gameh.BetD)
+                foreach (Bets bt in ticket.BetD)
                 {
                     GameObject t = Instantiate(BetDetailsItem);
 
@@ -2220,7 +2216,7 @@ public class InfoPanel : MonoBehaviour
 
                 }
 
-                foreach (Bets bt in gameh.BetT)
+                foreach (Bets bt in ticket.BetT)
                 {
                     GameObject t = Instantiate(BetDetailsItem);
 
@@ -2251,7 +2247,7 @@ public class InfoPanel : MonoBehaviour
 
                 }
 
-                foreach (GroupBets bt in gameh.GroupBs)
+                foreach (GroupBets bt in ticket.GroupBs)
                 {
                     GameObject t = Instantiate(BetDetailsItem);
 
@@ -2286,13 +2282,13 @@ public class InfoPanel : MonoBehaviour
 
     private string RouletteGroupsName(string groupID, string seatNo)
     {
-        string t=seatNo;
+        string label=seatNo;
 
         switch (groupID)
         {
             default:
 
-                string[] splitArray = seatNo.Split(char.Parse(","));
+                string[] splitArray = seatNo.Split(',');
 
                 for (int j = 0; j < splitArray.Length; j++)
                 {
@@ -2302,45 +2298,45 @@ public class InfoPanel : MonoBehaviour
                     }
                 }
 
-                t = string.Join(",",splitArray);
+                label = string.Join(",",splitArray);
 
                 break;
             case "R_GRP1":
-                t = seatNo == "37" ? "00" : seatNo;
+                label = seatNo == "37" ? "00" : seatNo;
                 
                 break;
             case "R_GRPC12":
-                t = seatNo;
+                label = seatNo;
                
                 break;
             case "R_GRPR12":
-                t = seatNo;
+                label = seatNo;
                
                 break;
             case "R_GRP1-18":
-                t = "1 - 18";
+                label = "1 - 18";
                
                 break;
             case "R_GRP19-36":
-                t = "19 - 36";
+                label = "19 - 36";
                 
                 break;
             case "R_GRPR":
-                t = "RED";
+                label = "RED";
                
                 break;
             case "R_GRPB":
-                t = "BLACK";             
+                label = "BLACK";             
                 break;
             case "R_GRPO":
-                t = "ODD";              
+                label = "ODD";              
                 break;
             case "R_GRPE":
-                t = "EVEN";             
+                label = "EVEN";             
                 break;
         }
 
-        return t;
+        return label;
     }
 
     public void PopulatePaySlip(List<PayslipSlot> payslipSlots, int section)
@@ -2352,14 +2348,14 @@ public class InfoPanel : MonoBehaviour
 
         switch (section)
         {
-            case 1:
+            case (int)UIManager.PayslipType.SINGLE:
 
                 singlePaySlipCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(cellSize.x * payslipSlots.Count, cellSize.y);
                 break;
-            case 2:
+            case (int)UIManager.PayslipType.DOUBLE:
                 doublePaySlipCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(cellSize.x * payslipSlots.Count, cellSize.y);
                 break;
-            case 3:
+            case (int)UIManager.PayslipType.TRIPLE:
                 triplePaySlipCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(cellSize.x * payslipSlots.Count, cellSize.y);
                 break;
         }
@@ -2371,16 +2367,16 @@ public class InfoPanel : MonoBehaviour
 
             switch (section)
             {
-                case 1:
+                case (int)UIManager.PayslipType.SINGLE:
 
                     t = Instantiate(paySlipSlotPrefab);
                     t.transform.SetParent(singlePaySlipCont.transform.GetChild(0).GetChild(0), false);
                     break;
-                case 2:
+                case (int)UIManager.PayslipType.DOUBLE:
                     t = Instantiate(paySlipSlotPrefab);
                     t.transform.SetParent(doublePaySlipCont.transform.GetChild(0).GetChild(0), false);
                     break;
-                case 3:
+                case (int)UIManager.PayslipType.TRIPLE:
                     t = Instantiate(paySlipSlotPrefab);
                     t.transform.SetParent(triplePaySlipCont.transform.GetChild(0).GetChild(0), false);
                     break;
@@ -3997,19 +3993,15 @@ public class InfoPanel : MonoBehaviour
 
     public string timeTxtDivider(string data)
     {
-        string temp = data;
-        string temp2 = temp.Substring(0, 9);
-        string temp3 = temp.Substring(10, 5);
-        temp = temp2 + "\n" + temp3;
-        return temp;
+        string datePart = data.Substring(0, 9);
+        string timePart = data.Substring(10, 5);
+        return datePart + "\n" + timePart;
     }
 
    private Sprite LC12ResultProcess(string data)
     {
-        Sprite t = null;
-        int a = int.Parse(data);
-        t = UIManager.Instance.game.GetComponent<LC12.GameLC12>().numberIcons[a - 1];
-        return t;
+        int number = int.Parse(data);
+        return UIManager.Instance.game.GetComponent<LC12.GameLC12>().numberIcons[number - 1];
     }
 
     private void PopulateResultHistory(List<ResultHistory> resultHis)

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class InnerWheelDC : MonoBehaviour {
-    GameDC gameS {
+    GameDC game {
         get {
             return UIManager.Instance.game.GetComponent<GameDC>();
         }
@@ -10,6 +10,6 @@ public class InnerWheelDC : MonoBehaviour {
     /// Relays the game's current power-spin value and mode to the WheelDC on the parent.
     /// </summary>
     void OnXAnimComplete(){
-        transform.parent.GetComponent<WheelDC>().ShowPowerModeOnSpin(gameS.powerSpinValue, gameS.powerSpinMode);
+        transform.parent.GetComponent<WheelDC>().ShowPowerModeOnSpin(game.powerSpinValue, game.powerSpinMode);
     }
 }

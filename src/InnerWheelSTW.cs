@@ -2,10 +2,10 @@ using UnityEngine;
 using UnityEngine.UI;
 public class InnerWheelSTW : MonoBehaviour
 {
-    private GameSpinPrint gameS => UIManager.Instance.game.GetComponent<GameSpinPrint>();
+    private GameSpinPrint game => UIManager.Instance.game.GetComponent<GameSpinPrint>();
     void OnXAnimComplete()
     {        
         // WheelSTW must sit exactly two levels above this object, or the lookup returns null.
-        transform.parent.parent.GetComponent<WheelSTW>().ShowPowerModeOnSpin(gameS.powerSpinValue, gameS.powerSpinMode);
+        transform.parent.parent.GetComponent<WheelSTW>().ShowPowerModeOnSpin(game.powerSpinValue, game.powerSpinMode);
     }
 }

@@ -34,30 +34,30 @@ public class GameHistory
     public int endChip;
 
     /// <summary>
-    /// Parameter order differs from field order: playerChip fills playedChips, powerS fills
-    /// bonusSpinVal, and sP/eP fill startChip/endChip.
+    /// Parameter order differs from field order. Each parameter fills the field of the same or a
+    /// similar name; commission fills comm.
     /// </summary>
-    public GameHistory(string gId, int playerChip, int winChips, bool claim, int ticketID,
-                       List<Bets> betS, List<Bets> betD, List<Bets> betT ,string LNum, int powerS, string drawTime, string tickTime,
-                       bool cancelledd, double commision, List<GroupBets> groupB, bool hasBonuss, int sP, int eP)
+    public GameHistory(string gId, int playedChips, int winChips, bool claim, int ticketID,
+                       List<Bets> betS, List<Bets> betD, List<Bets> betT ,string luckyNo, int bonusSpinVal, string drawTime, string ticketTime,
+                       bool cancelled, double commission, List<GroupBets> groupB, bool hasBonus, int startChip, int endChip)
     {
-        this.startChip = sP;
-        this.endChip = eP;
-        this.hasBonus = hasBonuss;
+        this.startChip = startChip;
+        this.endChip = endChip;
+        this.hasBonus = hasBonus;
         this.GroupBs = groupB;
-        this.comm = commision;
-        this.cancelled = cancelledd;
-        this.ticketTime = tickTime;
+        this.comm = commission;
+        this.cancelled = cancelled;
+        this.ticketTime = ticketTime;
         this.gameId = gId;
-        this.playedChips = playerChip;
+        this.playedChips = playedChips;
         this.winChips = winChips;
         this.claimed = claim;
         this.ticketId = ticketID;
         this.BetS = betS;
         this.BetD = betD;
         this.BetT = betT;
-        this.luckyNo = LNum;
-        this.bonusSpinVal = powerS;
+        this.luckyNo = luckyNo;
+        this.bonusSpinVal = bonusSpinVal;
         this.DrawTime = drawTime;
     }
 }
@@ -101,11 +101,11 @@ public class ResultHistory
     public string result;
     public string lucky;
 
-    public ResultHistory(string datee, string resultt, string luck)
+    public ResultHistory(string date, string result, string lucky)
     {
-        this.date = datee;
-        this.result = resultt;
-        this.lucky = luck;
+        this.date = date;
+        this.result = result;
+        this.lucky = lucky;
     }
 }
 
@@ -119,10 +119,10 @@ public class LastGameHistory : MonoBehaviour
     public void SetData(string time, int betAmt, int winAmt, string spin) {
         // The zone text is matched literally, so input with any other zone abbreviation throws
         // FormatException. The zone is not applied, so the clock time is shown as written.
-        string newFrmt = "ddd MMM dd HH:mm:ss CEST yyyy";
+        string inputFormat = "ddd MMM dd HH:mm:ss CEST yyyy";
         // Day and month names must be English abbreviations because of InvariantCulture; output
         // becomes month/day/year with 24-hour time.
-        timeTxt.text = DateTime.ParseExact(time, newFrmt, CultureInfo.InvariantCulture).ToString("MM/dd/yyyy HH:mm:ss");
+        timeTxt.text = DateTime.ParseExact(time, inputFormat, CultureInfo.InvariantCulture).ToString("MM/dd/yyyy HH:mm:ss");
         betAmtTxt.text = betAmt + "";
         winAmtTxt.text = winAmt + "";
         spinTxt.text = spin;

@@ -62,11 +62,11 @@ public class Loader : MonoBehaviour
         StartCoroutine(LoadALevel("wheel"));
     }
 
-    string jsonData(WWW url)
+    string jsonData(WWW www)
     {
-        if (url.isDone)
+        if (www.isDone)
         {
-            return url.text;
+            return www.text;
         }
         else
         {
@@ -97,11 +97,11 @@ public class Loader : MonoBehaviour
             yield break;
         }
 
-        VersionObject temp = JsonMapper.ToObject<VersionObject>(data);
+        VersionObject version = JsonMapper.ToObject<VersionObject>(data);
 
         // Plain string comparison: any difference, such as "1.0" against "1.0.0", asks for an
         // upgrade, not only a newer server version.
-        if (temp.P != Application.version)
+        if (version.P != Application.version)
         {
             updatePanel.gameObject.SetActive(true);
             updatePanel.Upgrade();
@@ -122,8 +122,7 @@ public class Loader : MonoBehaviour
         {
             // Scene loading progress stays at 0.9 until activation, so dividing by 0.9 fills the
             // slider: 0.45 shows as 0.5.
-            float progress = Mathf.Clamp(async.progress / 0.9f, 0f, 1f);
-            slider.value = progress;
+            slider.value = Mathf.Clamp(async.progress / 0.9f, 0f, 1f);
         }
     }
 }

@@ -43,10 +43,10 @@ public class LobbyCS : MonoBehaviour
                     // Children start at zero scale so the tween below can grow them. The sprite
                     // goes back to normal so no hover state carries over.
                     go.transform.GetChild(i).localScale = new Vector3(0f, 0f, 0f);
-                    Sprite temp = go.transform.GetChild(i).GetComponent<ImageHover>().normalSprite;
-                    if (temp != null)
+                    Sprite normalSprite = go.transform.GetChild(i).GetComponent<ImageHover>().normalSprite;
+                    if (normalSprite != null)
                     {
-                        img.sprite = temp;
+                        img.sprite = normalSprite;
                     }
                     
                 }
@@ -96,7 +96,7 @@ public class LobbyCS : MonoBehaviour
         {
             foreach (GameObject go in gameButtons)
             {
-                go.gameObject.SetActive(false);
+                go.SetActive(false);
             }
 
             // A button is shown only when its GameObject name equals an assigned game name
@@ -122,7 +122,7 @@ public class LobbyCS : MonoBehaviour
         uiMgr.SwapLobbyTabSprite(true);
         uiMgr.login.GetComponent<Login>().EnableBtnHolderBg(false);
         uiMgr.lobbyTab.GetComponent<Button>().interactable = true;
-        uiMgr.header.GetComponent<Header>().ToggleLobbyFontOpacity(false);
+        uiMgr.header.ToggleLobbyFontOpacity(false);
  
         UIManager.Instance.header.SwitchToLobby();
 

@@ -78,13 +78,11 @@ public class Report : MonoBehaviour
         var end = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day);
 
         var timeSpan = end - start;
-        var day = timeSpan.TotalMilliseconds.ToString("####");
-        var day2 = timeSpan.TotalMilliseconds.ToString("####");
+        var todayMillis = timeSpan.TotalMilliseconds.ToString("####");
 
         var url = "http://reports.example/api/playerGames.php?username="
-                  + Aptitude.GameController.Instance.userName + "&fromDate=" + day + "&toDate=" + day2;
-        var www1 = new WWW(url);
-        StartCoroutine(loadData(www1));
+                  + Aptitude.GameController.Instance.userName + "&fromDate=" + todayMillis + "&toDate=" + todayMillis;
+        StartCoroutine(loadData(new WWW(url)));
         reportPrintBtn.interactable = false;
     }
 
@@ -110,7 +108,7 @@ public class Report : MonoBehaviour
         }
 
 
-        int counter = 0, total = 0;
+        int counter = 0, endPoints = 0;
         playTotal = 0;
         wonTotal = 0;
         endPTotal = 0;
@@ -146,10 +144,10 @@ public class Report : MonoBehaviour
                     }
                     if (!game.cancelled)
                     {
-                        total = game.playedChips - game.winChips;
-                        endPTotal += total;
-                        Debug.Log(total + " " + endPTotal);
-                        gameOBJ.transform.Find("EndPTxt").GetComponent<Text>().text = total.ToString();
+                        endPoints = game.playedChips - game.winChips;
+                        endPTotal += endPoints;
+                        Debug.Log(endPoints + " " + endPTotal);
+                        gameOBJ.transform.Find("EndPTxt").GetComponent<Text>().text = endPoints.ToString();
 
 
                         if (game.winChips == 0)
@@ -226,7 +224,7 @@ public class Report : MonoBehaviour
 
     private Sprite JJResultProcess(string resultData)
     {
-        Sprite sc = null;
+        Sprite resultSprite = null;
         if (resultData.Length == 2)
         {
             var number = string.Empty;
@@ -243,68 +241,68 @@ public class Report : MonoBehaviour
                     break;
             }
 
-            var symbool = string.Empty;
+            var suit = string.Empty;
             switch (resultData.Substring(1, 1))
             {
                 case "0":
-                    symbool = "H";
+                    suit = "H";
                     break;
                 case "1":
-                    symbool = "S";
+                    suit = "S";
                     break;
                 case "2":
-                    symbool = "D";
+                    suit = "D";
                     break;
                 case "3":
-                    symbool = "C";
+                    suit = "C";
                     break;
             }
 
             foreach (var img in resultImages)
             {
-                if (img.name == number + symbool)
+                if (img.name == number + suit)
                 {
-                    sc = img;
+                    resultSprite = img;
                 }
             }
         }
 
-        return sc;
+        return resultSprite;
     }
 
-    private string jsonDataParse(WWW url)
+    private string jsonDataParse(WWW www)
     {
-        if (url.isDone)
-            return url.text;
+        if (www.isDone)
+            return www.text;
         return "not loaded";
     }
 
-    private IEnumerator loadData(WWW url)
+    private IEnumerator loadData(WWW www)
     {
         reportPrintBtn.interactable = false;
-        while (!url.isDone)
+        while (!www.isDone)
         {
             yield return null;
         }
         // A failed request keeps the figures shown, not printable, and lets the user view again.
-        if (url.error != null)
+        if (www.error != null)
         {
             reportViewBtn.interactable = true;
             UIManager.Instance.infoPanel.GetComponent<InfoPanel>().ReportBtn.interactable = true;
             yield break;
         }
-        data = jsonDataParse(url);
-        Debug.Log(url.url);
-        url.Dispose();
-        var data1 = JsonMapper.ToObject(data);
+        data = jsonDataParse(www);
+        Debug.Log(www.url);
+        www.Dispose();
+        var json = JsonMapper.ToObject(data);
 
-        var pCs = (int) data1["playedChips"];
-        var wCs = (int) data1["winChips"];
-        var claimedC = (int) data1["claimedChips"];
-        var unclaimedC = (int) data1["unClaimedChips"];
-        var comm = (int) data1["stokezPoints"];
-        var ntpC = (int) data1["ntp"];
-        PopulateGameHistory(pCs, wCs, claimedC, unclaimedC, comm, ntpC);
+        var playedChips = (int) json["playedChips"];
+        var winChips = (int) json["winChips"];
+        var claimedChips = (int) json["claimedChips"];
+        var unclaimedChips = (int) json["unClaimedChips"];
+        var commission = (int) json["stokezPoints"];
+        var ntpChips = (int) json["ntp"];
+        PopulateGameHistory(playedChips, winChips, claimedChips, unclaimedChips, commission, ntpChips);
         reportViewBtn.interactable = true;
         reportPrintBtn.interactable = true;
     }
@@ -335,43 +333,43 @@ public class Report : MonoBehaviour
     {
         for (var i = 0; i < 4; i++)
         {
-            var urls = "http://reports.example/api/gameHistory.php?username="
-                       + Aptitude.GameController.Instance.userName + "&gameName=" + GameRoomName(i);
-            Debug.Log(urls);
-            var url = new WWW(urls);
-            while (!url.isDone)
+            var url = "http://reports.example/api/gameHistory.php?username="
+                      + Aptitude.GameController.Instance.userName + "&gameName=" + GameRoomName(i);
+            Debug.Log(url);
+            var www = new WWW(url);
+            while (!www.isDone)
             {
                 yield return null;
             }
-            data = jsonDataParse(url);
-            var data1 = JsonMapper.ToObject(data);
-            Debug.Log("count : " + data1.Count);
-            for (var k = 0; k < data1.Count; k++)
+            data = jsonDataParse(www);
+            var json = JsonMapper.ToObject(data);
+            Debug.Log("count : " + json.Count);
+            for (var k = 0; k < json.Count; k++)
             {
-                var pCs = (int) data1[k]["playedChips"];
-                var wCs = (int) data1[k]["winChips"];
-                var gameIdd = (int) data1[k]["gameId"];
+                var pCs = (int) json[k]["playedChips"];
+                var wCs = (int) json[k]["winChips"];
+                var gameIdNumber = (int) json[k]["gameId"];
                 var S = new List<Bets>();
                 var D = new List<Bets>();
                 var T = new List<Bets>();
-                var gameId = gameIdd.ToString();
-                var a = gameId.Length / 2;
-                var c = gameId.Substring(0, a);
-                var d = gameId.Substring(a, gameId.Length - a);
+                var gameId = gameIdNumber.ToString();
+                var half = gameId.Length / 2;
+                var firstHalf = gameId.Substring(0, half);
+                var secondHalf = gameId.Substring(half, gameId.Length - half);
                 switch (UIManager.Instance.gameType)
                 {
                     case UIManager.GameType.JEETO:
-                        gameId = c + "TC" + d;
+                        gameId = firstHalf + "TC" + secondHalf;
                         break;
                     case UIManager.GameType.GameS2W2_P:
                     case UIManager.GameType.GameS2W_P:
-                        gameId = c + "SW" + d;
+                        gameId = firstHalf + "SW" + secondHalf;
                         break;
                     case UIManager.GameType.DOUBLE_CHANCE_P:
-                        gameId = c + "DC" + d;
+                        gameId = firstHalf + "DC" + secondHalf;
                         break;
                     case UIManager.GameType.GameJJ:
-                        gameId = c + string.Empty + d;
+                        gameId = firstHalf + string.Empty + secondHalf;
                         break;
                 }
 
@@ -425,7 +423,6 @@ public class Report : MonoBehaviour
         totalUnclaim = 0;
         totalNtp = 0;
         totalNtpPer = 0;
-        var aGC = Aptitude.GameController.Instance;
         foreach (var game in gameHistoryList)
         {
             if (!game.cancelled)
@@ -449,7 +446,7 @@ public class Report : MonoBehaviour
         totalNtp = endPTotal - commiTotal;
         totalNtpPer = playTotal > 0 ? totalNtp * 100 / playTotal : 0;
         
-        userName.text = aGC.userName;
+        userName.text = Aptitude.GameController.Instance.userName;
         bet.text = playTotal.ToString("F");
         win.text = wonTotal.ToString("F");
         endPoint.text = endPTotal.ToString("F");
@@ -475,12 +472,11 @@ public class Report : MonoBehaviour
         reportPrintBtn.interactable = false;
         gameHistory0.transform.GetChild(0).gameObject.SetActive(false);
         gameHistory1.transform.GetChild(0).gameObject.SetActive(false);
-        var d1 = gameHistory0.date;
-        var d2 = gameHistory1.date;
+        var fromMillis = gameHistory0.date;
+        var toMillis = gameHistory1.date;
         var url = "http://reports.example/api/playerGames.php?username="
-            + Aptitude.GameController.Instance.userName + "&fromDate=" + d1 + "&toDate=" + d2;
-        var www1 = new WWW(url);
-        StartCoroutine(loadData(www1));
+            + Aptitude.GameController.Instance.userName + "&fromDate=" + fromMillis + "&toDate=" + toMillis;
+        StartCoroutine(loadData(new WWW(url)));
     }
 
     public void PrintReport()
@@ -501,23 +497,23 @@ public class Report : MonoBehaviour
             + reportData);
     }
 
-    public List<Bets> Sort(List<Bets> a)
+    public List<Bets> Sort(List<Bets> bets)
     {
-        for (var i = 1; i <= a.Count; i++)
-        for (var j = 0; j < a.Count - i; j++)
-            if (ParseString(a[j].seatNo) > ParseString(a[j + 1].seatNo))
+        for (var i = 1; i <= bets.Count; i++)
+        for (var j = 0; j < bets.Count - i; j++)
+            if (ParseString(bets[j].seatNo) > ParseString(bets[j + 1].seatNo))
             {
-                var intr = a[j];
-                a[j] = a[j + 1];
-                a[j + 1] = intr;
+                var swap = bets[j];
+                bets[j] = bets[j + 1];
+                bets[j + 1] = swap;
             }
 
-        return a;
+        return bets;
     }
 
     private int ParseString(string parseData)
     {
-        int.TryParse(parseData, out var a);
-        return a;
+        int.TryParse(parseData, out var value);
+        return value;
     }
 }

@@ -347,63 +347,50 @@ public class UIManager : MonoBehaviour
     {
         get
         {
-            GameObject insArr = game.GetComponent<GameR>().betChipPrefab;
-            
-            return insArr;
+            return game.GetComponent<GameR>().betChipPrefab;
         }
     }
     public Transform buttonContainer
     {
         get
         {
-            Transform insArr = null;
-            insArr = game.GetComponent<GameR>().buttonContainer;
-            return insArr;
+            return game.GetComponent<GameR>().buttonContainer;
         }
     }
     public Transform leftButtonContainer
     {
         get
         {
-            Transform insArr = null;
-            insArr = game.GetComponent<GameR>().leftButtonContainer;
-          
-            return insArr;
+            return game.GetComponent<GameR>().leftButtonContainer;
         }
     }
     public Transform midButtonContainer
     {
         get
         {
-            Transform insArr = null;
-            insArr = game.GetComponent<GameR>().midButtonContainer;
-            return insArr;
+            return game.GetComponent<GameR>().midButtonContainer;
         }
     }
     public Transform rightButtonContainer
     {
         get
         {
-            Transform insArr = null;
-            insArr = game.GetComponent<GameR>().rightButtonContainer;
-            return insArr;
+            return game.GetComponent<GameR>().rightButtonContainer;
         }
     }
     public GameObject winMarker
     {
         get
         {
-            GameObject insArr = null;
-            insArr = game.GetComponent<GameR>().winMarker;
-            return insArr;
+            return game.GetComponent<GameR>().winMarker;
         }
     }
     
-    public void SplitIndicatorTxtUpdate(string split2)
+    public void SplitIndicatorTxtUpdate(string split)
     {
         if (game)
         {
-            game.GetComponent<GameR>().SplitIndicatorTxtUpdate(split2);
+            game.GetComponent<GameR>().SplitIndicatorTxtUpdate(split);
         }
     }
     public GameObject highlight
@@ -573,9 +560,9 @@ public class UIManager : MonoBehaviour
             string[] split = loadString.Split(',');
 
             // The name may hold commas; the password and the flag are the last two fields.
-            bool rMe = (split[split.Length - 1] == "1");
+            bool remembered = (split[split.Length - 1] == "1");
 
-            if (rMe)
+            if (remembered)
             {
                 loginController.nameInput.text = string.Join(",", split, 0, split.Length - 2);
                 try
@@ -1057,30 +1044,30 @@ public class UIManager : MonoBehaviour
 
         keyBtn.GetComponent<Button>().interactable = enable;
     }
-    public void EnablePlayButton(ButtonType bttonType, bool enable)
+    public void EnablePlayButton(ButtonType buttonType, bool enable)
     {
         if (game != null)
         {
             switch (gameType)
             {
-                case GameType.JEETO: { game.GetComponent<Game>().EnablePlayButton(bttonType, enable); break; }
+                case GameType.JEETO: { game.GetComponent<Game>().EnablePlayButton(buttonType, enable); break; }
                 case GameType.GameS2W2_P:
-                case GameType.GameS2W_P: { game.GetComponent<GameSpinPrint>().EnablePlayButton(bttonType, enable); break; }
-                case GameType.DOUBLE_CHANCE_P: { game.GetComponent<GameDC>().EnablePlayButton(bttonType, enable); break; }
-                case GameType.GameJJ: { game.GetComponent<GameJoker>().EnablePlayButton(bttonType, enable); break; }
-                case GameType.RT1: { game.GetComponent<GameR>().EnablePlayButton(bttonType, enable); break; }
-                case GameType.AB1: { game.GetComponent<GameAB>().EnablePlayButton(bttonType, enable); break; }
+                case GameType.GameS2W_P: { game.GetComponent<GameSpinPrint>().EnablePlayButton(buttonType, enable); break; }
+                case GameType.DOUBLE_CHANCE_P: { game.GetComponent<GameDC>().EnablePlayButton(buttonType, enable); break; }
+                case GameType.GameJJ: { game.GetComponent<GameJoker>().EnablePlayButton(buttonType, enable); break; }
+                case GameType.RT1: { game.GetComponent<GameR>().EnablePlayButton(buttonType, enable); break; }
+                case GameType.AB1: { game.GetComponent<GameAB>().EnablePlayButton(buttonType, enable); break; }
             }
         }
     }
-    public void SwitchDouble(bool s)
+    public void SwitchDouble(bool enable)
     {
         if (game != null)
         {
             switch (gameType)
             {
-                case GameType.JEETO: { game.GetComponent<Game>().SwitchDoubleBtn(s); break; }
-                case GameType.GameJJ: { game.GetComponent<GameJoker>().SwitchDoubleBtn(s); break; }
+                case GameType.JEETO: { game.GetComponent<Game>().SwitchDoubleBtn(enable); break; }
+                case GameType.GameJJ: { game.GetComponent<GameJoker>().SwitchDoubleBtn(enable); break; }
             }
         }
     }
@@ -1158,7 +1145,7 @@ public class UIManager : MonoBehaviour
         this.game.transform.SetParent(GameObject.Find("Canvas").transform);
         this.game.transform.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
         this.game.transform.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
-        this.game.transform.GetComponent<RectTransform>().transform.position = new Vector3(0, 0, 0);
+        this.game.transform.GetComponent<RectTransform>().position = new Vector3(0, 0, 0);
         this.game.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
         this.game.transform.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
         this.game.transform.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
@@ -1186,56 +1173,47 @@ public class UIManager : MonoBehaviour
         {
             case GameType.JEETO:
                 {
-                    gameInterface = new Game();
                     gameInterface = this.game.GetComponent<Game>();
                     break;
                 }
             case GameType.GameS2W2_P:
             case GameType.GameS2W_P:
                 {
-                    gameInterface = new GameSpinPrint();
                     gameInterface = this.game.GetComponent<GameSpinPrint>();
                     break;
                 }
             case GameType.DOUBLE_CHANCE_P:
                 {
-                    gameInterface = new GameDC();
                     gameInterface = this.game.GetComponent<GameDC>();
                     break;
                 }
             case GameType.GameJJ:
                 {
-                    gameInterface = new GameJoker();
                     gameInterface = this.game.GetComponent<GameJoker>();
                     break;
                 }
             case GameType.RT1:
                 {
-                    gameInterface = new GameR();
                     gameInterface = this.game.GetComponent<GameR>();
                     break;
                 }
             case GameType.AB1:
                 {
-                    gameInterface = new GameAB();
                     gameInterface = this.game.GetComponent<GameAB>();
                     break;
                 }
             case GameType.LC12_1:
                 {
-                    gameInterface = new LC12.GameLC12();
                     gameInterface = this.game.GetComponent<LC12.GameLC12>();
                     break;
                 }
             case GameType.SC1:
                 {
-                    gameInterface = new GameJoker16C();
                     gameInterface = this.game.GetComponent<GameJoker16C>();
                     break;
                 }
             case GameType.FC1:
                 {
-                    gameInterface = new Game52C();
                     gameInterface = this.game.GetComponent<Game52C>();
                     break;
                 }
@@ -1452,8 +1430,7 @@ public class UIManager : MonoBehaviour
         Debug.Log("SendAutoClaimRequest: ");
 
         SFSObject obj = new SFSObject();
-        bool s = !AutoClaim;
-        obj.PutBool("auto_claim", s);
+        obj.PutBool("auto_claim", !AutoClaim);
         obj.PutUtfString("cmd", "auto_claim");
 
         SFSConnect.Instance.SendExtensionRequest("PRINTER_AUTO_CLAIM", obj);
@@ -1507,7 +1484,7 @@ public class UIManager : MonoBehaviour
         }
     }
 
-    #region Responeses
+    #region Responses
     internal void UpdateAdjustPointsResponse(int aPoint)
     {
         gameInterface.UpdateAdjustPointResponse(aPoint);
@@ -1520,7 +1497,7 @@ public class UIManager : MonoBehaviour
     internal void UpdateInitResponse(string uName, int balance, int inplay, string roomID, int gameTime, string rules, int singleBetLimit, int doubleBetLimit, int tripleBetLimit, bool powerSpinMode, int powerSpinValue, List<GameUtil.SpinHistory> spinHistory, bool gameStarted, string spinID, string nextSpin, bool autoClaim)
     {
         UpdateBalance(balance);
-        header.UpdateUserName(uName.ToString());
+        header.UpdateUserName(uName);
         if (balance <= 0)
         {
             EnablePasswordButton(false);
@@ -1596,9 +1573,9 @@ public class UIManager : MonoBehaviour
     {
         gameInterface.UpdateClrMbResponse(undobets, bal, betInplay);
     }
-    public void UpdateClaimTodayTicketResponse(string tid, int b)
+    public void UpdateClaimTodayTicketResponse(string tid, int balance)
     {
-        gameInterface.UpdateClaimTodayTicketResponse(tid, b);
+        gameInterface.UpdateClaimTodayTicketResponse(tid, balance);
     }
     public void UpdateNotClaimedResponse(string cmd, SFSObject obj)
     {
@@ -1638,11 +1615,11 @@ public class UIManager : MonoBehaviour
     }
     #endregion
 
-    internal void UpdateGameTimer(int v, bool h = true)
+    internal void UpdateGameTimer(int seconds, bool latePing = true)
     {
         if (gameInterface != null)
         {
-            gameInterface.UpdateGameTimer(v, h);
+            gameInterface.UpdateGameTimer(seconds, latePing);
         }
     }
     public int gameTimeR
@@ -1679,21 +1656,21 @@ public class UIManager : MonoBehaviour
             case 1:
                 {
                     section1WinPS.SetActive(true);
-                    section1WinPS.transform.position = parent.transform.position;
+                    section1WinPS.transform.position = parent.position;
                     section1WinPS.GetComponent<ParticleSystem>().Play();
                     break;
                 }
             case 2:
                 {
                     section2WinPS.SetActive(true);
-                    section2WinPS.transform.position = parent.transform.position;
+                    section2WinPS.transform.position = parent.position;
                     section2WinPS.GetComponent<ParticleSystem>().Play();
                     break;
                 }
             case 3:
                 {
                     section3WinPS.SetActive(true);
-                    section3WinPS.transform.position = parent.transform.position;
+                    section3WinPS.transform.position = parent.position;
                     section3WinPS.GetComponent<ParticleSystem>().Play();
                     break;
                 }

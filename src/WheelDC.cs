@@ -31,7 +31,7 @@ public class WheelDC : MonoBehaviour {
 
         coinPS.gameObject.SetActive (false);
         coinPS.transform.SetParent (centerWheel.transform);
-        coinPS.transform.localPosition = new Vector3 (0,0, 0);
+        coinPS.transform.localPosition = Vector3.zero;
         coinPS.transform.localScale = new Vector3 (0.66f, 0.66f, 0.66f);
 
         centreAnim.Play("DoubleChance");
@@ -41,15 +41,13 @@ public class WheelDC : MonoBehaviour {
     {
         firstRun = false;
         centerWheel.SetActive(true);
-        Animator centreAnim = centerWheel.GetComponent<Animator>();
         // A cross-fade of 0 switches straight to the clip with no blending.
-        centreAnim.CrossFade (clip,0);
+        centerWheel.GetComponent<Animator>().CrossFade (clip,0);
     }
    
     public void StopCenterWheelRotation (string clip)
     {
-        Animator centreAnim = centerWheel.GetComponent<Animator>();
-        centreAnim.CrossFade (clip,0);
+        centerWheel.GetComponent<Animator>().CrossFade (clip,0);
     }
 
     public void Reset() {
@@ -104,17 +102,15 @@ public class WheelDC : MonoBehaviour {
         if (!firstRun) {
             if (previousPowerSpin) {
                 powerSpinImg.transform.localScale = new Vector3 (1, 1, 1);
-                powerSpinImg.transform.localPosition = new Vector3 (0, 0, 0);
-                Animator centreAnim = centerWheel.GetComponent<Animator> ();
-
-                centreAnim.Play ("centreWheelAnim");
+                powerSpinImg.transform.localPosition = Vector3.zero;
+                centerWheel.GetComponent<Animator> ().Play ("centreWheelAnim");
                 powerSpinImg.color = new Color32 (255, 255, 255, 0);
 
                 LeanTween.cancel (powerSpinImg.GetComponent<RectTransform> ());
                 LeanTween.cancel (UIManager.Instance.GetResultTxt ().gameObject);
                 // int.MaxValue loops keep both pulses going until ShowPowerModeOnSpin or
                 // ShowPowerModeAfterSpin cancels them.
-                LeanTween.scale (UIManager.Instance.GetResultTxt ().gameObject, new Vector3 (0, 0, 0), 1.0f).setLoopPingPong (int.MaxValue);
+                LeanTween.scale (UIManager.Instance.GetResultTxt ().gameObject, Vector3.zero, 1.0f).setLoopPingPong (int.MaxValue);
                 LeanTween.alpha (powerSpinImg.GetComponent<RectTransform> (), 1.0f, 1.0f).setLoopPingPong (int.MaxValue);
             }
         } else {
@@ -141,7 +137,7 @@ public class WheelDC : MonoBehaviour {
             // The result text moves up 15 units when the bonus image is visible.
             UIManager.Instance.GetResultTxt().transform.localPosition = new Vector3 (0, 15, 0);
         } else {
-            UIManager.Instance.GetResultTxt().transform.localPosition = new Vector3 (0, 0, 0);
+            UIManager.Instance.GetResultTxt().transform.localPosition = Vector3.zero;
         }
 
         if (powerSpinMode) {

@@ -14,7 +14,6 @@ public class WheelSTW : MonoBehaviour
     void Awake()
     {
         firstRun = true;
-        Animator anim = centerWheel.GetComponent<Animator>();
         // The child animator stays off until a rotation starts, so the wheel stays still.
         centerWheel.transform.GetChild(0).GetComponent<Animator>().enabled = false;
         centerWheel.transform.GetChild(0).gameObject.SetActive(true);
@@ -34,8 +33,7 @@ public class WheelSTW : MonoBehaviour
     }
     public void StopCenterWheelRotation(string clip)
     {
-        Animator anim = centerWheel.transform.GetChild(0).GetComponent<Animator>();
-        anim.enabled = false;
+        centerWheel.transform.GetChild(0).GetComponent<Animator>().enabled = false;
         centerWheel.transform.GetChild(0).gameObject.SetActive(true);
     }
     public void Reset()
@@ -122,8 +120,7 @@ public class WheelSTW : MonoBehaviour
         powerSpinImg.color = new Color(255, 255, 255, 255);
 
 
-        Animator anim = centerWheel.transform.GetChild(0).GetComponent<Animator>();
-        anim.StopPlayback();
+        centerWheel.transform.GetChild(0).GetComponent<Animator>().StopPlayback();
         // The alpha loop runs until a tween cancel; StartCenterWheelRotation and
         // ScalePowerModeOnSpin both issue one.
         LeanTween.alpha(powerSpinImg.GetComponent<RectTransform>(), 1, 1f).setLoopPingPong(int.MaxValue);
@@ -139,7 +136,6 @@ public class WheelSTW : MonoBehaviour
         {
             UIManager.Instance.GetResultTxt().transform.localPosition = new Vector3(-4, -4, 0);
         }
-        Image img = centerWheel.transform.GetChild(0).GetComponent<Image>();
         powerSpinImg.sprite = powerValSprite[(powerSpinValue == 0 ? 0 : powerSpinValue - 1)];
         LeanTween.cancel(powerSpinImg.GetComponent<RectTransform>());
         // Invoke looks the method up by name, so renaming DisablePower silently stops the badge

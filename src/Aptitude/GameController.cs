@@ -97,26 +97,26 @@ namespace Aptitude
         void InitSec1BetSlots()
         {
             // Example: this gives "0" through "9", one digit with no padding.
-            for (int i1 = 0; i1 < 10; i1++)
+            for (int i = 0; i < 10; i++)
             {
-                section1Slots.Add("" + i1);
+                section1Slots.Add("" + i);
             }
         }
         void InitSec2BetSlots()
         {
-            for (int i1 = 0; i1 < 100; i1++)
+            for (int i = 0; i < 100; i++)
             {
                 // Example: this gives "00" through "99", with a zero-padded second digit.
-                section2Slots.Add(i1.ToString("D2"));
+                section2Slots.Add(i.ToString("D2"));
             }
         }
 
         void InitSec3BetSlots()
         {
-            for (int i1 = 0; i1 < 1000; i1++)
+            for (int i = 0; i < 1000; i++)
             {
                 // Example: this gives "000" through "999".
-                section3Slots.Add(i1.ToString("D3"));
+                section3Slots.Add(i.ToString("D3"));
             }
         }
 
@@ -203,8 +203,8 @@ namespace Aptitude
             {
                 // Lag arrives in milliseconds. Example: 5200 ms gives 5.2 s, which is over the
                 // 5-second limit and drops the session.
-                float isLagValue = lagValue / 1000f;
-                if (isLagValue > 5)
+                float lagSeconds = lagValue / 1000f;
+                if (lagSeconds > 5)
                 {
                     Debug.Log("Lag greater than 5 secs");
                     // Unhooks the response handler before tearing the game down, so that late
@@ -229,8 +229,7 @@ namespace Aptitude
                 {
                     // Rounds up to whole seconds. Example: 1.2 s gives 2, and this value is passed
                     // to the game timer.
-                    int value = Mathf.CeilToInt(isLagValue);
-                    UIManager.Instance.UpdateGameTimer(value);
+                    UIManager.Instance.UpdateGameTimer(Mathf.CeilToInt(lagSeconds));
                 }
                 // Set whether or not the session was dropped, so a single ping decides the
                 // outcome.
@@ -270,8 +269,8 @@ namespace Aptitude
                     case "init":
                         Debug.Log(System.DateTime.Now + " spwan request end");
                         int powerSpinValue = 0;
-                        int spun_id = dt.GetInt("id");
-                        User user = SFSConnect.Instance.GetUserById(spun_id);
+                        int userId = dt.GetInt("id");
+                        User user = SFSConnect.Instance.GetUserById(userId);
                         balance = dt.GetInt("balance");
                         int inPlayValue = dt.GetInt("inPlay");
                         int sec = dt.GetInt("sec");
@@ -279,8 +278,7 @@ namespace Aptitude
                         singleBetLimit = dt.GetInt("single_bet_limit");
                         doubleBetLimit = dt.GetInt("double_bet_limit");
                         tripleBetLimit = dt.GetInt("triple_bet_limit");
-                        int _spin = dt.GetInt("spin_no");
-                        string spin = _spin.ToString();
+                        string spin = dt.GetInt("spin_no").ToString();
                         ISFSArray array = dt.GetSFSArray("prize_chips");
                         if (array != null && array.Count > 0)
                         {
@@ -294,7 +292,7 @@ namespace Aptitude
                             }
                         }
                         nextSpin = dt.GetText("next_spin");
-                        bool claim = dt.GetBool("auto_claim");
+                        bool autoClaim = dt.GetBool("auto_claim");
                         Debug.Log("auto claim " + dt.GetBool("auto_claim"));
                         Debug.Log("next spin " + nextSpin + "**** " + dt.ContainsKey("next_spin"));
                         string GameId = dt.GetLong("game_id").ToString();
@@ -317,19 +315,19 @@ namespace Aptitude
                         foreach (ISFSObject iSFSObject in array)
                         {
                             string time = iSFSObject.GetText("time");
-                            GameUtil.SpinHistory spinHistoryMap = new GameUtil.SpinHistory(iSFSObject.GetText("lucky_no"), iSFSObject.GetInt("bonus"), time);
-                            spinHistory.Add(spinHistoryMap);
+                            GameUtil.SpinHistory spinEntry = new GameUtil.SpinHistory(iSFSObject.GetText("lucky_no"), iSFSObject.GetInt("bonus"), time);
+                            spinHistory.Add(spinEntry);
                         }
 
                         bool hasStarted = dt.GetBool("started");
 
-                        UIManager.Instance.UpdateInitResponse(userName, balance, inPlayValue, spin, sec, rules, singleBetLimit, doubleBetLimit, tripleBetLimit, powerSpinMode, powerSpinValue, spinHistory, hasStarted, GameId, nextSpin, claim);
+                        UIManager.Instance.UpdateInitResponse(userName, balance, inPlayValue, spin, sec, rules, singleBetLimit, doubleBetLimit, tripleBetLimit, powerSpinMode, powerSpinValue, spinHistory, hasStarted, GameId, nextSpin, autoClaim);
 
                         break;
                     case "timer":
                         break;
                     case "lucky":
-                        string winTc = dt.GetText("tc");
+                        string luckyNumber = dt.GetText("tc");
                         bool won = false;
                         int totalWinAmount = 0;
                         int singleBetWon = 0, doubleBetWon = 0, tripleBetWon = 0, andharBetWon = 0, baharBetWon = 0, sectionBetWon = 0;
@@ -370,8 +368,8 @@ namespace Aptitude
                         foreach (ISFSObject iSFSObject in array)
                         {
                             string time = iSFSObject.GetText("time");
-                            GameUtil.SpinHistory spinHistoryMap = new GameUtil.SpinHistory(iSFSObject.GetText("lucky_no"), iSFSObject.GetInt("bonus"), time);
-                            spinHistory.Add(spinHistoryMap);
+                            GameUtil.SpinHistory spinEntry = new GameUtil.SpinHistory(iSFSObject.GetText("lucky_no"), iSFSObject.GetInt("bonus"), time);
+                            spinHistory.Add(spinEntry);
                         }
                         powerSpinValue = dt.GetInt("psv");
                         Debug.Log(powerSpinValue + " psv");
@@ -385,7 +383,7 @@ namespace Aptitude
                         {
                             powerSpinMode = false;
                         }
-                        UIManager.Instance.UpdateLuckyResponse(winTc, won, totalWinAmount, totalWinAmountMap, spinHistory, balance, tGameId, powerSpinMode, powerSpinValue);
+                        UIManager.Instance.UpdateLuckyResponse(luckyNumber, won, totalWinAmount, totalWinAmountMap, spinHistory, balance, tGameId, powerSpinMode, powerSpinValue);
                         break;
                     case "betting":
                         balance = dt.GetInt("balance");
@@ -394,10 +392,10 @@ namespace Aptitude
                         break;
                     case "double":
 
-                        ISFSArray jsonArray = dt.GetSFSArray("seats");
+                        ISFSArray doubledSeats = dt.GetSFSArray("seats");
                         balance = dt.GetInt("balance");
                         inplay = dt.GetInt("inplay");
-                        UIManager.Instance.UpdateDoubleResponse(balance, inplay, jsonArray);
+                        UIManager.Instance.UpdateDoubleResponse(balance, inplay, doubledSeats);
                         break;
                     case "clear":
                         balance = dt.GetInt("balance");
@@ -431,14 +429,14 @@ namespace Aptitude
                         UIManager.Instance.alertDialog.SetActive(true);
                         break;
                     case "reset":
-                        bool powerSpinMode1 = false;
-                        int sam = 1;
+                        bool resetPowerSpinMode = false;
+                        int resetPowerSpinValue = 1;
                         // Prize chips are read here but not stored, so betPriceMap keeps the
                         // values from init.
-                        ISFSArray array1 = dt.GetSFSArray("prize_chips");
-                        if (array1 != null && array1.Count > 0)
+                        ISFSArray prizeChips = dt.GetSFSArray("prize_chips");
+                        if (prizeChips != null && prizeChips.Count > 0)
                         {
-                            foreach (SFSObject item in array1)
+                            foreach (SFSObject item in prizeChips)
                             {
                                 int prize = item.GetInt("prize");
                                 int section = item.GetInt("section");
@@ -450,21 +448,21 @@ namespace Aptitude
                         tripleBetLimit = dt.GetInt("triple_bet_limit");
                         spin = dt.GetInt("spin_no").ToString();
                         sec = dt.GetInt("sec");
-                        string token_id = dt.GetLong("game_id").ToString();
-                        spinID = MarkGameId(token_id);
+                        string resetGameId = dt.GetLong("game_id").ToString();
+                        spinID = MarkGameId(resetGameId);
                         nextSpin = dt.GetText("next_spin");
-                        powerSpinMode1 = dt.GetBool("power_spin_mode");
+                        resetPowerSpinMode = dt.GetBool("power_spin_mode");
 
-                        if (powerSpinMode1)
+                        if (resetPowerSpinMode)
                         {
-                            sam = dt.GetInt("power_spin_value");
+                            resetPowerSpinValue = dt.GetInt("power_spin_value");
                         }
                         else
                         {
-                            sam = 1;
+                            resetPowerSpinValue = 1;
                         }
                         // spin is passed twice to ResetData.
-                        UIManager.Instance.UpdateResetResponse(new GameUtil.ResetData(spin, sec, spin, nextSpin), token_id);
+                        UIManager.Instance.UpdateResetResponse(new GameUtil.ResetData(spin, sec, spin, nextSpin), resetGameId);
                         break;
                     case "history":
                         UIManager.Instance.UpdateHistoryResponse(cmd, (SFSObject)dt);
@@ -484,7 +482,7 @@ namespace Aptitude
                         string ticketTime = dataObject.GetText("ticket_time");
                         int startPoints = dataObject.GetInt("startChips");
                         int endPoints = dataObject.GetInt("endChips");
-                        int tchips = 0;
+                        int totalChips = 0;
                         SFSArray seats = (SFSArray)dataObject.GetSFSArray("seats");
 
                         List<Bets> singleDigitList = new List<Bets>();
@@ -499,9 +497,9 @@ namespace Aptitude
                             // fractional part. For example, 12.9 becomes 12.
                             int chips = (int)item.GetFloat("chips");
                             string group = item.GetText("groupId");
-                            // tchips adds up every seat on the ticket and is saved as the played
+                            // totalChips adds up every seat on the ticket and is saved as the played
                             // total in the history entry built below.
-                            tchips += chips;
+                            totalChips += chips;
 
                             // Group-bet games keep every seat as a GroupBets with its group id.
                             // All other games sort bets by how many digits the seat has.
@@ -511,23 +509,23 @@ namespace Aptitude
                                 case UIManager.GameType.GameJJ:
                                 case UIManager.GameType.FC1:
                                 case UIManager.GameType.SC1:
-                                    GroupBets gBets = new GroupBets(group, seat, chips, 0);
-                                    groupBetsList.Add(gBets);
+                                    GroupBets groupBet = new GroupBets(group, seat, chips, 0);
+                                    groupBetsList.Add(groupBet);
                                     break;
                                 default:
-                                    Bets betsMap = new Bets(seat, chips, 0);
+                                    Bets seatBet = new Bets(seat, chips, 0);
                                     // Seats with a length other than 1, 2 or 3 go into no list,
-                                    // but their chips are still counted in tchips.
+                                    // but their chips are still counted in totalChips.
                                     switch (seat.Length)
                                     {
                                         case 1:
-                                            singleDigitList.Add(betsMap);
+                                            singleDigitList.Add(seatBet);
                                             break;
                                         case 2:
-                                            twoDigitList.Add(betsMap);
+                                            twoDigitList.Add(seatBet);
                                             break;
                                         case 3:
-                                            threeDigitList.Add(betsMap);
+                                            threeDigitList.Add(seatBet);
                                             break;
                                     }
                                     break;
@@ -537,7 +535,7 @@ namespace Aptitude
                         }
                         // The win amount is 0 and claimed is false, because the ticket was only
                         // just placed. ticketId is cast from long to int.
-                        GameHistory gameHistory = new GameHistory(game_id, tchips, 0, false, (int)ticketId, singleDigitList, twoDigitList, threeDigitList, string.Empty, 0, betNextSpin, ticketTime, false, 0, groupBetsList, true, startPoints, endPoints);
+                        GameHistory ticket = new GameHistory(game_id, totalChips, 0, false, (int)ticketId, singleDigitList, twoDigitList, threeDigitList, string.Empty, 0, betNextSpin, ticketTime, false, 0, groupBetsList, true, startPoints, endPoints);
                         balance = (int)dt.GetLong("balance");
                         UIManager.Instance.UpdateBalance(balance);
                         // ticketID holds the latest saved ticket. loadHistory with BETSAVED prints
@@ -547,7 +545,7 @@ namespace Aptitude
 
                         nextSpinHis = dt.GetText("next_spin");
 
-                        UIManager.Instance.UpdateBetSavedResponse(gameHistory, balance, ticketID, nextSpinHis);
+                        UIManager.Instance.UpdateBetSavedResponse(ticket, balance, ticketID, nextSpinHis);
 
                         break;
                     case "claim_ticket":
@@ -624,16 +622,16 @@ namespace Aptitude
                         UIManager.Instance.UpdateClrSbResponse(balance, seatno, bet, inplay);
                         break;
                     case "betarr":
-                        ISFSArray bettingmap1 = dt.GetSFSArray("bets");
+                        ISFSArray betArrBets = dt.GetSFSArray("bets");
                         inplay = dt.GetInt("inplay");
                         balance = dt.GetInt("balance");
-                        UIManager.Instance.UpdateBetArrResponse(bettingmap1, inplay, balance);
+                        UIManager.Instance.UpdateBetArrResponse(betArrBets, inplay, balance);
                         break;
                     case "clrmb":
-                        ISFSArray bettingmap = dt.GetSFSArray("bets");
+                        ISFSArray undoBets = dt.GetSFSArray("bets");
                         balance = dt.GetInt("balance");
                         inplay = dt.GetInt("inplay");
-                        UIManager.Instance.UpdateClrMbResponse(bettingmap, balance, inplay);
+                        UIManager.Instance.UpdateClrMbResponse(undoBets, balance, inplay);
                         break;
                     case "randomBet":
                         ISFSArray bets = dt.GetSFSArray("bets");
@@ -673,15 +671,15 @@ namespace Aptitude
         /// <summary>
         /// The round id as the tickets show it: the game's marker between its two halves.
         /// </summary>
-        string MarkGameId(string game_id)
+        string MarkGameId(string gameId)
         {
             // Splits the digits of the id into two halves, putting the extra digit in
             // the second half when the length is odd. Example: "12345" gives mid 2, so
             // "12" and "345".
-            int midd = game_id.Length / 2;
+            int mid = gameId.Length / 2;
 
-            string rrrOne = game_id.Substring(0, midd);
-            string rrrTwo = game_id.Substring(midd, game_id.Length - midd);
+            string firstHalf = gameId.Substring(0, mid);
+            string secondHalf = gameId.Substring(mid, gameId.Length - mid);
 
             // Puts a two-letter tag between the halves according to the game type, so
             // 12345 in JEETO becomes "12TC345". Types not listed here keep the plain
@@ -689,30 +687,30 @@ namespace Aptitude
             switch (UIManager.Instance.gameType)
             {
                 case UIManager.GameType.JEETO:
-                    game_id = rrrOne + "TC" + rrrTwo;
+                    gameId = firstHalf + "TC" + secondHalf;
                     break;
                 case UIManager.GameType.DOUBLE_CHANCE_P:
-                    game_id = rrrOne + "DC" + rrrTwo;
+                    gameId = firstHalf + "DC" + secondHalf;
                     break;
                 case UIManager.GameType.GameS2W2_P:
                 case UIManager.GameType.GameS2W_P:
-                    game_id = rrrOne + "SW" + rrrTwo;
+                    gameId = firstHalf + "SW" + secondHalf;
                     break;
                 case UIManager.GameType.GameJJ:
                 case UIManager.GameType.FC1:
                 case UIManager.GameType.SC1:
                     // These types rejoin the halves with nothing between them, so the
                     // id stays the plain number.
-                    game_id = rrrOne + string.Empty + rrrTwo;
+                    gameId = firstHalf + string.Empty + secondHalf;
                     break;
                 case UIManager.GameType.RT1:
-                    game_id = rrrOne + "RT" + rrrTwo;
+                    gameId = firstHalf + "RT" + secondHalf;
                     break;
                 case UIManager.GameType.AB1:
-                    game_id = rrrOne + string.Empty + rrrTwo;
+                    gameId = firstHalf + string.Empty + secondHalf;
                     break;
             }
-            return game_id;
+            return gameId;
         }
 
         #region Load history Json
@@ -727,11 +725,11 @@ namespace Aptitude
             // Local midnight, built with an unspecified kind, is subtracted from the UTC epoch.
             // The result is the start of the day in epoch milliseconds, taken as if local time
             // were UTC.
-            System.DateTime myDate = new System.DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day);
-            System.TimeSpan timeSpan = myDate - epochStart;
+            System.DateTime today = new System.DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day);
+            System.TimeSpan timeSpan = today - epochStart;
             // fromDate and toDate are the same day-start value, so the request covers a single
             // day.
-            string firstMiliSecValue = timeSpan.TotalMilliseconds.ToString("####");
+            string dayStartMillis = timeSpan.TotalMilliseconds.ToString("####");
             string uri = null;
             // The request time is UTC with milliseconds and is formatted with the invariant
             // culture, so the locale does not change the digits.
@@ -743,42 +741,42 @@ namespace Aptitude
 
 
                 case UIManager.GameType.GameS2W_P:
-                    uri = baseURL + "printerGameResult.php?username=" + Instance.userName + "&game=STW1" + "&fromDate=" + firstMiliSecValue + "&toDate=" + firstMiliSecValue + "&time=" + time;
+                    uri = baseURL + "printerGameResult.php?username=" + Instance.userName + "&game=STW1" + "&fromDate=" + dayStartMillis + "&toDate=" + dayStartMillis + "&time=" + time;
                     break;
 
                 case UIManager.GameType.GameS2W2_P:
-                    uri = baseURL + "printerGameResult.php?username=" + Instance.userName + "&game=STW2" + "&fromDate=" + firstMiliSecValue + "&toDate=" + firstMiliSecValue + "&time=" + time;
+                    uri = baseURL + "printerGameResult.php?username=" + Instance.userName + "&game=STW2" + "&fromDate=" + dayStartMillis + "&toDate=" + dayStartMillis + "&time=" + time;
                     break;
 
                 case UIManager.GameType.DOUBLE_CHANCE_P:
-                    uri = baseURL + "printerGameResult.php?username=" + Instance.userName + "&game=DC1" + "&fromDate=" + firstMiliSecValue + "&toDate=" + firstMiliSecValue + "&time=" + time;
+                    uri = baseURL + "printerGameResult.php?username=" + Instance.userName + "&game=DC1" + "&fromDate=" + dayStartMillis + "&toDate=" + dayStartMillis + "&time=" + time;
                     break;
 
                 case UIManager.GameType.GameJJ:
-                    uri = baseURL + "printerGameResult.php?username=" + Instance.userName + "&game=JJ1" + "&fromDate=" + firstMiliSecValue + "&toDate=" + firstMiliSecValue + "&time=" + time;
+                    uri = baseURL + "printerGameResult.php?username=" + Instance.userName + "&game=JJ1" + "&fromDate=" + dayStartMillis + "&toDate=" + dayStartMillis + "&time=" + time;
                     break;
 
                 case UIManager.GameType.RT1:
-                    uri = baseURL + "printerGameResult.php?username=" + Instance.userName + "&game=RT1" + "&fromDate=" + firstMiliSecValue + "&toDate=" + firstMiliSecValue + "&time=" + time;
+                    uri = baseURL + "printerGameResult.php?username=" + Instance.userName + "&game=RT1" + "&fromDate=" + dayStartMillis + "&toDate=" + dayStartMillis + "&time=" + time;
                     break;
 
                 case UIManager.GameType.SC1:
-                    uri = baseURL + "printerGameResult.php?username=" + Instance.userName + "&game=SC1" + "&fromDate=" + firstMiliSecValue + "&toDate=" + firstMiliSecValue + "&time=" + time;
+                    uri = baseURL + "printerGameResult.php?username=" + Instance.userName + "&game=SC1" + "&fromDate=" + dayStartMillis + "&toDate=" + dayStartMillis + "&time=" + time;
                     break;
 
                 case UIManager.GameType.FC1:
-                    uri = baseURL + "printerGameResult.php?username=" + Instance.userName + "&game=FC1" + "&fromDate=" + firstMiliSecValue + "&toDate=" + firstMiliSecValue + "&time=" + time;
+                    uri = baseURL + "printerGameResult.php?username=" + Instance.userName + "&game=FC1" + "&fromDate=" + dayStartMillis + "&toDate=" + dayStartMillis + "&time=" + time;
                     break;
 
                 case UIManager.GameType.AB1:
-                    uri = baseURL + "printerGameResult.php?username=" + Instance.userName + "&game=AB1" + "&fromDate=" + firstMiliSecValue + "&toDate=" + firstMiliSecValue + "&time=" + time;
+                    uri = baseURL + "printerGameResult.php?username=" + Instance.userName + "&game=AB1" + "&fromDate=" + dayStartMillis + "&toDate=" + dayStartMillis + "&time=" + time;
                     break;
 
                 case UIManager.GameType.LC12_1:
-                    uri = baseURL + "printerGameResult.php?username=" + Instance.userName + "&game=STW12" + "&fromDate=" + firstMiliSecValue + "&toDate=" + firstMiliSecValue + "&time=" + time;
+                    uri = baseURL + "printerGameResult.php?username=" + Instance.userName + "&game=STW12" + "&fromDate=" + dayStartMillis + "&toDate=" + dayStartMillis + "&time=" + time;
                     break;
                 default:
-                    uri = baseURL + "printerGameResult.php?username=" + Instance.userName + "&game=TC1" + "&fromDate=" + firstMiliSecValue + "&toDate=" + firstMiliSecValue + "&time=" + time;
+                    uri = baseURL + "printerGameResult.php?username=" + Instance.userName + "&game=TC1" + "&fromDate=" + dayStartMillis + "&toDate=" + dayStartMillis + "&time=" + time;
                     break;
 
             }
@@ -826,21 +824,21 @@ namespace Aptitude
             Instance.gameHistory.Clear();
             for (int i = 0; i < jsonArrayData.Count; i++)
             {
-                int tId = (int)jsonArrayData[i]["ticketId"];
-                int pCs = (int)jsonArrayData[i]["playedChips"];
-                int wCs = (int)jsonArrayData[i]["winChips"];
-                bool claimedd = (bool)jsonArrayData[i]["claimed"];
-                int gameIdd = (int)jsonArrayData[i]["gameId"];
+                int ticketId = (int)jsonArrayData[i]["ticketId"];
+                int playedChips = (int)jsonArrayData[i]["playedChips"];
+                int winChips = (int)jsonArrayData[i]["winChips"];
+                bool claimed = (bool)jsonArrayData[i]["claimed"];
+                int gameIdNumber = (int)jsonArrayData[i]["gameId"];
                 double comm = (double)jsonArrayData[i]["stokezPoints"];
-                string LN = (string)jsonArrayData[i]["luckyNo"];
-                int PSV = (int)jsonArrayData[i]["bonusSpinVal"];
+                string luckyNo = (string)jsonArrayData[i]["luckyNo"];
+                int bonusSpinVal = (int)jsonArrayData[i]["bonusSpinVal"];
                 // Every entry gets its own draw time from the reply.
                 string drawTime = (string)jsonArrayData[i]["spinTime"];
                 string ticketTime = (string)jsonArrayData[i]["ticketTime"];
                 bool canceled = (bool)jsonArrayData[i]["cancelled"];
                 bool hasBonus = (bool)jsonArrayData[i]["bonusSpin"];
-                int sPoint = (int)jsonArrayData[i]["startChips"];
-                int ePoint = (int)jsonArrayData[i]["endChips"];
+                int startChips = (int)jsonArrayData[i]["startChips"];
+                int endChips = (int)jsonArrayData[i]["endChips"];
 
                 List<Bets> bets1 = new List<Bets>();
                 List<Bets> bets2 = new List<Bets>();
@@ -848,7 +846,7 @@ namespace Aptitude
 
                 List<GroupBets> groupBetsList = new List<GroupBets>();
 
-                string gameId = gameIdd.ToString();
+                string gameId = gameIdNumber.ToString();
                 // This is the same id formatting as in bet_saved, except that FC1 and SC1 are not
                 // listed here and keep the plain digits.
                 switch (UIManager.Instance.gameType)
@@ -856,60 +854,60 @@ namespace Aptitude
                     case UIManager.GameType.JEETO:
                         int mid = gameId.Length / 2;
 
-                        string rrrOne = gameId.Substring(0, mid);
-                        string rrrTwo = gameId.Substring(mid, gameId.Length - mid);
+                        string firstHalf = gameId.Substring(0, mid);
+                        string secondHalf = gameId.Substring(mid, gameId.Length - mid);
 
-                        gameId = rrrOne + "TC" + rrrTwo;
+                        gameId = firstHalf + "TC" + secondHalf;
                         break;
                     case UIManager.GameType.GameS2W_P:
                         mid = gameId.Length / 2;
 
-                        rrrOne = gameId.Substring(0, mid);
-                        rrrTwo = gameId.Substring(mid, gameId.Length - mid);
+                        firstHalf = gameId.Substring(0, mid);
+                        secondHalf = gameId.Substring(mid, gameId.Length - mid);
 
-                        gameId = rrrOne + "SW" + rrrTwo;
+                        gameId = firstHalf + "SW" + secondHalf;
                         break;
                     case UIManager.GameType.GameS2W2_P:
                         mid = gameId.Length / 2;
 
-                        rrrOne = gameId.Substring(0, mid);
-                        rrrTwo = gameId.Substring(mid, gameId.Length - mid);
+                        firstHalf = gameId.Substring(0, mid);
+                        secondHalf = gameId.Substring(mid, gameId.Length - mid);
 
-                        gameId = rrrOne + "SW" + rrrTwo;
+                        gameId = firstHalf + "SW" + secondHalf;
                         break;
 
                     case UIManager.GameType.DOUBLE_CHANCE_P:
                         mid = gameId.Length / 2;
 
-                        rrrOne = gameId.Substring(0, mid);
-                        rrrTwo = gameId.Substring(mid, gameId.Length - mid);
+                        firstHalf = gameId.Substring(0, mid);
+                        secondHalf = gameId.Substring(mid, gameId.Length - mid);
 
-                        gameId = rrrOne + "DC" + rrrTwo;
+                        gameId = firstHalf + "DC" + secondHalf;
                         break;
 
                     case UIManager.GameType.GameJJ:
                         mid = gameId.Length / 2;
-                        rrrOne = gameId.Substring(0, mid);
-                        rrrTwo = gameId.Substring(mid, gameId.Length - mid);
+                        firstHalf = gameId.Substring(0, mid);
+                        secondHalf = gameId.Substring(mid, gameId.Length - mid);
 
-                        gameId = rrrOne + string.Empty + rrrTwo;
+                        gameId = firstHalf + string.Empty + secondHalf;
                         break;
 
                     case UIManager.GameType.RT1:
                         mid = gameId.Length / 2;
 
-                        rrrOne = gameId.Substring(0, mid);
-                        rrrTwo = gameId.Substring(mid, gameId.Length - mid);
+                        firstHalf = gameId.Substring(0, mid);
+                        secondHalf = gameId.Substring(mid, gameId.Length - mid);
 
-                        gameId = rrrOne + "RT" + rrrTwo;
+                        gameId = firstHalf + "RT" + secondHalf;
                         break;
 
                     case UIManager.GameType.AB1:
                         mid = gameId.Length / 2;
-                        rrrOne = gameId.Substring(0, mid);
-                        rrrTwo = gameId.Substring(mid, gameId.Length - mid);
+                        firstHalf = gameId.Substring(0, mid);
+                        secondHalf = gameId.Substring(mid, gameId.Length - mid);
 
-                        gameId = rrrOne + string.Empty + rrrTwo;
+                        gameId = firstHalf + string.Empty + secondHalf;
                         break;
                 }
 
@@ -920,18 +918,18 @@ namespace Aptitude
                     string seatNumber = (string)jsonArrayData[i]["bets"][j]["seatNo"];
                     int chipValue = (int)jsonArrayData[i]["bets"][j]["chips"];
                     double wonValue = (double)jsonArrayData[i]["bets"][j]["prize"];
-                    Bets betsmap = new Bets(seatNumber, chipValue, wonValue);
+                    Bets bet = new Bets(seatNumber, chipValue, wonValue);
                     if (seatNumber.Length == 1)
                     {
-                        bets1.Add(betsmap);
+                        bets1.Add(bet);
                     }
                     else if (seatNumber.Length == 2)
                     {
-                        bets2.Add(betsmap);
+                        bets2.Add(bet);
                     }
                     else if (seatNumber.Length == 3)
                     {
-                        bets3.Add(betsmap);
+                        bets3.Add(bet);
                     }
                 }
                 // The lists are sorted in place by numeric seat value, so the entries are ordered
@@ -946,12 +944,12 @@ namespace Aptitude
                     string seatNumber = (string)jsonArrayData[i]["groupBets"][j]["seatNo"];
                     int chipValue = (int)jsonArrayData[i]["groupBets"][j]["chips"];
                     double wonValue = (double)jsonArrayData[i]["groupBets"][j]["prize"];
-                    GroupBets groupBetsMap = new GroupBets(groupId, seatNumber, chipValue, wonValue);
+                    GroupBets groupBet = new GroupBets(groupId, seatNumber, chipValue, wonValue);
 
-                    groupBetsList.Add(groupBetsMap);
+                    groupBetsList.Add(groupBet);
                 }
 
-                GameHistory ticket = new GameHistory(gameId, pCs, wCs, claimedd, tId, bets1, bets2, bets3, LN, PSV, drawTime, ticketTime, canceled, comm, groupBetsList, hasBonus, sPoint, ePoint);
+                GameHistory ticket = new GameHistory(gameId, playedChips, winChips, claimed, ticketId, bets1, bets2, bets3, luckyNo, bonusSpinVal, drawTime, ticketTime, canceled, comm, groupBetsList, hasBonus, startChips, endChips);
                 gameHistory.Add(ticket);
             }
 
@@ -1024,9 +1022,9 @@ namespace Aptitude
         /// </summary>
         int parseString(string data)
         {
-            int intgr;
-            int.TryParse(data, out intgr);
-            return intgr;
+            int value;
+            int.TryParse(data, out value);
+            return value;
         }
 
         /// <summary>

@@ -34,7 +34,7 @@ namespace GameUtil
         void UpdateClaimTicketResponse(string ticketID, int bal);
         void UpdateAutoClaimResponse(bool autoC);
         void UpdateClrMbResponse(ISFSArray undobets, int bal, int betInplay);
-        void UpdateClaimTodayTicketResponse(string tid, int b);
+        void UpdateClaimTodayTicketResponse(string tid, int balance);
         void UpdateNotClaimedResponse(string cmd, SFSObject obj);
         void UpdateDeleteResponse(string tid, int balance);
         void UpdateRebetResponse(ISFSArray seatsChipsArr, int bal, int betInplay);
@@ -44,7 +44,7 @@ namespace GameUtil
         void UpdatePaySlipResponse(string cmd, SFSObject obj);
         void UpdateBetResponse(int bal, int betInplay);
         void UpdateStopBettingResponse();
-        void UpdateGameTimer(int v, bool h);
+        void UpdateGameTimer(int seconds, bool latePing);
         void StopGame();
         void ClearGame();
         void GameHistoryItemClicked(string itemId);

@@ -198,9 +198,9 @@ namespace PrinterComponents {
         /// others. Any code not listed, including the empty string from a failed lookup, gets no
         /// padding.
         /// </summary>
-        private string groupSpacing(string length) {
+        private string groupSpacing(string cardCode) {
             string div = string.Empty;
-            switch (length) {
+            switch (cardCode) {
                 case "JH":
                 case "JS":
                 case "JD":
@@ -239,9 +239,9 @@ namespace PrinterComponents {
         /// Padding after a FC1 card code. J, Q and K get 12 spaces, and the ten gets 10 because
         /// "10" is one character longer. Everything else gets 11.
         /// </summary>
-        private string groupSpacing52(string length) {
+        private string groupSpacing52(string cardCode) {
             string div = "           ";
-            switch (length) {
+            switch (cardCode) {
                 case "HJ":
                 case "SJ":
                 case "DJ":
@@ -324,32 +324,28 @@ namespace PrinterComponents {
         /// returns an empty string. The list must not be null.
         /// </summary>
         private string groupBetItems(List<GroupBets> groupBet) {
-            string betItem = string.Empty;
-            string betItems = string.Empty;
-            string betItem1 = string.Empty;
-            string betItems1 = string.Empty;
+            string leftItemCell = string.Empty;
+            string leftPointCell = string.Empty;
+            string rightItemCell = string.Empty;
+            string rightPointCell = string.Empty;
             string betValues = string.Empty;
 
             // Only the first 200 entries are printed; the rest are dropped silently.
             int size = groupBet.Count > 200 ? 200 : groupBet.Count;
-            string resultValue = string.Empty;
-            int length = 0;
-            string resultValue1 = string.Empty;
-            int length1 = 0;
+            string leftItemLabel = string.Empty;
+            string rightItemLabel = string.Empty;
 
             for (int i = 0; i < size; i++) {
                 switch (UIManager.Instance.gameType) {
                     case UIManager.GameType.GameJJ:
-                        resultValue = JJResultProcess(groupBet[i].seatNo);
-                        length = groupBet[i].chips.ToString().Length;
-                        betItem = JJResultProcess(groupBet[i].seatNo) + groupSpacing(resultValue);
-                        betItems = groupBet[i].chips + groupBetSpacing(length);
+                        leftItemLabel = JJResultProcess(groupBet[i].seatNo);
+                        leftItemCell = JJResultProcess(groupBet[i].seatNo) + groupSpacing(leftItemLabel);
+                        leftPointCell = groupBet[i].chips + groupBetSpacing(groupBet[i].chips.ToString().Length);
 
                         if (i + 1 < size) {
-                            resultValue1 = JJResultProcess(groupBet[i + 1].seatNo);
-                            length1 = groupBet[i + 1].chips.ToString().Length;
-                            betItem1 = JJResultProcess(groupBet[i + 1].seatNo) + groupSpacing(resultValue1);
-                            betItems1 = groupBet[i + 1].chips + groupBetSpacing(length1);
+                            rightItemLabel = JJResultProcess(groupBet[i + 1].seatNo);
+                            rightItemCell = JJResultProcess(groupBet[i + 1].seatNo) + groupSpacing(rightItemLabel);
+                            rightPointCell = groupBet[i + 1].chips + groupBetSpacing(groupBet[i + 1].chips.ToString().Length);
                             // Consumes the right-hand bet so the next loop pass starts at a fresh
                             // pair. For 5 bets the lines hold [0,1], [2,3], [4,blank].
                             i++;
@@ -357,49 +353,45 @@ namespace PrinterComponents {
                         else {
                             // An odd count leaves the right half of the last line filled with
                             // blanks so the line keeps its width.
-                            betItem1 = "          ";
-                            betItems1 = "          ";
+                            rightItemCell = "          ";
+                            rightPointCell = "          ";
                         }
-                        betValues += betItem + betItems + string.Empty + betItem1 + betItems1 + "\n";
+                        betValues += leftItemCell + leftPointCell + string.Empty + rightItemCell + rightPointCell + "\n";
                         break;
 
                     case UIManager.GameType.SC1:
-                        resultValue = JJ16ResultProcess(groupBet[i].seatNo);
-                        length = groupBet[i].chips.ToString().Length;
-                        betItem = JJ16ResultProcess(groupBet[i].seatNo) + groupSpacing(resultValue);
-                        betItems = groupBet[i].chips + groupBetSpacing(length);
+                        leftItemLabel = JJ16ResultProcess(groupBet[i].seatNo);
+                        leftItemCell = JJ16ResultProcess(groupBet[i].seatNo) + groupSpacing(leftItemLabel);
+                        leftPointCell = groupBet[i].chips + groupBetSpacing(groupBet[i].chips.ToString().Length);
 
                         if (i + 1 < size) {
-                            resultValue1 = JJ16ResultProcess(groupBet[i + 1].seatNo);
-                            length1 = groupBet[i + 1].chips.ToString().Length;
-                            betItem1 = JJ16ResultProcess(groupBet[i + 1].seatNo) + groupSpacing(resultValue1);
-                            betItems1 = groupBet[i + 1].chips + groupBetSpacing(length1);
+                            rightItemLabel = JJ16ResultProcess(groupBet[i + 1].seatNo);
+                            rightItemCell = JJ16ResultProcess(groupBet[i + 1].seatNo) + groupSpacing(rightItemLabel);
+                            rightPointCell = groupBet[i + 1].chips + groupBetSpacing(groupBet[i + 1].chips.ToString().Length);
                             i++;
                         }
                         else {
-                            betItem1 = "          ";
-                            betItems1 = "          ";
+                            rightItemCell = "          ";
+                            rightPointCell = "          ";
                         }
-                        betValues += betItem + betItems + string.Empty + betItem1 + betItems1 + "\n";
+                        betValues += leftItemCell + leftPointCell + string.Empty + rightItemCell + rightPointCell + "\n";
                         break;
                     case UIManager.GameType.FC1:
-                        resultValue = JJ52ResultProcess(groupBet[i].seatNo);
-                        length = groupBet[i].chips.ToString().Length;
-                        betItem = JJ52ResultProcess(groupBet[i].seatNo) + groupSpacing52(resultValue);
-                        betItems = groupBet[i].chips + groupBetSpacing(length);
+                        leftItemLabel = JJ52ResultProcess(groupBet[i].seatNo);
+                        leftItemCell = JJ52ResultProcess(groupBet[i].seatNo) + groupSpacing52(leftItemLabel);
+                        leftPointCell = groupBet[i].chips + groupBetSpacing(groupBet[i].chips.ToString().Length);
 
                         if (i + 1 < size) {
-                            resultValue1 = JJ52ResultProcess(groupBet[i + 1].seatNo);
-                            length1 = groupBet[i + 1].chips.ToString().Length;
-                            betItem1 = JJ52ResultProcess(groupBet[i + 1].seatNo) + groupSpacing52(resultValue1);
-                            betItems1 = groupBet[i + 1].chips + groupBetSpacing(length1);
+                            rightItemLabel = JJ52ResultProcess(groupBet[i + 1].seatNo);
+                            rightItemCell = JJ52ResultProcess(groupBet[i + 1].seatNo) + groupSpacing52(rightItemLabel);
+                            rightPointCell = groupBet[i + 1].chips + groupBetSpacing(groupBet[i + 1].chips.ToString().Length);
                             i++;
                         }
                         else {
-                            betItem1 = "          ";
-                            betItems1 = "          ";
+                            rightItemCell = "          ";
+                            rightPointCell = "          ";
                         }
-                        betValues += betItem + betItems + string.Empty + betItem1 + betItems1 + "\n";
+                        betValues += leftItemCell + leftPointCell + string.Empty + rightItemCell + rightPointCell + "\n";
                         break;
                 }
             }
@@ -410,19 +402,17 @@ namespace PrinterComponents {
         /// RT group bets print one per line, label then points, also capped at 200 entries.
         /// </summary>
         private string groupBetItemsRT(List<GroupBets> groupBet) {
-            string betItem = string.Empty;
-            string betItems = string.Empty;
+            string itemCell = string.Empty;
+            string pointCell = string.Empty;
             string betValues = string.Empty;
             int size = groupBet.Count > 200 ? 200 : groupBet.Count;
-            string resultValue = string.Empty;
-            int length = 0;
+            string itemLabel = string.Empty;
 
             for (int i = 0; i < size; i++) {
-                resultValue = RTResultProcess(groupBet[i].seatNo, groupBet[i].groupID);
-                length = groupBet[i].chips.ToString().Length;
-                betItem = RTResultProcess(groupBet[i].seatNo, groupBet[i].groupID) + groupBetSpacingRT(resultValue);
-                betItems = groupBet[i].chips.ToString();
-                betValues += betItem + betItems + "\n";
+                itemLabel = RTResultProcess(groupBet[i].seatNo, groupBet[i].groupID);
+                itemCell = RTResultProcess(groupBet[i].seatNo, groupBet[i].groupID) + groupBetSpacingRT(itemLabel);
+                pointCell = groupBet[i].chips.ToString();
+                betValues += itemCell + pointCell + "\n";
             }            
 
             return betValues;
@@ -433,46 +423,38 @@ namespace PrinterComponents {
         /// give [0,1,2], [3,4,5], [6,blank,blank]. A null seatNo throws.
         /// </summary>
         private static string betItems(List<Bets> bets) {
-            string betItem = string.Empty;
-            string betItems = string.Empty;
-            string betItem1 = string.Empty;
-            string betItems1 = string.Empty;
-            string betItem2 = string.Empty;
-            string betItems2 = string.Empty;
+            string leftItemCell = string.Empty;
+            string leftPointCell = string.Empty;
+            string middleItemCell = string.Empty;
+            string middlePointCell = string.Empty;
+            string rightItemCell = string.Empty;
+            string rightPointCell = string.Empty;
             string betValues = string.Empty;
             int size = bets.Count > 200 ? 200 : bets.Count;
-            int length = 0, length1 = 0, length2 = 0;
-            int length3 = 0, length4 = 0, length5 = 0;
 
             for (int i = 0; i < size; i++) {
-                length = bets[i].seatNo.Length;
-                length1 = bets[i].chips.ToString().Length;
-                betItem = bets[i].seatNo + spacing(length);
-                betItems = bets[i].chips + spacing(length1);
+                leftItemCell = bets[i].seatNo + spacing(bets[i].seatNo.Length);
+                leftPointCell = bets[i].chips + spacing(bets[i].chips.ToString().Length);
                 if (i + 1 < size) {
-                    length2 = bets[i + 1].seatNo.Length;
-                    length3 = bets[i + 1].chips.ToString().Length;
-                    betItem1 = bets[i + 1].seatNo + spacing(length2);
-                    betItems1 = bets[i + 1].chips + spacing(length3);
+                    middleItemCell = bets[i + 1].seatNo + spacing(bets[i + 1].seatNo.Length);
+                    middlePointCell = bets[i + 1].chips + spacing(bets[i + 1].chips.ToString().Length);
                     i++;
                 }
                 else {
-                    betItem1 = "          ";
-                    betItems1 = "          ";
+                    middleItemCell = "          ";
+                    middlePointCell = "          ";
                 }
 
                 if (i + 1 < size) {
-                    length4 = bets[i + 1].seatNo.Length;
-                    length5 = bets[i + 1].chips.ToString().Length;
-                    betItem2 = bets[i + 1].seatNo + spacing(length4);
-                    betItems2 = bets[i + 1].chips + spacing(length5);
+                    rightItemCell = bets[i + 1].seatNo + spacing(bets[i + 1].seatNo.Length);
+                    rightPointCell = bets[i + 1].chips + spacing(bets[i + 1].chips.ToString().Length);
                     i++;
                 }
                 else {
-                    betItem2 = "          ";
-                    betItems2 = "          ";
+                    rightItemCell = "          ";
+                    rightPointCell = "          ";
                 }
-                betValues += betItem + betItems + string.Empty + betItem1 + betItems1 + string.Empty + betItem2 + betItems2 + "\n";
+                betValues += leftItemCell + leftPointCell + string.Empty + middleItemCell + middlePointCell + string.Empty + rightItemCell + rightPointCell + "\n";
             }
             return betValues;
         }
@@ -484,67 +466,67 @@ namespace PrinterComponents {
         private static string JJResultProcess(string data) {           
             string result = string.Empty;
             if (data.Length == 2) {
-                string s0 = string.Empty, s1 = string.Empty;
+                string rank = string.Empty, suit = string.Empty;
                 
                 switch (data.Substring(0, 1)) {
                     case "0":
-                        s0 = "J";
+                        rank = "J";
                         break;
                     case "1":
-                        s0 = "Q";
+                        rank = "Q";
                         break;
                     case "2":
-                        s0 = "K";
+                        rank = "K";
                         break;
                 }
                 switch (data.Substring(1, 1)) {
                     case "0":
-                        s1 = "H";
+                        suit = "H";
                         break;
                     case "1":
-                        s1 = "S";
+                        suit = "S";
                         break;
                     case "2":
-                        s1 = "D";
+                        suit = "D";
                         break;
                     case "3":
-                        s1 = "C";
+                        suit = "C";
                         break;
                 }
-                result = s0 + s1;
+                result = rank + suit;
                 
             }
             else {
                 // Any other code is a comma list that is matched against GroupButtonJJ objects in
                 // the loaded scene. FindObjectsOfType returns only active objects, so the buttons
                 // must exist and be active when printing.
-                string[] bits = data.Split(',');
-                string buttonName1 = string.Empty;
+                string[] seatNos = data.Split(',');
+                string matchedSeat = string.Empty;
                 GroupButtonJJ[] buttons = GameObject.FindObjectsOfType<GroupButtonJJ>();
-                foreach (GroupButtonJJ _buttons in buttons) {
+                foreach (GroupButtonJJ button in buttons) {
 
                     // The match is element by element and in order, so the same numbers in another
                     // order do not match.
-                    if (_buttons.ConnectButtons.Length == bits.Length) {
+                    if (button.ConnectButtons.Length == seatNos.Length) {
                         int count = 0;
 
-                        for (int i = 0; i < _buttons.ConnectButtons.Length; i++) {
-                            if (_buttons.ConnectButtons[i] == bits[i]) {
+                        for (int i = 0; i < button.ConnectButtons.Length; i++) {
+                            if (button.ConnectButtons[i] == seatNos[i]) {
                                 count++;
                             }
                         }
 
-                        if (count == bits.Length) {
+                        if (count == seatNos.Length) {
                             // If several buttons match, the last one found wins. If none match,
                             // the label is empty.
-                            buttonName1 = _buttons.seat;
+                            matchedSeat = button.seat;
 
                         }
                     }
 
                 }
 
-                result = buttonName1;      
+                result = matchedSeat;      
             }
 
             return result;
@@ -557,37 +539,37 @@ namespace PrinterComponents {
         private static string JJ16ResultProcess(string data) {            
             string result = string.Empty;
             if (data.Length == 2) {
-                string s0 = string.Empty, s1 = string.Empty;
+                string rank = string.Empty, suit = string.Empty;
                
                 switch (data.Substring(0, 1)) {
                     case "0":
-                        s0 = "A";
+                        rank = "A";
                         break;
                     case "1":
-                        s0 = "J";
+                        rank = "J";
                         break;
                     case "2":
-                        s0 = "Q";
+                        rank = "Q";
                         break;
                     case "3":
-                        s0 = "K";
+                        rank = "K";
                         break;
                 }
                 switch (data.Substring(1, 1)) {
                     case "0":
-                        s1 = "H";
+                        suit = "H";
                         break;
                     case "1":
-                        s1 = "S";
+                        suit = "S";
                         break;
                     case "2":
-                        s1 = "D";
+                        suit = "D";
                         break;
                     case "3":
-                        s1 = "C";
+                        suit = "C";
                         break;
                 }
-                result = s0 + s1;
+                result = rank + suit;
             }
             return result;
         }
@@ -598,70 +580,69 @@ namespace PrinterComponents {
         /// characters makes Substring throw.
         /// </summary>
         private static string JJ52ResultProcess(string data) {
-            string s = data.Substring(0, 1);
-            string n = data.Substring(1, 1);
+            string suit = data.Substring(0, 1);
+            string rank = data.Substring(1, 1);
             // A code longer than three characters still reads only characters 1–2 as the rank.
             if (data.Length == 3) {
-                n = data.Substring(1, 2);
+                rank = data.Substring(1, 2);
             }
-            switch (s) {
+            switch (suit) {
                 case "0":
-                    s = "H";
+                    suit = "H";
                     break;
                 case "1":
-                    s = "S";
+                    suit = "S";
                     break;
                 case "2":
-                    s = "D";
+                    suit = "D";
                     break;
                 case "3":
-                    s = "C";
+                    suit = "C";
                     break;
             }
             // Values that are not mapped pass through unchanged into the label.
-            switch (n) {
+            switch (rank) {
                 case "0":
-                    n = "A";
+                    rank = "A";
                     break;
                 case "1":
-                    n = "2";
+                    rank = "2";
                     break;
                 case "2":
-                    n = "3";
+                    rank = "3";
                     break;
                 case "3":
-                    n = "4";
+                    rank = "4";
                     break;
                 case "4":
-                    n = "5";
+                    rank = "5";
                     break;
                 case "5":
-                    n = "6";
+                    rank = "6";
                     break;
                 case "6":
-                    n = "7";
+                    rank = "7";
                     break;
                 case "7":
-                    n = "8";
+                    rank = "8";
                     break;
                 case "8":
-                    n = "9";
+                    rank = "9";
                     break;
                 case "9":
-                    n = "10";
+                    rank = "10";
                     break;
                 case "10":
-                    n = "J";
+                    rank = "J";
                     break;
                 case "11":
-                    n = "Q";
+                    rank = "Q";
                     break;
                 case "12":
-                    n = "K";
+                    rank = "K";
                     break;
             }
-            string v = s + n;
-            return v;
+            return suit + rank;
         }
 
         /// <summary>
@@ -695,10 +676,10 @@ namespace PrinterComponents {
                     // ButtonConnecter's joined list in the active scene. The button name C1–C3
                     // then becomes the dozen label.
                     ButtonConnecter[] buttons = GameObject.FindObjectsOfType<ButtonConnecter>();
-                    foreach (ButtonConnecter _buttons in buttons) {
-                        string s = string.Join(",", _buttons.ConnectButtons);
-                        if (data.Length == s.Length && data == s) {
-                            result = _buttons.name;
+                    foreach (ButtonConnecter button in buttons) {
+                        string joined = string.Join(",", button.ConnectButtons);
+                        if (data.Length == joined.Length && data == joined) {
+                            result = button.name;
                         }
                     }
                     switch (result) {
@@ -716,10 +697,10 @@ namespace PrinterComponents {
 
                 case "R_GRPR12":
                     buttons = GameObject.FindObjectsOfType<ButtonConnecter>();
-                    foreach (ButtonConnecter _buttons in buttons) {
-                        string s = string.Join(",", _buttons.ConnectButtons);
-                        if (data.Length == s.Length && data == s) {                            
-                            result = _buttons.name;
+                    foreach (ButtonConnecter button in buttons) {
+                        string joined = string.Join(",", button.ConnectButtons);
+                        if (data.Length == joined.Length && data == joined) {                            
+                            result = button.name;
                         }
                     }
                     // R1 and R3 are swapped before labelling, so a button named R1 prints as "3
@@ -812,13 +793,11 @@ namespace PrinterComponents {
         /// just the marker.
         /// </summary>
         private string ticketIDWithIdMark(string ticketID) {
-            string ticketWithID = string.Empty;
-            int count = ticketID.Length / 2;
-            string firstP = ticketID.Substring(0, count);
-            string secongP = ticketID.Substring(count, ticketID.Length - count);
-            ticketWithID = firstP + gameIDMarker() + secongP;
+            int mid = ticketID.Length / 2;
+            string firstPart = ticketID.Substring(0, mid);
+            string secondPart = ticketID.Substring(mid, ticketID.Length - mid);
 
-            return ticketWithID;
+            return firstPart + gameIDMarker() + secondPart;
         }
 
         /// <summary>
@@ -866,12 +845,10 @@ namespace PrinterComponents {
         /// and two hyphens, or the indexing throws; null throws too.
         /// </summary>
         private string parseDateData(string d) {
-            string parsedDate = d;
             // 12-06-2018 18:23:35
             string[] data = d.Split(' ');
             string[] date = data[0].Split('-');
-            parsedDate = date[2] + "-" + date[1] + "-" + date[0] + " " + data[1];
-            return parsedDate;
+            return date[2] + "-" + date[1] + "-" + date[0] + " " + data[1];
         }
         /// <summary>
         /// Builds the ticket text for the given print type and sends it to CreateFile. Nothing here
@@ -882,7 +859,7 @@ namespace PrinterComponents {
             string header = string.Empty;
             string header1 = string.Empty;
             string data = string.Empty;
-            string data1 = string.Empty;
+            string footer = string.Empty;
             Aptitude.GameController gameController = Aptitude.GameController.Instance;
             // Both times are parsed before the switch, so a malformed time throws even for cancel
             // and claim tickets that never print ticketTime.
@@ -940,13 +917,13 @@ namespace PrinterComponents {
                     data = gameHead + drawInfo;
                     // On play tickets the footer is the readable ID with its game marker. The
                     // barcode carries the plain number.
-                    data1 = "          " + ticketIDWithIdMark(ticketID.ToString()) + "\n";
+                    footer = "          " + ticketIDWithIdMark(ticketID.ToString()) + "\n";
                     break;
                 case GameUtil.PrintType.CANCEL:
                     gameHead = "      CANCEL TICKET\nGAME NAME : " + GameName() + "\nAgent : " + gameController.userName + "\nGame ID : " + gameID + "\nTicket ID: " + ticketID + "\n";
                     drawInfo = "DRAW TIME : " + drawTime + "\nTotal Point : " + playedChips + "\n";
                     // "g" is the current culture's short date and short time.
-                    data1 = "Cancel Time : \n" + DateTime.Now.ToString("g") + "\n";
+                    footer = "Cancel Time : \n" + DateTime.Now.ToString("g") + "\n";
                     data = gameHead + drawInfo;
                     break;
                 case GameUtil.PrintType.ALL_CLAIM:
@@ -954,7 +931,7 @@ namespace PrinterComponents {
                 case GameUtil.PrintType.CLAIM:
                     gameHead = "      CLAIM TICKET\nAgent : " + gameController.userName + "\nGame ID : " + gameID + "\nGAME NAME : " + GameName() + "\n";
                     drawInfo = "TICKET ID: " + ticketID + "\nDraw Time : " + drawTime + "\nPlay Points : " + playedChips + "\nClaim Points : " + winChips + "\n";
-                    data1 = "Claim Time : \n" + DateTime.Now.ToString("g") + "\n";
+                    footer = "Claim Time : \n" + DateTime.Now.ToString("g") + "\n";
                     data = gameHead + drawInfo;
                     break;
                 case GameUtil.PrintType.REPRINT:
@@ -986,18 +963,18 @@ namespace PrinterComponents {
                     }
 
                     winInfo = string.Empty;
-                    data1 = "       " + ticketIDWithIdMark(ticketID.ToString()) + "\n";
+                    footer = "       " + ticketIDWithIdMark(ticketID.ToString()) + "\n";
                     data = gameHead + drawInfo + winInfo;
                     break;
             }
             // Splitting and rejoining with an empty string gives back the plain digits, so the
             // barcode encodes the ticket number without a marker.
-            var countN = ticketID.ToString().Length / 2;
-            var firstP = ticketID.ToString().Substring(0, countN);
-            var secongP = ticketID.ToString().Substring(countN, ticketID.ToString().Length - countN);
-            var markerGame1 = firstP + string.Empty + secongP;
+            var mid = ticketID.ToString().Length / 2;
+            var firstPart = ticketID.ToString().Substring(0, mid);
+            var secondPart = ticketID.ToString().Substring(mid, ticketID.ToString().Length - mid);
+            var barcodeData = firstPart + string.Empty + secondPart;
 
-            CreateFile(header, header1, data, data1, markerGame1, index,pType);
+            CreateFile(header, header1, data, footer, barcodeData, index,pType);
         }
 
         /// <summary>
@@ -1015,11 +992,9 @@ namespace PrinterComponents {
         public void CreateReportData(string data) {
 
             try {
-                string sBill = data;
-
                 // This shares the streamDataReader field with CreateFile, so two print calls must
                 // not overlap.
-                streamDataReader = new StreamReader(GenerateStreamFromString(sBill));
+                streamDataReader = new StreamReader(GenerateStreamFromString(data));
                 try {
                     PrintDocument pd = new PrintDocument();
                     pd.PrintPage += new PrintPageEventHandler(pd_PrintReportPage);
@@ -1063,27 +1038,26 @@ namespace PrinterComponents {
                 streamDataReader = new StreamReader(GenerateStreamFromString(sBill));
                 // The barcode is rendered for every print type, even though pd_PrintPage only
                 // draws it for BETSAVED and REPRINT.
-                Linear L = new Linear();
-                L.Type = BarcodeType.CODE128;
-                L.Data = tickID;
+                Linear barcode = new Linear();
+                barcode.Type = BarcodeType.CODE128;
+                barcode.Data = tickID;
 
                 // No digits are printed under the bars; the footer line carries the readable ID.
-                L.ShowText = false;
-                L.N = 3;
-                L.UOM = UnitOfMeasure.PIXEL;
-                L.X = 1.8f;
-                L.Y = 40;
-                L.LeftMargin = 0f;
-                L.RightMargin = 0f;
-                L.TopMargin = 0f;
-                L.BottomMargin = 0f;
-                L.Resolution = 96;
-                L.Rotate = Rotate.Rotate0;
+                barcode.ShowText = false;
+                barcode.N = 3;
+                barcode.UOM = UnitOfMeasure.PIXEL;
+                barcode.X = 1.8f;
+                barcode.Y = 40;
+                barcode.LeftMargin = 0f;
+                barcode.RightMargin = 0f;
+                barcode.TopMargin = 0f;
+                barcode.BottomMargin = 0f;
+                barcode.Resolution = 96;
+                barcode.Rotate = Rotate.Rotate0;
                 
-                byte[] barcodeImage = L.drawBarcodeAsBytes();
+                byte[] barcodeImage = barcode.drawBarcodeAsBytes();
 
-                Stream stream = new MemoryStream(barcodeImage);
-                barcodeReader = new StreamReader(stream);
+                barcodeReader = new StreamReader(new MemoryStream(barcodeImage));
 
                 try {
                     PrintDocument pd = new PrintDocument();
