@@ -346,8 +346,8 @@ public class Report : MonoBehaviour
             Debug.Log("count : " + json.Count);
             for (var k = 0; k < json.Count; k++)
             {
-                var pCs = (int) json[k]["playedChips"];
-                var wCs = (int) json[k]["winChips"];
+                var playedChips = (int) json[k]["playedChips"];
+                var winChips = (int) json[k]["winChips"];
                 var gameIdNumber = (int) json[k]["gameId"];
                 var S = new List<Bets>();
                 var D = new List<Bets>();
@@ -374,7 +374,7 @@ public class Report : MonoBehaviour
                 }
 
                 var game = new GameSummaryC("gameName", "deviceType", gameId,
-                    pCs, wCs, false, 0, S, D, T, "LN", 1, "drawTime", "ticketTime", false, 0);
+                    playedChips, winChips, false, 0, S, D, T, "LN", 1, "drawTime", "ticketTime", false, 0);
                 gameSummary.Add(game);
             }
         }

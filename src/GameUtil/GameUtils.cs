@@ -28,12 +28,12 @@ namespace GameUtil{
         public bool hasData;
         public string nextSpin;
 
-        public ResetData(string sN, int gTime, string gID, string nS)
+        public ResetData(string spinNo, int gameTime, string gameID, string nextSpin)
         {
-            spinNo = sN;
-            gameTime = gTime;
-            gameID = gID;
-            nextSpin = nS;
+            this.spinNo = spinNo;
+            this.gameTime = gameTime;
+            this.gameID = gameID;
+            this.nextSpin = nextSpin;
         }
     }
 
