@@ -2021,7 +2021,7 @@ public class InfoPanel : MonoBehaviour
 
                 List<GameObject> items = new List<GameObject>();
 
-                betDetailsCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
+                betDetailsCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().localPosition = Vector3.zero;
 
                 foreach (Bets bt in ticket.BetS)
                 {
@@ -2156,7 +2156,7 @@ public class InfoPanel : MonoBehaviour
                 items = new List<GameObject>();
 
                 betDetailsContUN.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(cellSize.x, cellSize.y * (ticket.BetS.Count + (ticket.BetS.Count * 35) + (ticket.GroupBs.Count + (ticket.GroupBs.Count * 35))));
-                betDetailsContUN.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
+                betDetailsContUN.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().localPosition = Vector3.zero;
                 foreach (Bets bt in ticket.BetS)
                 {
                     GameObject t = Instantiate(BetDetailsItem);
@@ -2433,7 +2433,7 @@ public class InfoPanel : MonoBehaviour
 
         Debug.Log("count: " + gameHistoryList.Count);
         gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(cellSize.x, cellSize.y * gameHistoryList.Count);
-        gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
+        gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().localPosition = Vector3.zero;
 
         GameController gc = GameController.Instance;
 
@@ -3088,7 +3088,7 @@ public class InfoPanel : MonoBehaviour
 
         Vector2 cellSize = new Vector2(unclaimedCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta.x, 70f);
         unclaimedCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(cellSize.x, cellSize.y * gameHistoryList.Count);
-        unclaimedCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
+        unclaimedCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().localPosition = Vector3.zero;
 
         GameController gc = GameController.Instance;
 
@@ -4010,7 +4010,7 @@ public class InfoPanel : MonoBehaviour
 
         Vector2 cellSize = new Vector2(743, 70);
         resultCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(cellSize.x, cellSize.y * resultHis.Count);
-        resultCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().localPosition = new Vector3(0,0,0);
+        resultCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().localPosition = Vector3.zero;
         
         foreach (ResultHistory rH in resultHis)
         {

@@ -118,7 +118,7 @@ public class Report : MonoBehaviour
         reportHistoryCont.GetComponent<RectTransform>().sizeDelta
             = new Vector2(prefabSize.x, prefabSize.y * gameSummary.Count);
         reportHistoryCont.GetComponent<RectTransform>().localPosition =
-            new Vector3(0, 0, 0);
+            Vector3.zero;
 
         foreach (var game in gameSummary)
         {

@@ -1145,7 +1145,7 @@ public class UIManager : MonoBehaviour
         this.game.transform.SetParent(GameObject.Find("Canvas").transform);
         this.game.transform.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
         this.game.transform.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
-        this.game.transform.GetComponent<RectTransform>().position = new Vector3(0, 0, 0);
+        this.game.transform.GetComponent<RectTransform>().position = Vector3.zero;
         this.game.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
         this.game.transform.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
         this.game.transform.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
